@@ -1,0 +1,51 @@
+using System;
+using UnityEngine;
+
+// One experiment slot: what it makes and the time left.
+public class CraftingSlot : MonoBehaviour
+{
+	public UISprite icon;
+	public UILabel timeLabel;
+	public GameObject selectedMark;
+	public string emptySpriteName = "slot-empty";
+	public string unknownSpriteName = "unknown";
+	[HideInInspector]
+	public int index;
+	[HideInInspector]
+	public CraftingSlots owner;
+
+	public bool canClick
+	{
+		get { return InGameSerializedSingleton<ExperimentProgressManager>.Instance.inUse(index); }
+	}
+
+	public void clicked(GameObject go)
+	{
+		if (!canClick)
+		{
+			return;
+		}
+		ExperimentProgressManager.ExperimentData exData = InGameSerializedSingleton<ExperimentProgressManager>.Instance.getExperimentData(index);
+		ExperimentSwitchingContainer container = owner.SwitchingContainer;
+		container.SwitchToGui(container.ExperimentDetail, exData.recipeName, index, exData.equipmentResult);
+		owner.reselect(index);
+	}
+
+	void Update()
+	{
+		UpdateSlot();
+	}
+
+	public void UpdateSlot()
+	{
+		ExperimentProgressManager.ExperimentData exData = InGameSerializedSingleton<ExperimentProgressManager>.Instance.getExperimentData(index);
+		if (exData == null)
+		{
+			icon.spriteName = emptySpriteName;
+			timeLabel.text = string.Empty;
+			return;
+		}
+		icon.spriteName = exData.equipmentResult != null ? exData.equipmentResult.getItem().SpriteName : unknownSpriteName;
+		timeLabel.text = UILabelTime.getFormatedTimeString(exData.endTime - DateTime.Now, false);
+	}
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+// Shows the progress of the HD texture and music downloads of a ResourcesManager.
+public class DownloadProgressDisplayerd : MonoBehaviour
+{
+	public ResourcesManager manager;
+	public UILabel label;
+	public UISprite bar;
+
+	void OnEnable()
+	{
+		manager.downloadFileProgress += fileProgress;
+		manager.musicDownloading += musicProgress;
+	}
+
+	void OnDisable()
+	{
+		manager.downloadFileProgress -= fileProgress;
+		manager.musicDownloading -= musicProgress;
+	}
+
+	// 0..1 while loading, 200 when done, -200 on failure.
+	void fileProgress(string fileName, float progress)
+	{
+		show(progress, progress >= 200);
+	}
+
+	void musicProgress(bool done, float progress)
+	{
+		show(progress, done);
+	}
+
+	void show(float progress, bool done)
+	{
+		if (progress < 0)
+		{
+			label.text = Language.Get("download_failed");
+			return;
+		}
+		bar.fillAmount = done ? 1f : Mathf.Min(progress, 1f);
+		label.text = done ? Language.Get("download_done") : string.Format(Language.Get("download_progress"), Mathf.RoundToInt(bar.fillAmount * 100));
+	}
+}

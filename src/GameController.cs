@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GameController : FunSingleton<GameController>
+{
+	public bool isInGame;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public abstract class GuiContentHandler : MonoBehaviour
+{
+	public abstract List<object> GetContentToBeDisplayed();
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IDialog
+{
+	Transform transform { get; }
+	GameObject gameObject { get; }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class InGameSerializedSingleton<T> : InGameSerializedObject where T : Component
+{
+	private static T instance;
+
+	public static T Instance
+	{
+		get
+		{
+			if (instance == null)
+			{
+				instance = FindOrCreate<T>();
+			}
+			return instance;
+		}
+	}
+}

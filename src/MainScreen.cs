@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MainScreen : GuiRoot
+{
+	public MainScreenSwitchableContainer MainScreenSwitchableContainer;
+}

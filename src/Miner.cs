@@ -1,0 +1,156 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+// The miner in a run. The host has no physics, so the miner finds what it touches by distance
+// and makes the contact calls that the trigger messages would.
+public class Miner : FunSingleton<Miner>
+{
+	public Transform MinerTransform;
+	public Transform mainHeadTransform;
+	public Transform snapRoot;
+	public GameObject DrillGraphics;
+	public MinerStateDisplayer stateDisplayer;
+	public UILabel energyLabel;
+
+	public bool isUpUpUp;
+	public bool IsAlive = true;
+	public bool realDrilling;
+	public bool isSpeedup;
+	public bool isSlowdown;
+	public bool isPerfectDrill;
+	public bool slugSpeedup;
+	public float baseSpeed;
+	public float contactRadius = 1f;
+
+	private bool catchedByRoot;
+	private float labelTime;
+	private HashSet<Object> touching = new HashSet<Object>();
+	private HashSet<Object> touchingNow = new HashSet<Object>();
+
+	public float CurrentDestinationSpeed
+	{
+		get
+		{
+			if (!IsAlive || catchedByRoot)
+			{
+				return 0f;
+			}
+			float speed = baseSpeed;
+			if (isSpeedup)
+			{
+				speed *= 2f;
+			}
+			if (isSlowdown || slugSpeedup)
+			{
+				speed *= 0.5f;
+			}
+			return speed;
+		}
+	}
+
+	public bool IsMinerMoving
+	{
+		get { return CurrentDestinationSpeed > 0f; }
+	}
+
+	// False when the miner is already held or dead.
+	public bool catchByRoot(int col)
+	{
+		if (catchedByRoot || !IsAlive)
+		{
+			return false;
+		}
+		catchedByRoot = true;
+		if (stateDisplayer != null)
+		{
+			stateDisplayer.startControl();
+		}
+		return true;
+	}
+
+	public void uncatchByRoot()
+	{
+		catchedByRoot = false;
+		if (stateDisplayer != null)
+		{
+			stateDisplayer.stopControl();
+		}
+	}
+
+	// Shows the energy change in a label beside the miner for a second.
+	public void onEnemyCollision(int energyChange, Vector3 labelOffset)
+	{
+		if (energyLabel != null)
+		{
+			energyLabel.text = energyChange.ToString();
+			energyLabel.cachedTransform.position = transform.position + labelOffset;
+			energyLabel.gameObject.SetActive(true);
+			labelTime = 1f;
+		}
+	}
+
+	void Update()
+	{
+		if (labelTime > 0f)
+		{
+			labelTime -= Time.deltaTime;
+			if (labelTime <= 0f)
+			{
+				energyLabel.gameObject.SetActive(false);
+			}
+		}
+		slugSpeedup = false;
+		touchingNow.Clear();
+		if (IsAlive)
+		{
+			Collider minerCollider = GetComponent<Collider>();
+			foreach (TakeableObject item in FindObjectsOfType(typeof(TakeableObject)))
+			{
+				Enemy enemy = item as Enemy;
+				if (touches(item, item.transform))
+				{
+					if (enemy != null)
+					{
+						enemy.HasCollidedSinceInstatiation = true;
+					}
+					item.OnMinerCollision();
+				}
+				if (enemy != null && enemy.subcollider != null && enemy.subcollider.gameObject.activeInHierarchy && touches(enemy.subcollider, enemy.subcollider.transform))
+				{
+					enemy.someSubcollide();
+				}
+			}
+			foreach (ActionTrigger trigger in FindObjectsOfType(typeof(ActionTrigger)))
+			{
+				if (touches(trigger, trigger.transform))
+				{
+					trigger.SendMessage("OnTriggerEnter", minerCollider);
+				}
+			}
+			foreach (SlugSlime slime in FindObjectsOfType(typeof(SlugSlime)))
+			{
+				touches(slime, slime.transform);
+				if (touchingNow.Contains(slime))
+				{
+					slime.StartCoroutine("OnTriggerStay", minerCollider);
+				}
+			}
+		}
+		HashSet<Object> last = touching;
+		touching = touchingNow;
+		touchingNow = last;
+	}
+
+	// True when the contact begins this frame.
+	private bool touches(Object part, Transform where)
+	{
+		Vector3 distance = where.position - transform.position;
+		distance.z = 0f;
+		if (distance.magnitude > contactRadius)
+		{
+			return false;
+		}
+		touchingNow.Add(part);
+		return !touching.Contains(part);
+	}
+}

@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Serialization;
+using UnityEngine;
+
+// The three current missions: what each asks, who gives it and its reward; skipping one for
+// crystals replaces it with a new one.
+public class MissionManager : InGameSerializedSingleton<MissionManager>
+{
+	public const int missionsCount = 3;
+
+	[Serializable]
+	public class Mission
+	{
+		public int missionID;
+		public int missionGiverID;
+		public int[] formaterData;
+		public float lastCompletedFract;
+		public SpinnerItem.SpinnerItemData reward;
+
+		[JsonIgnore]
+		public string desc
+		{
+			get { return string.Format(Language.Get("mission" + missionID), Array.ConvertAll(formaterData, x => (object)x)); }
+		}
+	}
+
+	[Serializable]
+	public class MissionsData
+	{
+		public List<Mission> missions = new List<Mission>();
+		public int skips;
+	}
+
+	private MissionsData data;
+
+	public List<Mission> missions
+	{
+		get { return data.missions; }
+	}
+
+	public override Type SerializeType
+	{
+		get { return typeof(MissionsData); }
+	}
+
+	public override object SerializedObject
+	{
+		get { return data; }
+		set { data = value == null ? (MissionsData)EmptySerializedObject : (MissionsData)value; }
+	}
+
+	public override object EmptySerializedObject
+	{
+		get { return new MissionsData(); }
+	}
+
+	public override void Init()
+	{
+		base.Init();
+		while (data.missions.Count < missionsCount)
+		{
+			data.missions.Add(createMission());
+		}
+	}
+
+	// Targets and rewards grow with the level: 0 coins, 1 crystals, 2 ingredients in one run.
+	private Mission createMission()
+	{
+		int level = InGameSerializedSingleton<LevelManager>.Instance.CurrentLevel;
+		Mission m = new Mission();
+		m.missionID = UnityEngine.Random.Range(0, MissionProgresClass.getMissionCompleteFractInGame.Length);
+		m.missionGiverID = UnityEngine.Random.Range(1, 8);
+		int[] targets = { 200 * (level + 1), 2 + level / 10, 5 + level / 2 };
+		m.formaterData = new int[] { targets[m.missionID] };
+		if (UnityEngine.Random.Range(0, 4) == 0)
+		{
+			m.reward = new SpinnerItem.SpinnerItemData(SpinnerItem.SpinnerItemData.RewardType.crystal, "menu-crystal", null);
+			m.reward.count = 3;
+		}
+		else
+		{
+			m.reward = new SpinnerItem.SpinnerItemData(SpinnerItem.SpinnerItemData.RewardType.coin, "menu-coin", null);
+			m.reward.count = 50 * (level + 2);
+		}
+		return m;
+	}
+
+	// Each skip makes the next one cost 5 crystals more.
+	public int getSkipCost(int missionNum)
+	{
+		return 5 * (data.skips + 1);
+	}
+
+	// Refused when the asking element has been freed meanwhile (no click handler) or the crystals
+	// are short.
+	public bool skipMission(int missionNum, Action<object> clickHandler)
+	{
+		int cost = getSkipCost(missionNum);
+		if (clickHandler == null || !SpecialInvetory.Instance.canPayCrystals(cost, true))
+		{
+			return false;
+		}
+		SpecialInvetory.Instance.Remove(SpecialInvetory.Instance.DiamondItem, cost, true);
+		SpecialInvetory.Instance.logSpendCrystals("skip mission", cost);
+		data.skips++;
+		data.missions[missionNum] = createMission();
+		Save();
+		return true;
+	}
+}

@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+// One cell of a slot machine reel, and the rewards the reels are made of.
+public class SpinnerItem : MonoBehaviour
+{
+	[Serializable]
+	public class ItemData
+	{
+		public string name;
+		public bool isIngredient;
+		public int itemRarity;
+	}
+
+	[Serializable]
+	public class SpinnerItemData
+	{
+		public enum RewardType { coin, crystal, booster, item, WoodenKey, BronzeKey, SilverKey, GoldenKey };
+
+		public RewardType rewardType;
+		public int count = 1;
+		public string SpriteName;
+		public Color spriteColor = Color.white;
+		public ItemData data;
+
+		public SpinnerItemData()
+		{
+		}
+
+		public SpinnerItemData(RewardType type, string sprite, string itemName)
+		{
+			rewardType = type;
+			SpriteName = sprite;
+			data = new ItemData();
+			data.name = itemName;
+		}
+
+		public float getScale()
+		{
+			return rewardType == RewardType.item ? 1f : 0.8f;
+		}
+
+		public SpinnerItemData copy()
+		{
+			return (SpinnerItemData)MemberwiseClone();
+		}
+
+		// Items need a free slot unless some are owned already; otherwise nothing is added.
+		public bool addToInventory(bool showDialog)
+		{
+			switch (rewardType)
+			{
+			case RewardType.coin:
+				SpecialInvetory.Instance.Add(SpecialInvetory.Instance.CoinItem, count, true);
+				break;
+			case RewardType.crystal:
+				SpecialInvetory.Instance.Add(SpecialInvetory.Instance.DiamondItem, count, true);
+				break;
+			case RewardType.item:
+				if (InventoryOfItems.Instance.GetAmount(data.name) <= 0 && !InGameSerializedSingleton<InventoryControler>.Instance.haveFreeSlot())
+				{
+					if (showDialog)
+					{
+						DialogGui.Instance.showNoSlotsAwailable();
+					}
+					return false;
+				}
+				InventoryOfItems.Instance.Add(data.name, count, true);
+				break;
+			default:
+				SpecialInvetory.Instance.Add(data.name, count, true);
+				break;
+			}
+			return true;
+		}
+
+		public string toTypeString()
+		{
+			if (rewardType == RewardType.item)
+			{
+				return "ITEM " + data.name;
+			}
+			return rewardType.ToString().ToUpper();
+		}
+	}
+
+	public UISprite sprite;
+
+	private static List<SpinnerItemData> items;
+	private static List<int> weights;
+	private static int ingredientStart;
+
+	private static void add(SpinnerItemData item, int weight)
+	{
+		items.Add(item);
+		weights.Add(weight);
+	}
+
+	private static void prepare()
+	{
+		if (items != null)
+		{
+			return;
+		}
+		items = new List<SpinnerItemData>();
+		weights = new List<int>();
+		add(new SpinnerItemData(SpinnerItemData.RewardType.coin, "menu-coin", null), 30);
+		add(new SpinnerItemData(SpinnerItemData.RewardType.crystal, "menu-crystal", null), 10);
+		add(new SpinnerItemData(SpinnerItemData.RewardType.booster, "game-boosters-box", "booster-box"), 15);
+		add(new SpinnerItemData(SpinnerItemData.RewardType.WoodenKey, "menu-key-wooden", "WoodenKey"), 12);
+		add(new SpinnerItemData(SpinnerItemData.RewardType.BronzeKey, "menu-key-bronze", "BronzeKey"), 8);
+		add(new SpinnerItemData(SpinnerItemData.RewardType.SilverKey, "menu-key-silver", "SilverKey"), 4);
+		add(new SpinnerItemData(SpinnerItemData.RewardType.GoldenKey, "menu-key-golden", "GoldenKey"), 2);
+		ingredientStart = items.Count;
+	}
+
+	// Two ingredients of the player's dimension join the reels for the next spin: common ones on a
+	// free spin, any rarity on a paid one.
+	public static void presetIngredients(bool free)
+	{
+		prepare();
+		items.RemoveRange(ingredientStart, items.Count - ingredientStart);
+		weights.RemoveRange(ingredientStart, weights.Count - ingredientStart);
+		for (int i = 0; i < 2; i++)
+		{
+			DimensionedInventoryItem ingr = ResourcesManager.Instance.getRandomIngredient(free ? 0 : -1);
+			if (ingr != null)
+			{
+				InventoryItemIngredient item = (InventoryItemIngredient)ingr.inventoryItem;
+				SpinnerItemData d = new SpinnerItemData(SpinnerItemData.RewardType.item, item.SpriteName, InventoryControler.getDimensionedID(item.name, ingr.myDimension));
+				d.data.isIngredient = true;
+				d.data.itemRarity = item.itemRarity;
+				add(d, 20);
+			}
+		}
+	}
+
+	// A weighted draw, other than except; with more draws the most common of them is kept, so
+	// rarer rewards come less often.
+	public static SpinnerItemData getRandomItem(SpinnerItemData except, int draws)
+	{
+		prepare();
+		int best = -1;
+		for (int d = 0; d < draws; d++)
+		{
+			int total = 0;
+			for (int i = 0; i < items.Count; i++)
+			{
+				if (items[i] != except) total += weights[i];
+			}
+			int n = UnityEngine.Random.Range(0, total);
+			for (int i = 0; i < items.Count; i++)
+			{
+				if (items[i] == except) continue;
+				n -= weights[i];
+				if (n < 0)
+				{
+					if (best < 0 || weights[i] > weights[best]) best = i;
+					break;
+				}
+			}
+		}
+		return items[best];
+	}
+
+	public void setItem(SpinnerItemData item)
+	{
+		FunSingleton<NGUIManager>.Instance.LoadUISpriteProportionally(sprite, item.SpriteName, item.getScale());
+		sprite.color = item.spriteColor;
+	}
+}

@@ -1,0 +1,336 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+static class FrameworkScene
+{
+	// A component on a new inactive object, as a scene holds it before it is switched on.
+	public static T Make<T>(string name, Transform parent = null) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		if (parent != null) go.transform.parent = parent;
+		return go.AddComponent<T>();
+	}
+
+	public static UIPanel Panel(string name, float clipHeight)
+	{
+		UIPanel panel = Make<UIPanel>(name);
+		panel.clipRange = new Vector4(0, 0, 400, clipHeight);
+		panel.gameObject.SetActive(true);
+		return panel;
+	}
+
+	// Ten clouds of 200 x 150 (100 high in the strip), the table's top at the clip's top.
+	public static UITableWithPooledContent CloudStrip(UIPanel panel)
+	{
+		CloudLoader prefab = Make<CloudLoader>("Cloud");
+		UISprite sprite = Make<UISprite>("Sprite", prefab.transform);
+		sprite.gameObject.SetActive(true);
+		sprite.transform.localScale = new Vector3(200, 150, 1);
+		prefab.mySprite = sprite;
+		UITableWithPooledContent table = Make<UITableWithPooledContent>("Clouds", panel.transform);
+		CloudContenthandler handler = table.gameObject.AddComponent<CloudContenthandler>();
+		handler.spriteNameA = "cloud-a";
+		handler.spriteNameB = "cloud-b-long-name";
+		CloudInstantier instantier = table.gameObject.AddComponent<CloudInstantier>();
+		instantier.contentToShow = prefab;
+		table.contentHandler = handler;
+		table.instantier = instantier;
+		table.panel = panel;
+		table.transform.localPosition = new Vector3(0, 300, 0);
+		table.gameObject.SetActive(true);
+		return table;
+	}
+
+	public static CloudLoader[] Shown(UITableWithPooledContent table)
+	{
+		return table.GetComponentsInChildren<CloudLoader>();
+	}
+}
+
+public class FrameworkJobTests
+{
+	[Fact]
+	public void AdsStartHandsTheAndroidIdAndSignature()
+	{
+		Engine.Reset();
+		ChartboostManager ads = FrameworkScene.Make<ChartboostManager>("Ads");
+		ads.androidAppId = "android-id";
+		ads.androidAppSignature = "android-signature";
+		ads.gameObject.SetActive(true);
+		FunSingleton<ChartboostManager>.Instance.InitChartboost();
+		Assert.Equal("android-id", Prime31.ChartboostAndroid.appId);
+		Assert.Equal("android-signature", Prime31.ChartboostAndroid.appSignature);
+		Assert.False(Prime31.ChartboostAndroid.shouldRequestInterstitialsInFirstSession);
+	}
+
+	[Fact]
+	public void CloudStripShowsAlternatingPooledCloudsInsideTheClip()
+	{
+		Engine.Reset();
+		UITableWithPooledContent table = FrameworkScene.CloudStrip(FrameworkScene.Panel("Panel", 600));
+		table.Show();
+		CloudLoader[] shown = FrameworkScene.Shown(table);
+		Assert.Equal(6, shown.Length);
+		for (int i = 0; i < shown.Length; i++)
+		{
+			string name = i % 2 == 0 ? "cloud-a" : "cloud-b-long-name";
+			Assert.Equal(name, shown[i].mySprite.spriteName);
+			Assert.Equal(name.Length, shown[i].mySprite.depth);
+			Assert.Equal(i % 2 == 0 ? 70f : 0f, shown[i].transform.localPosition.x);
+			Assert.Equal(-(50f + 100f * i), shown[i].transform.localPosition.y);
+			Assert.Equal(new Vector2(200, 100), shown[i].getMySize());
+			Assert.Equal(PoolableObject.STATE_IN_POOL.USED, shown[i].StateInPool);
+		}
+	}
+
+	[Fact]
+	public void MineMapCoinAnimatesReportsItsTapFliesAndGoesBackToThePool()
+	{
+		Engine.Reset();
+		ScreenGuiContainer screens = FrameworkScene.Make<ScreenGuiContainer>("Screens");
+		GameObject front = new GameObject("Front");
+		GameObject coinTarget = new GameObject("CoinTarget");
+		coinTarget.transform.position = new Vector3(100, 200, 5);
+		screens.frontPanel = front.transform;
+		screens.targets = new[] { new GameObject("EnergyTarget").transform, coinTarget.transform };
+		screens.gameObject.SetActive(true);
+		CoinInMineMap prefab = FrameworkScene.Make<CoinInMineMap>("Coin");
+		prefab.mySpritre = prefab.gameObject.AddComponent<UISprite>();
+		prefab.boxCollider = prefab.gameObject.AddComponent<BoxCollider>();
+
+		CoinInMineMap coin = (CoinInMineMap)prefab.PoolInstantiate();
+		int tapped = -1;
+		coin.onClick = i => tapped = i;
+		coin.setFor(4);
+		int frame = int.Parse(coin.mySpritre.spriteName.Substring(6));
+		Engine.Step(0.08f);
+		Assert.Equal("mince_0" + (frame % 8 + 1), coin.mySpritre.spriteName);
+
+		coin.gameObject.SendMessage("OnClick");
+		Assert.Equal(4, tapped);
+		Assert.False(coin.boxCollider.enabled);
+		Assert.Same(front.transform, coin.transform.parent);
+		for (int i = 0; i < 12; i++) Engine.Step(0.05f);
+		Assert.Equal(100f, coin.transform.position.x, 3);
+		Assert.Equal(200f, coin.transform.position.y, 3);
+		Assert.Equal(PoolableObject.STATE_IN_POOL.NOT_USED, coin.StateInPool);
+		Assert.False(coin.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ParallaxPanelFollowsByAFractionAndRefreshesItsTable()
+	{
+		Engine.Reset();
+		UIPanel front = FrameworkScene.Panel("Front", 600);
+		front.transform.localPosition = new Vector3(0, 10, 0);
+		UIPanel back = FrameworkScene.Panel("Back", 100);
+		back.transform.localPosition = new Vector3(5, 0, 7);
+		UITableWithPooledContent table = FrameworkScene.CloudStrip(back);
+		MoveChecker checker = FrameworkScene.Make<MoveChecker>("Parallax");
+		checker.checkedTransform = front.transform;
+		checker.checkedPanel = front;
+		checker.myTransform = back.transform;
+		checker.myPanel = back;
+		checker.pooledTable = new[] { table };
+		checker.diffMult = 0.5f;
+		checker.gameObject.SetActive(true);
+		Assert.Equal(600f, back.clipRange.w);
+		Assert.Equal(6, FrameworkScene.Shown(table).Length);
+
+		// The front panel is dragged 500 up, its clip 500 down.
+		front.transform.localPosition = new Vector3(0, 510, 0);
+		front.clipRange = new Vector4(0, -500, 400, 600);
+		Engine.Step(0.1f);
+		Assert.Equal(new Vector3(0, 260, 7), back.transform.localPosition);
+		Assert.Equal(-250f, back.clipRange.y);
+		CloudLoader[] shown = FrameworkScene.Shown(table);
+		Assert.Equal(7, shown.Length);
+		Assert.Equal(-250f, shown[0].transform.localPosition.y);
+		Assert.Equal("cloud-a", shown[0].mySprite.spriteName);
+	}
+
+	[Fact]
+	public void MovingObjectWaitsMovesEndsAndLeavesPooledTrail()
+	{
+		Engine.Reset();
+		GameObject holder = new GameObject("Holder");
+		PoolableObject piece = FrameworkScene.Make<PoolableObject>("Trail");
+		ObjectMoverWithTrail mover = FrameworkScene.Make<ObjectMoverWithTrail>("Mover", holder.transform);
+		mover.TransformToMove = mover.transform;
+		mover.moveOnlyWithMiner = false;
+		mover.speed = new Vector3(0, 4, 0);
+		mover.Target = new Vector3(0, 5, 0);
+		mover.generate = piece;
+		int started = 0, ended = 0;
+		mover.MoveStarted += () => started++;
+		mover.MoveEnded += () => ended++;
+		mover.gameObject.SetActive(true);
+
+		Engine.Step(0.5f);
+		Assert.False(mover.IsMoving);
+		Assert.Equal(0f, mover.transform.localPosition.y);
+		Engine.Step(1f);
+		Assert.Equal(4f, mover.transform.localPosition.y, 4);
+		Assert.Equal(1, started);
+		Assert.Equal(0, ended);
+		Engine.Step(0.5f);
+		Assert.Equal(1, ended);
+		List<float> trail = new List<float>();
+		foreach (PoolableObject p in holder.GetComponentsInChildren<PoolableObject>())
+		{
+			trail.Add(p.transform.localPosition.y);
+		}
+		Assert.Equal(new[] { 1.5f, 3f, 4.5f }, trail.ConvertAll(y => (float)Math.Round(y, 3)));
+	}
+
+	[Fact]
+	public void PoolCountersFollowGetFreeAndMarkFree()
+	{
+		Engine.Reset();
+		PoolableObject prefab = FrameworkScene.Make<PoolableObject>("Thing");
+		ObjectPool pool = FunSingleton<ObjectPool>.Instance;
+		PooledObjectManager manager = pool.GetManager(prefab, 2);
+		Assert.Equal(2, manager.AllocatedCount);
+		Assert.Equal(2, pool.FreeTotal);
+
+		PoolableObject a = prefab.PoolInstantiate();
+		PoolableObject b = prefab.PoolInstantiate();
+		Assert.True(a.gameObject.activeSelf);
+		Assert.Equal(2, manager.UsedCount);
+		Assert.Equal(0, manager.NotUsedCount);
+		manager.FreeInstance(a);
+		b.MarkAsPoolFree();
+		Assert.Equal(0, manager.UsedCount);
+		Assert.Equal(1, manager.NotUsedCount);
+		Assert.Equal(1, manager.MarkedAsFreeCount);
+		Assert.Equal(1, pool.MarkedAsFreeTotal);
+		Assert.False(a.gameObject.activeSelf);
+		Assert.True(b.gameObject.activeSelf);
+
+		Engine.Step(0.1f);
+		Assert.Equal(2, manager.NotUsedCount);
+		Assert.Equal(0, manager.MarkedAsFreeCount);
+		Assert.Equal(2, pool.FreeTotal);
+		Assert.Equal(0, pool.UsedTotal);
+		Assert.Equal(2, pool.InstatiatedTotal);
+		Assert.False(b.gameObject.activeSelf);
+	}
+}
+
+public class FrameworkRecorder : FunBehaviour
+{
+	public List<string> log = new List<string>();
+
+	public override void ShowStarted()
+	{
+		log.Add("show, parent active " + transform.parent.gameObject.activeSelf);
+	}
+
+	public override void HideStarted()
+	{
+		log.Add("hide");
+	}
+}
+
+public class FrameworkRuleTests
+{
+	[Fact]
+	public void PoolHandsBackAMarkedInstanceTakenAgainInTheSameFrame()
+	{
+		Engine.Reset();
+		PoolableObject prefab = FrameworkScene.Make<PoolableObject>("Thing");
+		PoolableObject a = prefab.PoolInstantiate();
+		a.MarkAsPoolFree();
+		Assert.Same(a, prefab.PoolInstantiate());
+		Engine.Step(0.1f);
+		Assert.True(a.gameObject.activeSelf);
+		Assert.Equal(PoolableObject.STATE_IN_POOL.USED, a.StateInPool);
+	}
+
+	[Fact]
+	public void ContainerShowsItsDefaultGuiAndTabOnceAndHides()
+	{
+		Engine.Reset();
+		SwitchingGuiContainer root = FrameworkScene.Make<SwitchingGuiContainer>("Container");
+		Gui a = FrameworkScene.Make<Gui>("A", root.transform);
+		a.gameObject.SetActive(true);
+		Gui b = FrameworkScene.Make<Gui>("B", root.transform);
+		FrameworkRecorder inB = FrameworkScene.Make<FrameworkRecorder>("InB", b.transform);
+		inB.gameObject.SetActive(true);
+		FrameworkRecorder off = FrameworkScene.Make<FrameworkRecorder>("Off", root.transform);
+		TabContainer tabs = root.gameObject.AddComponent<TabContainer>();
+		tabs.selectedMarks = new[] { new GameObject("Tab0"), new GameObject("Tab1") };
+		root.Guis = new[] { a, b };
+		root.CurrentGui = a;
+		root.switchDefaultGui(1);
+		tabs.switchDefaultTab(1);
+
+		root.Show();
+		Assert.True(root.IsShowed);
+		Assert.False(a.gameObject.activeSelf);
+		Assert.True(b.IsShowed);
+		Assert.Equal(new[] { "show, parent active False" }, inB.log);
+		Assert.Empty(off.log);
+		Assert.False(tabs.selectedMarks[0].activeSelf);
+		Assert.True(tabs.selectedMarks[1].activeSelf);
+
+		root.Hide();
+		Assert.False(b.IsShowed);
+		root.Show();
+		Assert.Equal(new[] { "show, parent active False", "hide", "show, parent active True" }, inB.log);
+	}
+
+	[Fact]
+	public void DialogButtonClosesThenCallsBackWithItsParameter()
+	{
+		Engine.Reset();
+		object got = null;
+		DialogGui dialog = DialogGui.Instance;
+		dialog.showWithTitleAndCost("Title", "Text", "No", "Skip", null, null, o => got = o, 7, 12, "diamond");
+		Assert.True(dialog.IsShowed);
+		Assert.Equal("Skip", dialog.button2Label.text);
+		Assert.Equal("12", dialog.costLabel.text);
+		Assert.Equal("diamond", dialog.costSprite.spriteName);
+		Assert.Contains(dialog, FunSingleton<GuiManager>.Instance.dialogManager.openDialogs);
+
+		dialog.button2.gameObject.SendMessage("OnClick");
+		Assert.Equal(7, got);
+		Assert.False(dialog.IsShowed);
+		Assert.Empty(FunSingleton<GuiManager>.Instance.dialogManager.openDialogs);
+		Assert.False(DialogBG.instance.gameObject.activeSelf);
+
+		dialog.showTextAndOneButtons("Oops", false, "Failed", "OK", false, null, null);
+		Assert.False(dialog.button2.gameObject.activeSelf);
+		dialog.closeButton.SendMessage("OnClick");
+		Assert.False(dialog.IsShowed);
+	}
+
+	[Fact]
+	public void AlignToIndexScrollsNoFurtherThanTheContentEnd()
+	{
+		Engine.Reset();
+		UIPanel panel = FrameworkScene.Panel("Panel", 600);
+		UITableWithPooledContent table = FrameworkScene.CloudStrip(panel);
+		table.Show();
+		table.alignToIndex(5, false, 0);
+		Assert.Equal(400f, panel.transform.localPosition.y);
+		Assert.Equal(-400f, panel.clipRange.y);
+		CloudLoader[] shown = FrameworkScene.Shown(table);
+		Assert.Equal(6, shown.Length);
+		Assert.Equal(-450f, shown[0].transform.localPosition.y);
+	}
+
+	[Fact]
+	public void LanguageTableAndTimeFormat()
+	{
+		Assert.Equal("Mines 1 - 250", string.Format(Language.Get("Dim_desc0"), 1, 250));
+		Assert.Contains(",", Language.Get("dimensions_completed"));
+		Assert.Equal("no_such_key", Language.Get("no_such_key"));
+		Assert.False(Language.ExistKey("no_such_key"));
+		Assert.Equal("25:05:09", UILabelTime.getFormatedTimeString(new TimeSpan(1, 1, 5, 9), false));
+		Assert.Equal("1d 1:05:09", UILabelTime.getFormatedTimeString(new TimeSpan(1, 1, 5, 9), true));
+	}
+}

@@ -1,0 +1,449 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+static class ItemsScene
+{
+	public static T Make<T>(string name, Transform parent = null) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		if (parent == null) go.SetActive(false);
+		else go.transform.parent = parent;
+		return go.AddComponent<T>();
+	}
+
+	// The catalogue from the shipped tables; a fresh save folder unless keepSaves.
+	public static ResourcesManager Catalogue(bool keepSaves = false)
+	{
+		if (!keepSaves) Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "items-" + Guid.NewGuid());
+		ResourcesManager rm = Make<ResourcesManager>("Resources");
+		rm.itemSprites = rm.gameObject.AddComponent<tk2dSpriteCollectionData>();
+		rm.itemSprites.spriteNames.Add("basic-helmet");
+		rm.ingredientSprites = Make<tk2dSpriteCollectionData>("Ingredients", rm.transform);
+		rm.ingredientSprites.spriteNames.AddRange(new[] { "Iron ore", "ruby" });
+		rm.defaultIngredientSprite = "ingredient";
+		rm.defaultEquipmentSprite = new[] { "helmet", "body", "pickaxe", "lantern", "necklace", "ring" };
+		rm.menuBundle = new ResourcesManager.BundlesToLoad[0];
+		rm.allBundles = new List<ResourcesManager.BundlesToLoad>();
+		rm.gameObject.SetActive(true);
+		return rm;
+	}
+
+	public static ExperimentProgressManager Experiments
+	{
+		get { return InGameSerializedSingleton<ExperimentProgressManager>.Instance; }
+	}
+
+	static T Item<T>(string name, Transform parent) where T : GuiElementItemWithButton
+	{
+		T item = Make<T>(name, parent);
+		item.UIItemSprite = Make<UISprite>("Sprite", item.transform);
+		item.UILabelName = Make<UILabel>("Name", item.transform);
+		item.UILabelCounter = Make<UILabel>("Count", item.transform);
+		item.ButtonCollider = Make<BoxCollider>("Button", item.transform);
+		item.ButtonScale = item.gameObject.AddComponent<UIButtonScale>();
+		return item;
+	}
+
+	static ExperimentIngredientItem Slot(string name, Transform parent)
+	{
+		ExperimentIngredientItem slot = Item<ExperimentIngredientItem>(name, parent);
+		slot.xButton = new GameObject("X");
+		slot.xButton.transform.parent = slot.transform;
+		return slot;
+	}
+
+	// The crafting screen as its scene holds it: two tables of two ingredients, three slots.
+	public static ExperimentScreen CraftingScreen()
+	{
+		ExperimentScreen screen = Make<ExperimentScreen>("Crafting");
+		Transform t = screen.transform;
+		screen.TryItButtonCollider = Make<BoxCollider>("TryIt", t);
+		screen.TryItLabel = Make<UILabel>("TryItLabel", screen.TryItButtonCollider.transform);
+		screen.TryItButtonBG = Make<UISprite>("TryItBG", t).gameObject;
+		screen.ingredient1 = Slot("Ingredient1", t);
+		screen.ingredient2 = Slot("Ingredient2", t);
+		screen.result = Slot("Result", t);
+		screen.result.canShowCount = false;
+		GuiContainerExperiment_Tables tables = Make<GuiContainerExperiment_Tables>("Tables", t);
+		tables.Tables = new List<GameObject>();
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject table = new GameObject("Table" + i);
+			table.transform.parent = tables.transform;
+			table.transform.localPosition = new Vector3(400 * i, 0, 0);
+			tables.Tables.Add(table);
+			for (int j = 0; j < 2; j++) Item<ExperimentInvetoryItem>("Item" + j, table.transform);
+		}
+		tables.pager = Make<GuiPager>("Pager", t);
+		tables.pager.pages = new[] { Make<UISprite>("Page0", t), Make<UISprite>("Page1", t) };
+		screen.GuiContainer_ExperimentTablesInstance = tables;
+		screen.DraggablePanel = Make<UIDraggablePanel>("Drag", t);
+		screen.DraggablePanel.gameObject.AddComponent<UIPanel>();
+		screen.Table = Make<UISprite>("Table", t);
+		CraftingSlots slots = Make<CraftingSlots>("Slots", t);
+		slots.Slots = new CraftingSlot[3];
+		for (int i = 0; i < 3; i++)
+		{
+			CraftingSlot slot = Make<CraftingSlot>("Slot" + i, slots.transform);
+			slot.icon = Make<UISprite>("Icon", slot.transform);
+			slot.timeLabel = Make<UILabel>("Time", slot.transform);
+			slot.selectedMark = new GameObject("Selected");
+			slot.selectedMark.transform.parent = slot.transform;
+			slots.Slots[i] = slot;
+		}
+		screen.CraftingSlotsGui = slots;
+		screen.LeftButton = new GameObject("Left");
+		screen.RightButton = new GameObject("Right");
+		ExperimentSwitchingContainer sw = Make<ExperimentSwitchingContainer>("Switch", t);
+		GuiScreenExperimentResult detail = Make<GuiScreenExperimentResult>("Detail", sw.transform);
+		detail.nameLabel = Make<UILabel>("Name", detail.transform);
+		detail.timeLabel = Make<UILabel>("Time", detail.transform);
+		detail.resultSprite = Make<UISprite>("Sprite", detail.transform);
+		sw.ExperimentDetail = detail;
+		sw.GeneralScreen = Make<Gui>("General", sw.transform);
+		sw.Recipes = Make<GuiContainerCraftingRecipesExp>("Recipes", sw.transform);
+		sw.Recipes.RecipeLabels = new[] { Make<UILabel>("Recipe0", sw.Recipes.transform) };
+		sw.Guis = new Gui[] { sw.GeneralScreen, sw.Recipes, detail };
+		sw.slots = slots;
+		sw.BottomAnchorGui = Make<DownPannel>("Bottom", t);
+		sw.BottomAnchorGui.button = new GameObject("Handle");
+		sw.BottomTable = new GameObject("BottomTable");
+		sw.tabs = Make<TabContainer>("Tabs", t);
+		slots.SwitchingContainer = sw;
+		screen.SwitchingContainer = sw;
+		screen.cheatContent = new GameObject("Cheat");
+		screen.gameObject.SetActive(true);
+		screen.InitialiseObject();
+		screen.Show();
+		return screen;
+	}
+
+	public static void Tap(Component c)
+	{
+		c.gameObject.SendMessage("OnPress", true);
+		c.gameObject.SendMessage("OnPress", false);
+		c.gameObject.SendMessage("OnClick");
+	}
+
+	public static void Frames(int count)
+	{
+		for (int i = 0; i < count; i++) Engine.Step(0.1f);
+	}
+}
+
+public class ItemsJobTests
+{
+	[Fact]
+	public void InventoryKeepsSessionAndFreeSlotRuleAndLoadsAgain()
+	{
+		Engine.Reset();
+		ItemsScene.Catalogue();
+		InGameSerializedSingleton<InventoryControler>.Instance.maxItemTypes = 2;
+		InventoryOfItems inv = InventoryOfItems.Instance;
+		List<string> changes = new List<string>();
+		inv.OnItemAmountChanged += (item, amount, change) => changes.Add(item + ":" + amount + ":" + change);
+		inv.Add("Coal", 2, true);
+		inv.registerItem("Wood");
+		inv.AddSession("Coal", 3);
+		inv.AddSession("Iron ore", 1);
+		inv.AddSession("Stone", 4);
+		inv.AddSession("Cloth", -1);
+		Assert.Equal(5, inv.getCumulativeAmount("Coal"));
+		inv.SaveSession();
+		Assert.Equal(new[] { "Coal:2:2", "Coal:5:3", "Iron ore:1:1" }, changes);
+		Assert.Equal(0, inv.GetAmount("Stone"));
+		Assert.Empty(inv.GetSessionTakenItems());
+		Assert.Equal(2, inv.itemsTypeCount);
+		Assert.False(InGameSerializedSingleton<InventoryControler>.Instance.haveFreeSlot());
+		Engine.Reset();
+		InventoryOfItems again = InventoryOfItems.Instance;
+		Assert.NotSame(inv, again);
+		Assert.Equal(5, again.GetAmount("Coal"));
+		Assert.Equal(1, again.GetAmount("Iron ore"));
+		Assert.True(again.anyContained("Wood"));
+		Assert.Equal(new List<string> { "Coal", "Iron ore" }, again.GetAllOwnedItems());
+	}
+
+	[Fact]
+	public void CatalogueItemsGiveSpritesCostsOrderAndRecipeMatches()
+	{
+		Engine.Reset();
+		ResourcesManager rm = ItemsScene.Catalogue();
+		InventoryItemIngredient ruby = rm.getIngredientByName("Ruby"), iron = rm.getIngredientByName("Iron ore"), coal = rm.getIngredientByName("Coal");
+		Assert.Equal(6, ruby.getCost);
+		Assert.Equal(SpecialInvetory.Instance.DiamondItem, ruby.costSprite);
+		Assert.Equal(40, iron.getCost);
+		Assert.Equal(SpecialInvetory.Instance.CoinItem, iron.costSprite);
+		Assert.Equal("ruby", ruby.SpriteName);
+		Assert.Equal("Iron ore", iron.SpriteName);
+		Assert.Equal("ingredient", coal.SpriteName);
+		Assert.Equal(string.Empty, coal.Description);
+		Assert.True(coal.CompareTo(iron) < 0);
+		Assert.Equal(1, iron.CompareTo((object)InventoryItem.nullInventoryItem));
+		Assert.Equal(-1, InventoryItem.nullInventoryItem.CompareTo((object)iron));
+		Assert.Equal("Item Ruby (InventoryItemIngredient)", ruby.ToString());
+		Assert.True(rm.getRecipeByName("Basic Clothes").isFromIngredient("Leather", "Cloth"));
+		Assert.False(rm.getRecipeByName("Golden crown").isFromIngredient("Gold nugget", "Iron ore"));
+		Assert.Equal("SPECIAL recipe Crystal pickaxe: Gold nugget + Silver ore + Crystals => Crystal pickaxe ", rm.getRecipeByName("Crystal pickaxe").ToString());
+		Assert.Equal("Recipe: Old lantern = Iron ore + Coal=>Old lantern", rm.getRecipeByName("Old lantern").ToString());
+	}
+
+	[Fact]
+	public void CatalogueLoadsTheShippedTables()
+	{
+		Engine.Reset();
+		ResourcesManager rm = ItemsScene.Catalogue();
+		Assert.Equal(9, rm.getIngredientCount());
+		Assert.Equal(11, rm.getEquipmentsCoun());
+		Assert.Equal("Basic Clothes", rm.getRecipeForIngredients("Leather", "Cloth").name);
+		Assert.Null(rm.getRecipeForIngredients("Gold nugget", "Silver ore"));
+		Assert.Equal(2, rm.specialRecipes.Count);
+		InventoryItemSpecialRecipe crown = (InventoryItemSpecialRecipe)rm.getRecipeByName("Golden crown");
+		Assert.Equal("Ruby", (string)crown.item3);
+		Assert.Null((string)((InventoryItemSpecialRecipe)rm.getRecipeByName("Crystal pickaxe")).item3);
+		Assert.Equal(3600f, (float)crown.ExperimentTime);
+		Assert.Equal(1800f, (float)crown.CraftingTimeSeconds);
+		InventoryItemEquipment helmet = rm.getEquipmentByName("Basic helmet");
+		Assert.Equal(EquipmentInventory.CATEGORIES.HELMET, helmet.Category);
+		Assert.Equal(0, (int)helmet.LevelLimit);
+		Assert.Equal(3, rm.helmetCount);
+		Assert.Equal("basic-helmet", rm.getHelmetSpriteForGiver(3));
+		Assert.Equal("helmet", rm.getHelmetSpriteForGiver(8));
+		Assert.Equal(3, rm.maxNeededForIngredient("Gold nugget"));
+		Assert.Equal("Worker´s clothes", rm.getRecipeForIngredients("Coal", "Cloth").result);
+	}
+
+	[Fact]
+	public void RandomIngredientEquipmentAndSpecialRecipeComeFromWhatIsReachable()
+	{
+		Engine.Reset();
+		ResourcesManager rm = ItemsScene.Catalogue();
+		rm.greatThenLevelCurve = new AnimationCurve(new Keyframe(0, -1), new Keyframe(1, -1));
+		rm.lessThenLevelCurve = new AnimationCurve(new Keyframe(0, -1), new Keyframe(1, -1));
+		InventoryOfItems.Instance.registerItem("Gold nugget");
+		for (int i = 0; i < 5; i++) Assert.Equal("Gold nugget", rm.getRandomIngredient(1).inventoryItem.name);
+		InGameSerializedSingleton<LevelManager>.Instance.CurrentLevel = 0;
+		List<string> blacklisted = new List<string> { "Basic Clothes", "Basic helmet", "Wooden helmet", "Child´s ring" };
+		for (int i = 0; i < 5; i++) Assert.Equal("Basic pickaxe", rm.getRandomAvailableEquipment(blacklisted).inventoryItem.name);
+		Assert.False(rm.haveAnySpecialRecipe(0));
+		InventoryOfRecipes.Instance.Add("Golden crown", 1, true);
+		Assert.True(rm.haveAnySpecialRecipe(8));
+		Assert.Equal("Crystal pickaxe", rm.getRandomSpecialRecipe(8));
+	}
+
+	[Fact]
+	public void DimensionedRecipeCraftsFromItsDimensionIntoAFreeSlot()
+	{
+		Engine.Reset();
+		ItemsScene.Catalogue();
+		DimensionedRecipe recipe = DimensionedRecipe.getTmpForName("D3-Basic helmet");
+		Assert.Equal(3, recipe.myDimension);
+		Assert.Equal("D3-Basic helmet", recipe.inventoryName);
+		Assert.Equal(8, recipe.HealthModifier);
+		Assert.Equal(20, recipe.LevelLimit);
+		Assert.Equal(20, recipe.repairCoins);
+		Assert.Equal("Basic helmet D3", recipe.resultIngameName);
+		Assert.Equal(0, recipe.getRecipeCategory());
+		InventoryOfItems.Instance.Add("Iron ore", 5, true);
+		InventoryOfItems.Instance.Add("D3-Leather", 1, true);
+		Assert.False(recipe.CanBeCrafted());
+		InventoryOfItems.Instance.Add("D3-Iron ore", 1, true);
+		Assert.True(recipe.CanBeCrafted());
+		ItemsScene.Experiments.slots[0] = new ExperimentProgressManager.ExperimentData { recipeName = "Wood", endTime = DateTime.Now.AddHours(1) };
+		InventoryOfRecipes.Instance.Add("D3-Basic helmet", 1, true);
+		recipe.Craft();
+		ExperimentProgressManager.ExperimentData crafted = ItemsScene.Experiments.getExperimentData(1);
+		Assert.Equal("D3-Basic helmet", crafted.recipeName);
+		Assert.Equal(3, crafted.equipmentResult.dimension);
+		Assert.Equal(0, InventoryOfItems.Instance.GetAmount("D3-Iron ore"));
+		Assert.Equal(5, InventoryOfItems.Instance.GetAmount("Iron ore"));
+		Assert.Equal(0, ItemsScene.Experiments.getFirstId());
+	}
+
+	[Fact]
+	public void CraftingScreenTriesANewPairCraftsAKnownOneAndReportsMissingIngredients()
+	{
+		Engine.Reset();
+		ItemsScene.Catalogue();
+		InventoryOfItems.Instance.Add("Cloth", 3, true);
+		InventoryOfItems.Instance.Add("Leather", 1, true);
+		InventoryOfItems.Instance.Add("Coal", 1, true);
+		ExperimentScreen screen = ItemsScene.CraftingScreen();
+		ExperimentInvetoryItem[] items = screen.GuiContainer_ExperimentTablesInstance.GetComponentsInChildren<ExperimentInvetoryItem>(true);
+		Assert.Equal(new[] { "Cloth", "Coal", "Leather" }, Array.ConvertAll(items, i => i.TypedContent == null ? null : i.TypedContent.inventoryName)[0..3]);
+		Assert.False(items[3].gameObject.activeSelf);
+
+		ItemsScene.Tap(items[0].ButtonCollider);
+		ItemsScene.Tap(items[2].ButtonCollider);
+		ItemsScene.Frames(10);
+		Assert.Equal("TRY", screen.TryItLabel.text);
+		Assert.True(screen.TryItButtonCollider.enabled);
+		ItemsScene.Tap(screen.TryItButtonCollider);
+		Assert.Equal("Basic Clothes", ItemsScene.Experiments.getExperimentData(0).recipeName);
+		Assert.Null(ItemsScene.Experiments.getExperimentData(0).equipmentResult);
+		Assert.Same(screen.SwitchingContainer.ExperimentDetail, screen.SwitchingContainer.CurrentGui);
+		Assert.True(screen.CraftingSlotsGui.Slots[0].selectedMark.activeSelf);
+		Assert.Null(screen.ingredient1.TypedContent);
+		Assert.True(items[0].ButtonCollider.enabled);
+		Assert.Equal(0, screen.itemsInPosition);
+
+		InventoryOfRecipes.Instance.Add("Basic Clothes", 1, true);
+		ItemsScene.Tap(items[2].ButtonCollider);
+		ItemsScene.Tap(items[0].ButtonCollider);
+		ItemsScene.Frames(10);
+		Assert.Equal("CRAFT", screen.TryItLabel.text);
+		Assert.Equal("1 / 1", screen.ingredient1.UILabelCounter.text);
+		Assert.Equal("3 / 2", screen.ingredient2.UILabelCounter.text);
+		ItemsScene.Tap(screen.TryItButtonCollider);
+		Assert.Equal("Basic Clothes", ItemsScene.Experiments.getExperimentData(1).equipmentResult.itemName);
+		Assert.Equal(1, InventoryOfItems.Instance.GetAmount("Cloth"));
+		Assert.Equal(0, InventoryOfItems.Instance.GetAmount("Leather"));
+
+		InventoryOfRecipes.Instance.Add("Worker´s clothes", 1, true);
+		ItemsScene.Tap(items[0].ButtonCollider);
+		ItemsScene.Tap(items[1].ButtonCollider);
+		ItemsScene.Frames(10);
+		Assert.Equal(DialogGui.red, screen.ingredient1.UILabelCounter.color);
+		ItemsScene.Tap(screen.TryItButtonCollider);
+		Assert.True(DialogGui.Instance.IsShowed);
+		Assert.Equal("You need more ingredients to craft Worker´s clothes.", DialogGui.Instance.textLabel.text);
+		Assert.False(ItemsScene.Experiments.inUse(2));
+
+		ItemsScene.Tap(screen.RightButton.transform);
+		Assert.Equal(1, screen.GuiContainer_ExperimentTablesInstance.CurrentTableIndex);
+		Assert.Equal("page-on", screen.GuiContainer_ExperimentTablesInstance.pager.pages[1].spriteName);
+	}
+
+	[Fact]
+	public void EquipmentSaveDataKeepsSixCategoryListsAndLoadsAgain()
+	{
+		Engine.Reset();
+		ResourcesManager rm = ItemsScene.Catalogue();
+		SerializableEquipmentDataObject data = EquipmentInventory.Instance.data;
+		Assert.Equal(6, data.Inventories.Count);
+		EquipmentItemData ring = data.Add(rm.getEquipmentByName("Cheap ring"), EquipmentItemData.EquipmentGenerateType.found, 2);
+		EquipmentItemData helmet = data.Add(rm.getEquipmentByName("Basic helmet"), EquipmentItemData.EquipmentGenerateType.crafted, 1);
+		Assert.Same(ring, data.Inventories[(int)EquipmentInventory.CATEGORIES.RING][0]);
+		data.Remove(helmet, EquipmentInventory.CATEGORIES.RING);
+		Assert.Single(data.Inventories[(int)EquipmentInventory.CATEGORIES.RING]);
+		data.Remove(helmet);
+		Assert.Empty(data.Inventories[(int)EquipmentInventory.CATEGORIES.HELMET]);
+		data.EquippedItems[(int)EquipmentInventory.CATEGORIES.RING] = 0;
+		data.sellItems = 3;
+		EquipmentInventory.Instance.SaveImmediately();
+		Engine.Reset();
+		ItemsScene.Catalogue(true);
+		SerializableEquipmentDataObject loaded = EquipmentInventory.Instance.data;
+		Assert.NotSame(data, loaded);
+		EquipmentItemData ringAgain = loaded.Inventories[(int)EquipmentInventory.CATEGORIES.RING][0];
+		Assert.Equal("Cheap ring", ringAgain.itemName);
+		Assert.Equal(2, ringAgain.dimension);
+		Assert.Equal(EquipmentItemData.EquipmentGenerateType.found, ringAgain.source);
+		Assert.Equal(3, (int)loaded.sellItems);
+		Assert.Equal(-1, loaded.EquippedItems[0]);
+		Assert.Equal(DateTime.MinValue, loaded.lastGiftDay);
+		Assert.Equal("ring", EquipmentInventory.Instance.getSpriteNameForCategory(EquipmentInventory.CATEGORIES.RING));
+	}
+}
+
+public class ItemsRuleTests
+{
+	[Fact]
+	public void DimensionedIdsRoundTripAndValuesGrowWithDimension()
+	{
+		Assert.Equal("Sword", InventoryControler.getDimensionedID("Sword", 1));
+		Assert.Equal("D3-Sword", InventoryControler.getDimensionedID("Sword", 3));
+		Assert.Equal("Sword", InventoryControler.getBaseNameForFull("D3-Sword"));
+		Assert.Equal("D-Sword", InventoryControler.getBaseNameForFull("D-Sword"));
+		Assert.Equal("D3Sword", InventoryControler.getBaseNameForFull("D3Sword"));
+		Assert.Equal("Sword", InventoryControler.getNameByDimension("Sword", 1));
+		Assert.Equal(4, EquipmentItemData.recomputeHealt(4, 1, 0));
+		Assert.Equal(6, EquipmentItemData.recomputeMagic(4, 2, 0));
+		Assert.Equal(1800f, EquipmentItemData.recomputeCost(900, 3));
+		Assert.Equal(5, EquipmentItemData.recomputeLevelRequirement(5, 1));
+		Assert.Equal(15, EquipmentItemData.recomputeLevelRequirement(5, 2));
+	}
+
+	[Fact]
+	public void RecipesOfMixedDimensionsAreInvalidAndSortByDimensionThenStrength()
+	{
+		Engine.Reset();
+		ResourcesManager rm = ItemsScene.Catalogue();
+		DimensionedRecipe mixed = new DimensionedRecipe();
+		mixed.loadFromIngredients(DimensionedInventoryItem.createFromItem(rm.getIngredientByName("Cloth"), 1), DimensionedInventoryItem.createFromItem(rm.getIngredientByName("Leather"), 2));
+		Assert.False(mixed.isValid);
+		Assert.Same(DimensionedInventoryItem.createFromItem(rm.getIngredientByName("Cloth"), 2), DimensionedInventoryItem.createFromItem(rm.getIngredientByName("Cloth"), 2));
+		List<DimensionedRecipe> recipes = new List<DimensionedRecipe>();
+		foreach (string name in new[] { "Basic helmet", "Nothing", "D2-Child´s ring", "Worker´s clothes" })
+		{
+			DimensionedRecipe r = new DimensionedRecipe();
+			r.loadFromName(name);
+			recipes.Add(r);
+		}
+		recipes.Sort();
+		Assert.Equal(new[] { "D2-Child´s ring", "Worker´s clothes", "Basic helmet" }, recipes.GetRange(0, 3).ConvertAll(r => r.inventoryName));
+		Assert.False(recipes[3].isValid);
+	}
+
+	[Fact]
+	public void ExperimentEndMakesTheRecipeKnownAndCraftingEndAddsTheItem()
+	{
+		Engine.Reset();
+		ItemsScene.Catalogue();
+		ExperimentProgressManager exp = ItemsScene.Experiments;
+		DimensionedRecipe recipe = DimensionedRecipe.getTmpForName("Old lantern");
+		Assert.True(exp.startExperiment(recipe, 0));
+		Assert.True(exp.experimenting("Old lantern"));
+		Assert.False(exp.startExperiment(recipe, 1));
+		Assert.False(InventoryOfRecipes.Instance.canGenerate("Old lantern"));
+		exp.slots[0].endTime = DateTime.Now.AddSeconds(-1);
+		Engine.Step(0.1f);
+		Assert.False(exp.inUse(0));
+		Assert.Equal(1, InventoryOfRecipes.Instance.GetAmount("Old lantern"));
+		Assert.False(exp.startExperiment(recipe, 0));
+		InventoryOfItems.Instance.Add("Iron ore", 1, true);
+		InventoryOfItems.Instance.Add("Coal", 2, true);
+		Assert.True(exp.startExperiment(recipe, 2));
+		exp.slots[2].endTime = DateTime.Now.AddSeconds(-1);
+		Engine.Step(0.1f);
+		Assert.Equal("Old lantern", EquipmentInventory.Instance.data.Inventories[(int)EquipmentInventory.CATEGORIES.LANTERN][0].itemName);
+	}
+
+	[Fact]
+	public void EquippedItemsGiveEffectsAndAttributes()
+	{
+		Engine.Reset();
+		ResourcesManager rm = ItemsScene.Catalogue();
+		SerializableEquipmentDataObject data = EquipmentInventory.Instance.data;
+		foreach (string name in new[] { "Cheap necklace", "Golden crown", "Cheap ring" })
+		{
+			EquipmentItemData item = data.Add(rm.getEquipmentByName(name), EquipmentItemData.EquipmentGenerateType.found, 2);
+			data.EquippedItems[(int)item.Category] = 0;
+		}
+		AttributeManager.Instance.setMinerAttributesForStartGame();
+		EquipmentInventory.ItemsEffects effects = EquipmentInventory.Instance.getCachedItemsEffects();
+		Assert.True(effects.doubledPoisonImunity);
+		Assert.True(effects.bombShiels);
+		Assert.Equal(0.5f, EquipmentInventory.Instance.getDamageMult(false, "Enemy"));
+		EquipmentInventory.Instance.removeBombShield();
+		Assert.False(EquipmentInventory.Instance.getCachedItemsEffects().bombShiels);
+		Assert.Equal(24, AttributeManager.Instance.health);
+		Assert.Equal(20, AttributeManager.Instance.magic);
+	}
+
+	[Fact]
+	public void TooFewCrystalsOpensTheDialog()
+	{
+		Engine.Reset();
+		ItemsScene.Catalogue();
+		SpecialInvetory.Instance.Add(SpecialInvetory.Instance.DiamondItem, 4, true);
+		Assert.True(SpecialInvetory.Instance.canPayCrystals(4, true));
+		Assert.False(SpecialInvetory.Instance.canPayCrystals(5, false));
+		Assert.False(DialogGui.Instance.IsShowed);
+		Assert.False(SpecialInvetory.Instance.canPayCrystals(5, true));
+		Assert.Equal("You need 5 crystals.", DialogGui.Instance.textLabel.text);
+	}
+}
