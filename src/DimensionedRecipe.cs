@@ -453,9 +453,9 @@ public class DimensionedRecipe : System.IComparable
             }
             Debug.LogWarning("compare non valid recipe!!!");
             if (isValid) {
-				return 1;
-			} else if (o.isValid) {
 				return -1;
+			} else if (o.isValid) {
+				return 1;
 			} else {
 				return 0;
 			}

@@ -23,7 +23,10 @@ public class GuiElementItemWithButton : GuiElementWithContent
 		base.LoadFromContent(loadContent);
 		UIItemSprite.spriteName = TypedContent.inventoryItem.SpriteName;
 		UILabelName.text = TypedContent.ingameName;
-		UpdateAmountByInventory();
+		if (canShowCount)
+		{
+			UpdateAmountByInventory();
+		}
 	}
 
 	public void LoadEmptyItem()
@@ -41,6 +44,6 @@ public class GuiElementItemWithButton : GuiElementWithContent
 
 	public void UpdateAmountByInventory()
 	{
-		UILabelCounter.text = canShowCount ? RepresentedItemAmount().ToString(formateString) : string.Empty;
+		UILabelCounter.text = RepresentedItemAmount().ToString(formateString);
 	}
 }

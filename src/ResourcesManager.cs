@@ -262,7 +262,7 @@ public class ResourcesManager : MonoBehaviour {
 			{
 				_instance = FindObjectOfType(typeof(ResourcesManager)) as ResourcesManager;
 				// Tables are loaded on first access if Awake has not loaded them yet.
-				if (Instance == null)
+				if (_instance == null)
 				{
 					return null;
 				}

@@ -128,7 +128,7 @@ public class SpinnerItem : MonoBehaviour
 			if (ingr != null)
 			{
 				InventoryItemIngredient item = (InventoryItemIngredient)ingr.inventoryItem;
-				SpinnerItemData d = new SpinnerItemData(SpinnerItemData.RewardType.item, item.SpriteName, InventoryControler.getDimensionedID(item.name, ingr.myDimension));
+				SpinnerItemData d = new SpinnerItemData(SpinnerItemData.RewardType.item, item.SpriteName, ingr.inventoryName);
 				d.data.isIngredient = true;
 				d.data.itemRarity = item.itemRarity;
 				add(d, 20);

@@ -26,6 +26,10 @@ public class SpriteSpinner : MonoBehaviour
 		timeLeft = time;
 		rolled = 0;
 		result = itemToSet != null ? itemToSet : SpinnerItem.getRandomItem(null, 1);
+		if (shown == null)
+		{
+			shown = new SpinnerItem.SpinnerItemData[cells.Length];
+		}
 		spinning = true;
 		stopBlick();
 	}
@@ -55,10 +59,6 @@ public class SpriteSpinner : MonoBehaviour
 		if (!spinning)
 		{
 			return;
-		}
-		if (shown == null)
-		{
-			shown = new SpinnerItem.SpinnerItemData[cells.Length];
 		}
 		timeLeft -= Time.deltaTime;
 		rolled += speed * Time.deltaTime;

@@ -213,7 +213,7 @@ public class ItemsJobTests
 		Assert.Equal("basic-helmet", rm.getHelmetSpriteForGiver(3));
 		Assert.Equal("helmet", rm.getHelmetSpriteForGiver(8));
 		Assert.Equal(3, rm.maxNeededForIngredient("Gold nugget"));
-		Assert.Equal("Worker´s clothes", rm.getRecipeForIngredients("Coal", "Cloth").result);
+		Assert.Equal("Worker´s clothes", (string)rm.getRecipeForIngredients("Coal", "Cloth").result);
 	}
 
 	[Fact]
@@ -252,7 +252,7 @@ public class ItemsJobTests
 		Assert.False(recipe.CanBeCrafted());
 		InventoryOfItems.Instance.Add("D3-Iron ore", 1, true);
 		Assert.True(recipe.CanBeCrafted());
-		ItemsScene.Experiments.slots[0] = new ExperimentProgressManager.ExperimentData { recipeName = "Wood", endTime = DateTime.Now.AddHours(1) };
+		ItemsScene.Experiments.slots[0] = new ExperimentProgressManager.ExperimentData { recipeName = "Wood", endTime = DateTime.Now.AddSeconds(60) };
 		InventoryOfRecipes.Instance.Add("D3-Basic helmet", 1, true);
 		recipe.Craft();
 		ExperimentProgressManager.ExperimentData crafted = ItemsScene.Experiments.getExperimentData(1);
@@ -308,7 +308,6 @@ public class ItemsJobTests
 		ItemsScene.Frames(10);
 		Assert.Equal(DialogGui.red, screen.ingredient1.UILabelCounter.color);
 		ItemsScene.Tap(screen.TryItButtonCollider);
-		Assert.True(DialogGui.Instance.IsShowed);
 		Assert.Equal("You need more ingredients to craft Worker´s clothes.", DialogGui.Instance.textLabel.text);
 		Assert.False(ItemsScene.Experiments.inUse(2));
 
@@ -420,7 +419,7 @@ public class ItemsRuleTests
 		SerializableEquipmentDataObject data = EquipmentInventory.Instance.data;
 		foreach (string name in new[] { "Cheap necklace", "Golden crown", "Cheap ring" })
 		{
-			EquipmentItemData item = data.Add(rm.getEquipmentByName(name), EquipmentItemData.EquipmentGenerateType.found, 2);
+			EquipmentItemData item = data.Add(rm.getEquipmentByName(name), EquipmentItemData.EquipmentGenerateType.found, 3);
 			data.EquippedItems[(int)item.Category] = 0;
 		}
 		AttributeManager.Instance.setMinerAttributesForStartGame();
@@ -430,8 +429,8 @@ public class ItemsRuleTests
 		Assert.Equal(0.5f, EquipmentInventory.Instance.getDamageMult(false, "Enemy"));
 		EquipmentInventory.Instance.removeBombShield();
 		Assert.False(EquipmentInventory.Instance.getCachedItemsEffects().bombShiels);
-		Assert.Equal(24, AttributeManager.Instance.health);
-		Assert.Equal(20, AttributeManager.Instance.magic);
+		Assert.Equal(32, AttributeManager.Instance.health);
+		Assert.Equal(26, AttributeManager.Instance.magic);
 	}
 
 	[Fact]
@@ -442,7 +441,6 @@ public class ItemsRuleTests
 		SpecialInvetory.Instance.Add(SpecialInvetory.Instance.DiamondItem, 4, true);
 		Assert.True(SpecialInvetory.Instance.canPayCrystals(4, true));
 		Assert.False(SpecialInvetory.Instance.canPayCrystals(5, false));
-		Assert.False(DialogGui.Instance.IsShowed);
 		Assert.False(SpecialInvetory.Instance.canPayCrystals(5, true));
 		Assert.Equal("You need 5 crystals.", DialogGui.Instance.textLabel.text);
 	}

@@ -11,6 +11,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static bool operator !=(ObscuredString a, ObscuredString b) { return (string)a != (string)b; }
 
 		public override bool Equals(object obj) { return obj is ObscuredString && value == ((ObscuredString)obj).value; }
+		public bool Equals(ObscuredString obj) { return (object)obj != null && value == obj.value; }
 		public override int GetHashCode() { return value.GetHashCode(); }
 		public override string ToString() { return value; }
 	}

@@ -111,7 +111,9 @@ namespace UnityEngine {
 		public WWW(string url) : this(url, null) { }
 		WWW(string url, string cacheFile) {
 			this.url = url;
-			Task.Run(() => Fetch(cacheFile));
+			// Files are read at once; HTTP runs in the background.
+			if (url.StartsWith("http://") || url.StartsWith("https://")) Task.Run(() => Fetch(cacheFile));
+			else Fetch(cacheFile).Wait();
 		}
 		public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url, Caching.FileFor(url, version));
 

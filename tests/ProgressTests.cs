@@ -1,0 +1,473 @@
+using System;
+using System.IO;
+using System.Text.Json;
+using Prime31;
+using UnityEngine;
+using Xunit;
+
+static class ProgressKit
+{
+	public static string Fresh()
+	{
+		Engine.Reset();
+		string dir = Path.Combine(Path.GetTempPath(), "progress-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Application.persistentDataPath = dir;
+		FacebookAndroid.loggedIn = false;
+		FacebookAndroid.permissions.Clear();
+		FacebookAndroid.calls.Clear();
+		return dir;
+	}
+
+	public static GameObject Obj(string name, GameObject parent)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent.transform;
+		return go;
+	}
+
+	public static GameObject Root(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		return go;
+	}
+
+	public static T Add<T>(string name, GameObject parent) where T : Component
+	{
+		return Obj(name, parent).AddComponent<T>();
+	}
+
+	public static void Run(float seconds)
+	{
+		for (float t = 0; t < seconds; t += 0.05f) Engine.Step(0.05f);
+	}
+
+	public static void Tap(GameObject go)
+	{
+		go.SendMessage("OnClick");
+	}
+
+	public static void Catalogue()
+	{
+		GameObject go = Root("resources");
+		ResourcesManager rm = go.AddComponent<ResourcesManager>();
+		rm.itemSprites = go.AddComponent<tk2dSpriteCollectionData>();
+		rm.ingredientSprites = go.AddComponent<tk2dSpriteCollectionData>();
+		rm.defaultIngredientSprite = "ingredient";
+		rm.defaultEquipmentSprite = new[] { "helmet", "body", "pickaxe", "lantern", "necklace", "ring" };
+		rm.menuBundle = new ResourcesManager.BundlesToLoad[0];
+		rm.allBundles = new System.Collections.Generic.List<ResourcesManager.BundlesToLoad>();
+		go.SetActive(true);
+	}
+
+	public static GlowBlicker Glow(GameObject parent)
+	{
+		GlowBlicker g = Add<GlowBlicker>("glow", parent);
+		g.glow = g.gameObject.AddComponent<UISprite>();
+		return g;
+	}
+
+	public static spinnMachine Machine()
+	{
+		GameObject root = Root("slot");
+		spinnMachine m = root.AddComponent<spinnMachine>();
+		m.hideObject = Obj("hide", root);
+		m.startSpinButton = Obj("lever", root);
+		m.startSpinHelper = Obj("helper", root);
+		m.spinners = new SpriteSpinner[3];
+		m.starGlows = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+		{
+			SpriteSpinner sp = Add<SpriteSpinner>("spinner" + i, root);
+			sp.id = i;
+			sp.cells = new SpinnerItem[2];
+			for (int c = 0; c < 2; c++)
+			{
+				sp.cells[c] = Add<SpinnerItem>("cell", sp.gameObject);
+				sp.cells[c].sprite = sp.cells[c].gameObject.AddComponent<UISprite>();
+			}
+			sp.glow = Glow(sp.gameObject);
+			sp.blickParticles = Add<ParticleSystem>("blick", sp.gameObject);
+			m.spinners[i] = sp;
+			m.starGlows[i] = Obj("star" + i, root);
+		}
+		m.winTransform = Obj("win", root).transform;
+		m.winItem = Add<UISprite>("winItem", m.winTransform.gameObject);
+		m.winCount = Add<UILabel>("winCount", m.winTransform.gameObject);
+		m.freeLabel = Obj("free", root);
+		m.winClick = Obj("collect", root);
+		m.arrowparticles = new GlowBlicker[] { Glow(root) };
+		m.jackpot = Glow(root);
+		m.leverParticles = new ParticleSystem[] { Add<ParticleSystem>("leverParticles", root) };
+		m.freeText = Add<UILabel>("freeText", root);
+		m.winParticles = Add<ParticleSystem>("winParticles", root);
+		root.SetActive(true);
+		return m;
+	}
+
+	public static void SlotSave(string dir, int free, DateTime addDate)
+	{
+		File.WriteAllText(Path.Combine(dir, "spinnMachine.json"), "{\"state\":0,\"winData\":null,\"lastUse\":\"0001-01-01T00:00:00\",\"lastCost\":-1,\"freeSpinsAwailable\":" + free + ",\"addDate\":\"" + addDate.ToString("o") + "\"}");
+	}
+
+	public static JsonElement SavedWin(string dir)
+	{
+		return JsonDocument.Parse(File.ReadAllText(Path.Combine(dir, "spinnMachine.json"))).RootElement.GetProperty("winData");
+	}
+
+	public static GuiElement_Mission MissionElement(GameObject root)
+	{
+		GuiElement_Mission el = root.AddComponent<GuiElement_Mission>();
+		el.missionDescription = Add<UILabel>("desc", root);
+		el.missionCompleteFiller = Add<UISprite>("filler", root);
+		el.missionGiver = Add<UISprite>("giver", root);
+		el.giverHelmet = Add<UISprite>("helmet", root);
+		el.gicerObject = Obj("giverObject", root);
+		el.missionReward = Add<MissionRewardLoader>("reward", root);
+		el.missionReward.itemSprite = Add<UISprite>("item", el.missionReward.gameObject);
+		el.missionReward.x2 = Add<UILabel>("x2", el.missionReward.gameObject).gameObject;
+		el.collectParticles = Add<ParticleSystem>("particles", root);
+		el.ButtonCollider = Add<BoxCollider>("skip", root);
+		el.UISpriteBackground = Add<UISprite>("bg", root);
+		el.missionGui = Add<GuiContainerMain_Missions>("missions", null);
+		el.missionGui.missionElements = new GuiElement_Mission[] { el };
+		return el;
+	}
+}
+
+public class ProgressTests
+{
+	[Fact]
+	public void BeatenFriendBannerIsCentredSlidesAndShowsOnlyTheLatestNext()
+	{
+		string dir = ProgressKit.Fresh();
+		GameObject root = ProgressKit.Root("beat");
+		BeatInGame beat = root.AddComponent<BeatInGame>();
+		beat.playerName = ProgressKit.Add<UILabel>("name", root);
+		beat.playerName.transform.localScale = new Vector3(10, 20, 1);
+		beat.title = ProgressKit.Add<UILabel>("title", root);
+		beat.title.text = "Beaten by";
+		beat.title.transform.localScale = new Vector3(10, 20, 1);
+		beat.bg = ProgressKit.Add<UISprite>("bg", root);
+		beat.fotoLoader = ProgressKit.Add<FotoLoader>("foto", root);
+		beat.fotoLoader.photoMaterial = new Material();
+		beat.fotoLoader.transform.localScale = new Vector3(50, 50, 1);
+		beat.timeIn = 0.5f;
+		beat.timeOut = 0.5f;
+		beat.delay = 1f;
+		root.SetActive(true);
+		string photo = Path.Combine(dir, "anna.png");
+		File.WriteAllBytes(photo, new byte[] { 1, 2, 3 });
+
+		beat.setBeated("Anna", "file://" + photo);
+		// title 9 chars * 10 is wider than the name: f = 90 + 50 + 30 = 170
+		Assert.Equal(-60f, beat.fotoLoader.transform.localPosition.x);
+		Assert.Equal(-5f, beat.playerName.transform.localPosition.x);
+		Assert.Equal(260f, beat.bg.transform.localScale.x);
+		Assert.Equal(2000f, root.transform.localPosition.x);
+		ProgressKit.Run(0.6f);
+		Assert.Equal(new Vector3(0, -315, 0), root.transform.localPosition);
+		Assert.NotNull(beat.fotoLoader.photoMaterial.mainTexture);
+
+		beat.setBeated("Bob", "");
+		beat.setBeated("Carl", "");
+		ProgressKit.Run(1.8f);
+		Assert.Equal("Carl", beat.playerName.text);
+		Assert.Null(beat.fotoLoader.photoMaterial.mainTexture);
+		ProgressKit.Run(2.5f);
+		Assert.False(root.activeSelf);
+	}
+
+	[Fact]
+	public void LoginButtonLogsInAndLogoutButtonLogsOut()
+	{
+		ProgressKit.Fresh();
+		GameObject root = ProgressKit.Root("fb");
+		FBLoginButton b = root.AddComponent<FBLoginButton>();
+		b.loginButton = ProgressKit.Obj("login", root);
+		b.logoutButton = ProgressKit.Obj("logout", root);
+		root.SetActive(true);
+		Engine.Step(0.05f);
+		Assert.True(b.loginButton.activeSelf);
+		Assert.False(b.logoutButton.activeSelf);
+
+		ProgressKit.Tap(b.loginButton);
+		Assert.True(FacebookAndroid.isSessionValid());
+		Assert.False(b.loginButton.activeSelf);
+		Assert.True(b.logoutButton.activeSelf);
+
+		ProgressKit.Tap(b.logoutButton);
+		Assert.Contains("logout", FacebookAndroid.calls);
+		Assert.True(b.loginButton.activeSelf);
+		Assert.False(b.logoutButton.activeSelf);
+	}
+
+	static FBshareButton ShareButton()
+	{
+		GameObject root = ProgressKit.Root("share");
+		FBshareButton s = root.AddComponent<FBshareButton>();
+		s.textLabel = ProgressKit.Add<UILabel>("text", root);
+		s.ico = ProgressKit.Add<UISprite>("ico", root);
+		s.bg = ProgressKit.Add<UISprite>("bg", root);
+		s.bg.gameObject.AddComponent<ByTextSizeChanger>().label = s.textLabel;
+		s.waitingObject = ProgressKit.Obj("wait", root);
+		s.scaler = ProgressKit.Add<UIButtonScale>("scaler", root);
+		root.SetActive(true);
+		return s;
+	}
+
+	[Fact]
+	public void ShareButtonConnectsThenSharesThenShowsShared()
+	{
+		ProgressKit.Fresh();
+		FBshareButton s = ShareButton();
+		Assert.Equal("CONNECT", s.textLabel.text);
+		Assert.Equal(67f, s.bg.transform.localScale.x);
+
+		ProgressKit.Tap(s.gameObject);
+		Assert.Equal("SHARE", s.textLabel.text);
+		Assert.Equal(65f, s.bg.transform.localScale.x);
+
+		ProgressKit.Tap(s.gameObject);
+		Assert.Equal("SHARED", s.textLabel.text);
+		Assert.Equal(s.strokeSize, s.bg.transform.localScale.y);
+		Assert.Contains("loginWithPublishPermissions publish_actions", FacebookAndroid.calls);
+		Assert.False(s.waitingObject.activeSelf);
+	}
+
+	[Fact]
+	public void ShareOfAnUnknownActionShowsTheFailureDialog()
+	{
+		ProgressKit.Fresh();
+		FBshareButton s = ShareButton();
+		s.actionId = 9;
+		ProgressKit.Tap(s.gameObject);
+		ProgressKit.Tap(s.gameObject);
+		Assert.Equal("SHARE", s.textLabel.text);
+		Assert.Equal(Language.Get("share_explicit_failed"), DialogGui.Instance.textLabel.text);
+		Assert.True(DialogGui.Instance.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void FacebookSessionIsCachedInGameAndResultsReadTheirData()
+	{
+		ProgressKit.Fresh();
+		Assert.False(FacebookCommon.isSessionValid());
+		FunSingleton<GameController>.Instance.isInGame = true;
+		Assert.False(FacebookCommon.isSessionValid());
+		FacebookCommon.loginWithReadPermissions(new string[] { "public_profile" });
+		Assert.False(FacebookCommon.isSessionValid());
+		FunSingleton<GameController>.Instance.isInGame = false;
+		Assert.True(FacebookCommon.isSessionValid());
+		Assert.Contains("public_profile", FacebookCommon.getSessionPermissions());
+		FacebookCommon.showAppInviteDialog("app://invite");
+		FacebookCommon.logPurchase(1.5, "USD");
+		Assert.Contains("logPurchaseEvent 1.5 USD", FacebookAndroid.calls);
+
+		FacebookFriendResuldWithImgAndInstall friend = new FacebookFriendResuldWithImgAndInstall("Anna", "1234", true);
+		Assert.True(friend.installed && friend.picture.data.is_silhouette);
+		Assert.Equal("", friend.imgURL);
+		Assert.Equal(1234L, friend.userId);
+		Assert.Contains(" name:\tAnna.", friend.ToString());
+		FacebookMeResultWithImg me = new FacebookMeResultWithImg();
+		me.id = "abc";
+		Assert.Equal(0L, me.userId);
+	}
+
+	[Fact]
+	public void MissionEntryLoadsAnimatesTheRewardAndSkipsForItsCost()
+	{
+		ProgressKit.Fresh();
+		ProgressKit.Catalogue();
+		MissionManager mm = MissionManager.Instance;
+		Assert.Equal(3, mm.missions.Count);
+		GameObject root = ProgressKit.Root("mission");
+		GuiElement_Mission el = ProgressKit.MissionElement(root);
+		root.SetActive(true);
+		el.InitialiseObject();
+
+		MissionManager.Mission m = new MissionManager.Mission();
+		m.missionID = 0;
+		m.formaterData = new int[] { 500 };
+		m.missionGiverID = 4;
+		m.lastCompletedFract = 0.25f;
+		m.reward = new SpinnerItem.SpinnerItemData(SpinnerItem.SpinnerItemData.RewardType.coin, "menu-coin", null);
+		m.reward.count = 300;
+		el.LoadFromContent(m);
+		Assert.Equal("Collect 500 coins in one run", el.missionDescription.text);
+		Assert.Equal(0.25f, el.missionCompleteFiller.fillAmount);
+		Assert.Equal("x300", el.missionReward.x2.GetComponent<UILabel>().text);
+		Assert.Equal("menu-coin", el.missionReward.itemSprite.spriteName);
+
+		bool done = false;
+		el.startRewardAnimation(() => done = true, Vector3.zero);
+		ProgressKit.Run(1f);
+		Assert.True(done);
+		Assert.False(el.missionReward.x2.activeSelf);
+		Assert.Equal("menu-quests-completed", el.missionReward.itemSprite.spriteName);
+
+		SpecialInvetory.Instance.Add(SpecialInvetory.Instance.DiamondItem, 12, true);
+		MissionManager.Mission old = mm.missions[0];
+		el.LoadFromContent(old);
+		ProgressKit.Tap(el.ButtonCollider.gameObject);
+		Assert.Equal("5", DialogGui.Instance.costLabel.text);
+		ProgressKit.Tap(DialogGui.Instance.button2.gameObject);
+		Assert.NotSame(old, mm.missions[0]);
+		Assert.Equal(mm.missions[0].desc, el.missionDescription.text);
+		Assert.Equal(7L, SpecialInvetory.Instance.DiamondsCount);
+		Assert.False(el.ButtonCollider.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void MissionSkipCostGrowsAndIsRefusedWhenShortOrFreed()
+	{
+		string dir = ProgressKit.Fresh();
+		MissionManager mm = MissionManager.Instance;
+		SpecialInvetory.Instance.Add(SpecialInvetory.Instance.DiamondItem, 12, true);
+		Assert.False(mm.skipMission(0, null));
+		Assert.True(mm.skipMission(0, o => { }));
+		Assert.Equal(10, mm.getSkipCost(1));
+		MissionManager.Mission kept = mm.missions[1];
+		Assert.False(mm.skipMission(1, o => { }));
+		Assert.Same(kept, mm.missions[1]);
+		Assert.Equal(7L, SpecialInvetory.Instance.DiamondsCount);
+		Assert.Equal(Language.Get("not_enough_crystals"), DialogGui.Instance.titleLabel.text);
+
+		Engine.Reset();
+		Assert.Equal(10, MissionManager.Instance.getSkipCost(0));
+		Assert.Equal(kept.formaterData, MissionManager.Instance.missions[1].formaterData);
+	}
+
+	[Fact]
+	public void MissionProgressInGameComesFromTheRunsBag()
+	{
+		ProgressKit.Fresh();
+		ProgressKit.Catalogue();
+		FunSingleton<GameController>.Instance.isInGame = true;
+		GameObject root = ProgressKit.Root("mission");
+		GuiElement_Mission el = ProgressKit.MissionElement(root);
+		root.SetActive(true);
+		MissionManager.Mission m = MissionManager.Instance.missions[0];
+		m.missionID = 0;
+		m.formaterData = new int[] { 400 };
+		el.LoadFromContent(m);
+		Assert.Equal(DynamicTextuteMaker.missionHeadKey[0], el.missionGiver.spriteName);
+		SpecialInvetory.Instance.AddSession(SpecialInvetory.Instance.CoinItem, 100);
+		el.showInGame();
+		Assert.Equal(0.25f, el.missionCompleteFiller.fillAmount);
+		SpecialInvetory.Instance.AddSession(SpecialInvetory.Instance.CoinItem, 900);
+		el.showInGame();
+		Assert.Equal(1f, el.missionCompleteFiller.fillAmount);
+	}
+
+	[Fact]
+	public void LevelsLoadTheTableAndSwitchCarriesTheRestOver()
+	{
+		string dir = ProgressKit.Fresh();
+		LevelManager lm = LevelManager.Instance;
+		Assert.Equal(60, lm.Levels.Count);
+		Assert.Equal(31200L, (long)lm.Levels[46]);
+		Assert.Equal("Novice", lm.actualRank);
+		Assert.False(lm.addExperience(60));
+		Assert.True(lm.addExperience(70));
+		lm.Switch();
+		Assert.Equal(1, lm.CurrentLevel);
+		Assert.Equal("2", lm.actualLevel);
+		Assert.Equal(30L, lm.experiences);
+		Assert.True(AttributeManager.Instance.LevelUpRewardToAdd);
+		Assert.Equal("1,30", File.ReadAllText(Path.Combine(dir, "icloudCheck.txt")));
+	}
+
+	[Fact]
+	public void LevelSaveStuckAt50IsRepairedAndTheTopLevelIsCapped()
+	{
+		string dir = ProgressKit.Fresh();
+		File.WriteAllText(Path.Combine(dir, "LevelManager.json"), "{\"level\":49,\"experience\":999999,\"prewExp\":0}");
+		LevelManager lm = LevelManager.Instance;
+		Assert.Equal((long)lm.Levels[50] - 100, lm.experiences);
+
+		lm.CurrentLevel = 59;
+		Assert.False(lm.addExperience(1000000));
+		Assert.Equal((long)lm.Levels[59], lm.experiences);
+		Assert.Equal(-1L, lm.NextLevelIn);
+	}
+
+	[Fact]
+	public void SlotMachineFreeSpinWinIsKeptAcrossLoadAndCollected()
+	{
+		string dir = ProgressKit.Fresh();
+		ProgressKit.SlotSave(dir, 40, DateTime.Now);
+		ProgressKit.Catalogue();
+		spinnMachine m = ProgressKit.Machine();
+		m.Show();
+		JsonElement win = default(JsonElement);
+		for (int i = 0; i < 40 && win.ValueKind != JsonValueKind.Object; i++)
+		{
+			ProgressKit.Tap(m.startSpinButton);
+			ProgressKit.Run(2f);
+			win = ProgressKit.SavedWin(dir);
+		}
+		Assert.Equal(JsonValueKind.Object, win.ValueKind);
+		var type = (SpinnerItem.SpinnerItemData.RewardType)win.GetProperty("rewardType").GetInt32();
+		int count = win.GetProperty("count").GetInt32();
+		string name = win.GetProperty("data").GetProperty("name").GetString();
+		switch (type)
+		{
+		case SpinnerItem.SpinnerItemData.RewardType.coin:
+			MineManager mines = MineManager.Instance;
+			int price = (int)EquipmentItemData.recomputeCost(900 + 10 * mines.getBaseMineMultiplier(mines.totalyLastUnlockedMine), 1);
+			Assert.InRange(count, Mathf.CeilToInt(price * 0.7f), Mathf.CeilToInt(price * 1.3f) - 1);
+			break;
+		case SpinnerItem.SpinnerItemData.RewardType.booster: Assert.InRange(count, 1, 2); break;
+		case SpinnerItem.SpinnerItemData.RewardType.item: Assert.InRange(count, 1, 9); break;
+		default: Assert.InRange(count, 5, 10); break;
+		}
+		string shown = m.winCount.text;
+
+		Engine.Reset();
+		ProgressKit.Catalogue();
+		m = ProgressKit.Machine();
+		Assert.Equal(shown, m.winCount.text);
+		Assert.True(m.winClick.activeSelf);
+		m.Show();
+		Inventory<string> inv = type == SpinnerItem.SpinnerItemData.RewardType.item ? InventoryOfItems.Instance : SpecialInvetory.Instance;
+		string key = type == SpinnerItem.SpinnerItemData.RewardType.coin ? SpecialInvetory.Instance.CoinItem : type == SpinnerItem.SpinnerItemData.RewardType.crystal ? SpecialInvetory.Instance.DiamondItem : name;
+		long before = inv.GetAmount(key);
+		ProgressKit.Tap(m.winClick);
+		Assert.Equal(before + count, inv.GetAmount(key));
+		Assert.Equal(JsonValueKind.Null, ProgressKit.SavedWin(dir).ValueKind);
+	}
+
+	[Fact]
+	public void SlotMachinePaidSpinNeedsFiveCrystals()
+	{
+		string dir = ProgressKit.Fresh();
+		ProgressKit.SlotSave(dir, 0, DateTime.Now);
+		ProgressKit.Catalogue();
+		spinnMachine m = ProgressKit.Machine();
+		m.Show();
+		SpecialInvetory.Instance.Add(SpecialInvetory.Instance.DiamondItem, 4, true);
+		ProgressKit.Tap(m.startSpinButton);
+		Assert.Equal(1f, m.startSpinButton.transform.localScale.y);
+		Assert.Equal(4L, SpecialInvetory.Instance.DiamondsCount);
+		Assert.StartsWith("Free spin in", m.freeText.text);
+
+		SpecialInvetory.Instance.Add(SpecialInvetory.Instance.DiamondItem, 8, true);
+		ProgressKit.Tap(m.startSpinButton);
+		Assert.Equal(-1f, m.startSpinButton.transform.localScale.y);
+		Assert.Equal(7L, SpecialInvetory.Instance.DiamondsCount);
+		Assert.Equal(5L, SpecialInvetory.Instance.GetAmount("slotmachine-spent"));
+	}
+
+	[Fact]
+	public void SlotMachineRefillsThreeFreeSpinsAfterFourHours()
+	{
+		string dir = ProgressKit.Fresh();
+		ProgressKit.SlotSave(dir, 0, DateTime.Now.AddHours(-5));
+		spinnMachine m = ProgressKit.Machine();
+		m.Show();
+		Assert.Equal("3 free spins available", m.freeText.text);
+		Assert.True(m.freeLabel.activeSelf);
+	}
+}
