@@ -5,20 +5,22 @@ public class MinerEquipmentSetter : MonoBehaviour
 {
 	public static string[] headSprites = new string[] {
 		"miner-head",
-		"miner-head-vampire",
+		"miner-head-girl",
 		"miner-head-alien",
 		"miner-head-skeleton",
+		"miner-head-vampire",
 		"miner-head-cat",
 		"miner-head-snowman",
 		"miner-head-elf",
-		"miner-head-viking"
+		"miner-head-giant"
 	};
 
 	public static Vector3[] headMove = new Vector3[] {
 		Vector3.zero,
-		new Vector3(0f, 2f, 0f),
+		Vector3.zero,
 		new Vector3(0f, -3f, 0f),
 		new Vector3(1f, -2f, 0f),
+		new Vector3(0f, 2f, 0f),
 		new Vector3(0f, -1f, 0f),
 		new Vector3(0f, -4f, 0f),
 		Vector3.zero,

@@ -1,0 +1,51 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+
+// The start: plays Unity's part. Builds the scene, then reads commands from standard input:
+// tap NAME, wait SECONDS, screen, quit.
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+		Scene.FreshSaves();
+		string storage = Environment.GetEnvironmentVariable("GAME_STORAGE");
+		if (!string.IsNullOrEmpty(storage)) ResourcesManager.baseStoragePath = storage;
+		Scene.Build();
+		Engine.Step(1f / 30f);
+		Console.WriteLine("ready: tap NAME, wait SECONDS, screen, quit");
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, 2);
+			string arg = words.Length > 1 ? words[1].Trim() : "";
+			switch (words[0])
+			{
+				case "tap":
+					GameObject go = GameObject.Find(arg);
+					if (go == null) Console.WriteLine("no active object named " + arg);
+					else
+					{
+						Scene.Tap(go);
+						Engine.Step(1f / 30f);
+					}
+					break;
+				case "wait":
+					float seconds;
+					if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) Scene.Run(seconds);
+					else Console.WriteLine("wait takes seconds");
+					break;
+				case "screen":
+					foreach (string shown in Scene.Screen()) Console.WriteLine(shown);
+					break;
+				case "quit":
+					return;
+				case "":
+					break;
+				default:
+					Console.WriteLine("unknown command: " + words[0]);
+					break;
+			}
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static partial class Scene
+{
+	public static void BuildFramework()
+	{
+	}
+}
