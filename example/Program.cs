@@ -8,9 +8,10 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
-		Scene.FreshSaves();
+		string saves = Scene.FreshSaves();
+		// Downloads come from this machine: GAME_STORAGE, else an empty local folder.
 		string storage = Environment.GetEnvironmentVariable("GAME_STORAGE");
-		if (!string.IsNullOrEmpty(storage)) ResourcesManager.baseStoragePath = storage;
+		ResourcesManager.baseStoragePath = string.IsNullOrEmpty(storage) ? System.IO.Path.Combine(saves, "storage") + "/" : storage;
 		Scene.Build();
 		Engine.Step(1f / 30f);
 		Console.WriteLine("ready: tap NAME, wait SECONDS, screen, quit");

@@ -1,8 +1,201 @@
 using UnityEngine;
 
+// The run: the miner digging down with its animator, clone, mouth and status icons, and the mine
+// below it with the enemies and pickups it meets as it goes.
 public static partial class Scene
 {
 	public static void BuildMiner()
 	{
+		MinerRig();
+		Transform mine = Child("Mine").transform;
+		Enemy spider = MineObject<Enemy>("Spider", mine, 0.5f, -3f);
+		spider.EnergyDecrease = 10f;
+		spider.poisonStreange = 4f;
+		spider.poisonTime = 3f;
+		MineFlower(mine, -0.5f, -7f);
+		MineTrail(mine, 6f, -5f);
+		MineSkull(mine, 3f, -11f);
+		MineObject<SlugSlime>("SlugSlime", mine, 0.5f, -15f);
+		MineBubble(mine, 0f, -19f);
+		MineObject<Sarcofag>("Sarcophagus", mine, 0.5f, -22f).EnergyDecrease = 10f;
+		MineObject<Mummy>("Mummy", mine, -0.5f, -24f).EnergyDecrease = 10f;
+		Enemy lava = MineObject<Enemy>("LavaBlob", mine, 0.5f, -33f);
+		lava.EnergyDecrease = 10f;
+		lava.fireTime = 10f;
+		lava.fireDemage = 10f;
+		MineRoot(mine, 0.5f, -38f, new Vector3(0f, 1.5f, 0f));
+		mine.gameObject.SetActive(true);
+	}
+
+	// The miner, its clone and the energy on the HUD (one of each in the scene).
+	public static Miner MinerRig()
+	{
+		Miner m = Object.FindObjectOfType<Miner>();
+		if (m != null) return m;
+		EnergyManagerWithBatteries energy = Make<EnergyManagerWithBatteries>("Hud");
+		energy.energyText = Make<UILabel>("Energy", energy.transform);
+		energy.gameObject.SetActive(true);
+		m = Make<Miner>("Miner");
+		Transform t = m.transform;
+		m.tag = "Miner";
+		m.gameObject.AddComponent<BoxCollider>();
+		m.baseSpeed = 2f;
+		MinerAnimator a = Make<MinerAnimator>("MinerBody", t);
+		m.MinerTransform = a.transform;
+		Transform body = a.transform;
+		a.lantern = MinerPart("Lantern", body, -1f, 0f);
+		a.lanternHand = MinerPart("LanternHand", body, -1f, -0.5f);
+		a.head = MinerPart("Head", body, 0f, 1f);
+		a.helm = MinerPart("Helm", body, 0f, 1.5f);
+		a.pickAxe = MinerPart("Pickaxe", Child("PickaxeArm", body).transform, 0f, 0f);
+		a.necklesTransform = MinerPart("Necklace", body, 0f, 0.5f);
+		a.robot = MinerPart("Robot", body, 0f, 0f);
+		a.snake = MinerPart("Snake", body, 0f, 0f);
+		a.particleTransform = MinerPart("DigPoint", body, 0f, 0f);
+		a.lanternCurve = BobCurve(0.2f);
+		a.headCurve = BobCurve(0.4f);
+		a.helmCurve = BobCurve(0.3f);
+		a.pickAxeCurve = BobCurve(40f);
+		a.robotCurve = BobCurve(0.1f);
+		a.necklescurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+		a.digParticles = Make<ParticleSystem>("DigSmoke", body);
+		a.digParticlesDig = Make<ParticleSystem>("DigBurst", body);
+		a.heatDrill = Make<DynamicSprite>("HeatDrill", body);
+		a.minerEquipment = new GameObject[6];
+		MinerPartDieAnimator head = a.head.gameObject.AddComponent<MinerPartDieAnimator>();
+		a.pickaxeHand = a.pickAxe.gameObject.AddComponent<MinerPartDieAnimator>();
+		a.animParts = new MinerPartDieAnimator[] { head, a.pickaxeHand };
+		head.enabled = false;
+		a.pickaxeHand.enabled = false;
+		m.mainHeadTransform = MinerPart("MainHead", t, 1f, 2f);
+		m.DrillGraphics = MinerPart("Drill", t, 0f, -3f).gameObject;
+		m.snapRoot = MinerPart("SnapPoint", t, 0f, 0.2f);
+		m.energyLabel = Make<UILabel>("EnergyChange", t);
+		m.energyLabel.gameObject.SetActive(false);
+		m.stateDisplayer = MinerStates(t);
+		m.mouth = Make<MinerMouthInGame>("Mouth", t);
+		m.mouth.mouthSprite = Make<DynamicSprite>("MinerMouth", a.head);
+
+		MinerCopy c = Make<MinerCopy>("MinerClone");
+		Transform ct = c.transform;
+		c.minerAnimator = a;
+		c.minerEquipment = new GameObject[0];
+		c.headT = MinerPart("CloneHead", ct, 0f, 0f);
+		c.helmT = MinerPart("CloneHelm", ct, 0f, 0f);
+		c.neckLaceT = MinerPart("CloneNecklace", ct, 0f, 0f);
+		c.rHandT = MinerPart("ClonePickaxe", ct, 0f, 0f);
+		c.mainHeadTransform = MinerPart("CloneMainHead", ct, 0f, 0f);
+		c.drillpartTransform = MinerPart("CloneDrill", ct, 0f, 0f);
+		c.heatDrill = Make<DynamicSprite>("CloneHeatDrill", ct);
+		c.offset = new Vector3(10f, 0f, 0f);
+		m.mouth.clonemouthSprite = Make<DynamicSprite>("CloneMouth", c.headT);
+		m.minerCopy = c;
+		m.gameObject.SetActive(true);
+		return m;
+	}
+
+	static MinerStateDisplayer MinerStates(Transform miner)
+	{
+		MinerStateDisplayer d = Make<MinerStateDisplayer>("MinerStates", miner);
+		d.flowerBlick = MinerIcon("ImmunityIcon", d.transform);
+		d.poisonBlick = MinerIcon("PoisonIcon", d.transform);
+		d.fireBlick = MinerIcon("FireIcon", d.transform);
+		d.rootBlick = MinerIcon("RootIcon", d.transform);
+		d.shieldAura = MinerIcon("AuraIcon", d.transform);
+		d.shield = Make<ShieldAnimator>("BombShield", d.transform);
+		d.auraGlow = RunSprite<DynamicSprite>("AuraGlow", d.transform).gameObject;
+		return d;
+	}
+
+	static ItemBlicker MinerIcon(string name, Transform parent)
+	{
+		ItemBlicker b = Make<ItemBlicker>(name, parent);
+		b.sprite = b.gameObject.AddComponent<DynamicSprite>();
+		b.sprite.spriteName = name;
+		return b;
+	}
+
+	static T RunSprite<T>(string name, Transform parent) where T : DynamicSprite
+	{
+		T s = Make<T>(name, parent);
+		s.spriteName = name;
+		return s;
+	}
+
+	static Transform MinerPart(string name, Transform parent, float x, float y)
+	{
+		Transform t = Child(name, parent).transform;
+		t.localPosition = new Vector3(x, y, 0f);
+		return t;
+	}
+
+	static EvaluableCurve BobCurve(float y)
+	{
+		EvaluableCurve c = new EvaluableCurve();
+		c.animationCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+		c.YWhatGraphValue_1_EqualsTo = y;
+		return c;
+	}
+
+	// An object of the mine at x, y; a root (no parent) is left for the caller to activate.
+	public static T MineObject<T>(string name, Transform parent, float x, float y) where T : Component
+	{
+		T c = Make<T>(name, parent);
+		c.transform.localPosition = new Vector3(x, y, 0f);
+		return c;
+	}
+
+	public static PoisonImunityItem MineFlower(Transform parent, float x, float y)
+	{
+		PoisonImunityItem item = MineObject<PoisonImunityItem>("PoisonFlower", parent, x, y);
+		RunSprite<DynamicSprite>("FlowerSprite", item.transform);
+		return item;
+	}
+
+	public static ProtectiveShield MineBubble(Transform parent, float x, float y)
+	{
+		ProtectiveShield shield = MineObject<ProtectiveShield>("ShieldBubble", parent, x, y);
+		shield.glow = RunSprite<DynamicSpriteWithScale>("ShieldGlow", shield.transform);
+		return shield;
+	}
+
+	public static SkullEnemy MineSkull(Transform parent, float x, float y)
+	{
+		SkullEnemy skull = MineObject<SkullEnemy>("SkullLaser", parent, x, y);
+		skull.leftTrigger = MineObject<ActionTrigger>("LaserLeft", skull.transform, -2.5f, 0f);
+		skull.rightTrigger = MineObject<ActionTrigger>("LaserRight", skull.transform, 2.5f, 0f);
+		skull.leftparticles = Make<ParticleSystem>("LaserLeftBeam", skull.transform);
+		skull.rightParticles = Make<ParticleSystem>("LaserRightBeam", skull.transform);
+		skull.EnergyDecrease = 10f;
+		return skull;
+	}
+
+	// The root at x, y reaches for the miner from reach (local).
+	public static SnapRoot MineRoot(Transform parent, float x, float y, Vector3 reach)
+	{
+		SnapRoot r = MineObject<SnapRoot>("SnapRoot", parent, x, y);
+		r.chapadlo = RunSprite<DynamicSpriteAdaptive>("Tentacle", r.transform);
+		r.chapadlo.gameObject.SetActive(false);
+		r.snapCollider = MinerPart("SnapCollider", r.transform, 0.3f, 0f);
+		r.rootSprite = RunSprite<DynamicSpriteWithScale>("RootSprite", r.transform);
+		r.subcollider = Make<BoxCollider>("RootReach", r.transform);
+		r.subcollider.transform.localPosition = reach;
+		r.holdDamage = new float[] { 3f, 3f, 3f, 3f };
+		r.EnergyDecrease = 5f;
+		return r;
+	}
+
+	// A slug moving down beside the miner's path, leaving slime pieces from the pool.
+	public static ObjectMoverWithTrail MineTrail(Transform parent, float x, float y)
+	{
+		Transform row = MinerPart("TrailRow", parent, x, y);
+		ObjectMoverWithTrail mover = Make<ObjectMoverWithTrail>("Slug", row);
+		mover.TransformToMove = mover.transform;
+		mover.speed = new Vector3(0f, -0.6f, 0f);
+		mover.Target = new Vector3(0f, -12f, 0f);
+		mover.imageToScale = RunSprite<DynamicSpriteWithScale>("SlugSprite", mover.transform);
+		mover.generate = Make<PoolableObject>("TrailPiece");
+		mover.generate.gameObject.AddComponent<DynamicSprite>().spriteName = "slime";
+		return mover;
 	}
 }

@@ -27,6 +27,8 @@ public class CraftingSlot : MonoBehaviour
 		}
 		ExperimentProgressManager.ExperimentData exData = InGameSerializedSingleton<ExperimentProgressManager>.Instance.getExperimentData(index);
 		ExperimentSwitchingContainer container = owner.SwitchingContainer;
+		// Tabs 0 and 1 are the general screen and recipes; slot n is tab n + 2.
+		container.tabs.switchToNum(index + 2);
 		container.SwitchToGui(container.ExperimentDetail, exData.recipeName, index, exData.equipmentResult);
 		owner.reselect(index);
 	}

@@ -24,18 +24,9 @@ public class DialogGui : GuiRoot, IDialog
 	private object param1, param2;
 	private bool keepOpenOnButton;
 
-	private static DialogGui instance;
-
 	public static DialogGui Instance
 	{
-		get
-		{
-			if (instance == null)
-			{
-				instance = FindOrCreate<DialogGui>();
-			}
-			return instance;
-		}
+		get { return FindOrCreate<DialogGui>(); }
 	}
 
 	protected override void Awake()

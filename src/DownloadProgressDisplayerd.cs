@@ -1,11 +1,17 @@
 using UnityEngine;
 
-// Shows the progress of the HD texture and music downloads of a ResourcesManager.
+// The download panel of a ResourcesManager: a button that fetches the music and the HD textures, and their progress.
 public class DownloadProgressDisplayerd : MonoBehaviour
 {
 	public ResourcesManager manager;
 	public UILabel label;
 	public UISprite bar;
+	public GameObject button;
+
+	void Awake()
+	{
+		UIEventListener.Get(button).onClick += (go) => { manager.downloadMusic(true); manager.tryDownload(true); };
+	}
 
 	void OnEnable()
 	{

@@ -1,11 +1,8 @@
 using UnityEngine;
 
 // A sprite drawn from the dynamic texture, by name.
-public class DynamicSprite : MonoBehaviour
+public class DynamicSprite : UISprite
 {
-	public string spriteName;
-	public Color color = Color.white;
-
 	public void changeSprite(string name)
 	{
 		spriteName = name;

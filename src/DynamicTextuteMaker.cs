@@ -1,15 +1,13 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Keeps the sprites a run draws from its dynamic texture: key -> sprite name and anchor.
+// Keeps the sprites a run draws from its dynamic texture: key -> sprite name.
 public class DynamicTextuteMaker : FunSingleton<DynamicTextuteMaker>
 {
 	public class SpriteWithMovePreset
 	{
 		public string key;
 		public string spriteName;
-		public bool fromAtlas;
-		public CameraAligner.anchorType anchor;
 	}
 
 	public static string[] missionHeadKey = new string[] { "mission-head-0", "mission-head-1", "mission-head-2" };
@@ -20,12 +18,10 @@ public class DynamicTextuteMaker : FunSingleton<DynamicTextuteMaker>
 		get { return Instance; }
 	}
 
-	public bool hd;
 	public Dictionary<string, SpriteWithMovePreset> sprites = new Dictionary<string, SpriteWithMovePreset>();
 
 	public void init(bool canHD)
 	{
-		hd = canHD;
 		sprites.Clear();
 	}
 
@@ -34,8 +30,6 @@ public class DynamicTextuteMaker : FunSingleton<DynamicTextuteMaker>
 		SpriteWithMovePreset preset = new SpriteWithMovePreset();
 		preset.key = key;
 		preset.spriteName = spriteName;
-		preset.fromAtlas = fromAtlas;
-		preset.anchor = anchor;
 		sprites[key] = preset;
 	}
 

@@ -7,7 +7,6 @@ public class Enemy : TakeableObject
 	public struct MappedPosition
 	{
 		public int col;
-		public int row;
 	}
 
 	public static Dictionary<string, bool> isImuneThisDig = new Dictionary<string, bool>();
@@ -43,7 +42,7 @@ public class Enemy : TakeableObject
 
 	public virtual void UpdatePosition(int col, int row)
 	{
-		mappedPositions = new MappedPosition[] { new MappedPosition { col = col, row = row } };
+		mappedPositions = new MappedPosition[] { new MappedPosition { col = col } };
 	}
 
 	public virtual void someSubcollide()

@@ -1,13 +1,14 @@
 using UnityEngine;
 
 // The run's energy and the timed effects on it: poison and fire drain it once a second, poison
-// immunity keeps poison off, the protective shield keeps every loss off.
+// immunity keeps poison off, the protective shield keeps every loss off; energyText shows what is left.
 public class EnergyManagerWithBatteries : FunSingleton<EnergyManagerWithBatteries>
 {
 	public float energy = 100f;
 	public AudioClip hitSound;
 	public bool bitingRobot;
 	public bool bitingSnake;
+	public UILabel energyText;
 
 	private float poisonLeft, poisonStrength, poisonTick;
 	private float fireLeft, fireDamage, fireTick;
@@ -38,7 +39,7 @@ public class EnergyManagerWithBatteries : FunSingleton<EnergyManagerWithBatterie
 		if (energy <= 0f)
 		{
 			energy = 0f;
-			FunSingleton<Miner>.Instance.IsAlive = false;
+			FunSingleton<Miner>.Instance.die();
 		}
 		return true;
 	}
@@ -51,14 +52,14 @@ public class EnergyManagerWithBatteries : FunSingleton<EnergyManagerWithBatterie
 		}
 		poisonLeft = time;
 		poisonStrength = strength;
-		if (display != null) display.startPoison();
+		display.startPoison();
 	}
 
 	public void burn(float time, float damage)
 	{
 		fireLeft = time;
 		fireDamage = damage;
-		if (display != null) display.startFire();
+		display.startFire();
 	}
 
 	public void turnOnPoisonImunity(float time)
@@ -67,35 +68,33 @@ public class EnergyManagerWithBatteries : FunSingleton<EnergyManagerWithBatterie
 		if (poisonLeft > 0f)
 		{
 			poisonLeft = 0f;
-			if (display != null) display.stopPoison();
+			display.stopPoison();
 		}
-		if (display != null) display.startPoisonImunity();
+		display.startPoisonImunity();
 	}
 
 	public void setProtectiveShield(float time)
 	{
 		shieldLeft = time;
-		if (display != null) display.startAura();
+		display.startAura();
 	}
 
 	void Update()
 	{
 		float dt = Time.deltaTime;
-		if (tick(ref poisonLeft, ref poisonTick, poisonStrength, "poison", dt) && display != null) display.stopPoison();
-		if (tick(ref fireLeft, ref fireTick, fireDamage, "fire", dt) && display != null) display.stopFire();
-		if (runOut(ref imunityLeft, dt) && display != null) display.stopPoisonImunity();
-		if (runOut(ref shieldLeft, dt) && display != null) display.stopAura();
-		if (display != null)
-		{
-			if (poisonLeft > 0f && poisonLeft <= 2f && poisonLeft + dt > 2f) display.startPosinCloudBlick();
-			if (fireLeft > 0f && fireLeft <= 2f && fireLeft + dt > 2f) display.startFireBlick();
-			if (imunityLeft > 0f && imunityLeft <= 2f && imunityLeft + dt > 2f) display.startPosinImunityBlick();
-			if (shieldLeft > 0f && shieldLeft <= 2f && shieldLeft + dt > 2f) display.startAuraBlick();
-		}
+		energyText.text = Mathf.CeilToInt(energy).ToString();
+		if (tick(ref poisonLeft, ref poisonTick, poisonStrength, dt)) display.stopPoison();
+		if (tick(ref fireLeft, ref fireTick, fireDamage, dt)) display.stopFire();
+		if (runOut(ref imunityLeft, dt)) display.stopPoisonImunity();
+		if (runOut(ref shieldLeft, dt)) display.stopAura();
+		if (poisonLeft > 0f && poisonLeft <= 2f && poisonLeft + dt > 2f) display.startPosinCloudBlick();
+		if (fireLeft > 0f && fireLeft <= 2f && fireLeft + dt > 2f) display.startFireBlick();
+		if (imunityLeft > 0f && imunityLeft <= 2f && imunityLeft + dt > 2f) display.startPosinImunityBlick();
+		if (shieldLeft > 0f && shieldLeft <= 2f && shieldLeft + dt > 2f) display.startAuraBlick();
 	}
 
 	// Takes damage for each whole second; true when the effect ends.
-	private bool tick(ref float left, ref float tickTime, float damage, string statisticsName, float dt)
+	private bool tick(ref float left, ref float tickTime, float damage, float dt)
 	{
 		if (left <= 0f)
 		{
@@ -105,7 +104,7 @@ public class EnergyManagerWithBatteries : FunSingleton<EnergyManagerWithBatterie
 		if (tickTime >= 1f)
 		{
 			tickTime -= 1f;
-			DecreaseGameEnergy(Mathf.RoundToInt(damage), statisticsName, false, false);
+			DecreaseGameEnergy(Mathf.RoundToInt(damage), null, false, false);
 		}
 		if (runOut(ref left, dt))
 		{

@@ -1,7 +1,6 @@
-using System.Collections;
 using UnityEngine;
 
-// Shows a player's photo, loaded from a path or URL, on its material.
+// Shows a player's photo, loaded from a path or URL, on its material once the load is done.
 public class FotoLoader : MonoBehaviour
 {
 	public Material photoMaterial;
@@ -11,23 +10,21 @@ public class FotoLoader : MonoBehaviour
 	public void loadTextureFromPath(string path)
 	{
 		setFree();
-		if (string.IsNullOrEmpty(path))
+		if (!string.IsNullOrEmpty(path))
 		{
-			return;
+			www = new WWW(path);
 		}
-		www = new WWW(path);
-		StartCoroutine(load(www));
 	}
 
-	private IEnumerator load(WWW w)
+	void Update()
 	{
-		while (!w.isDone)
+		if (www != null && www.isDone)
 		{
-			yield return null;
-		}
-		if (w == www && string.IsNullOrEmpty(w.error))
-		{
-			photoMaterial.mainTexture = w.texture;
+			if (string.IsNullOrEmpty(www.error))
+			{
+				photoMaterial.mainTexture = www.texture;
+			}
+			www = null;
 		}
 	}
 

@@ -30,6 +30,8 @@ public class GuiContainerExperiment_Tables : Gui
 				}
 			};
 		}
+		// Crafting takes ingredients: the tables show what is left.
+		InventoryOfItems.Instance.OnItemAmountChanged += delegate { updateSelectedIngredients(); };
 	}
 
 	public override void ShowStarted()

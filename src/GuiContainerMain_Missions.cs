@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The missions screen: one element per current mission.
+// The missions screen: one element per current mission, initialised while the screen is shown.
 public class GuiContainerMain_Missions : Gui
 {
 	public GuiElement_Mission[] missionElements;
@@ -12,7 +12,17 @@ public class GuiContainerMain_Missions : Gui
 		{
 			missionElements[i].missionGui = this;
 			missionElements[i].missionNum = i;
+			missionElements[i].InitialiseObject();
 			missionElements[i].LoadFromContent(MissionManager.Instance.missions[i]);
+		}
+	}
+
+	public override void HideStarted()
+	{
+		base.HideStarted();
+		for (int i = 0; i < missionElements.Length; i++)
+		{
+			missionElements[i].FreeResources();
 		}
 	}
 

@@ -4,7 +4,7 @@ using UnityEngine;
 public class ItemBlicker : MonoBehaviour
 {
 	public DynamicSprite sprite;
-	public float blickPeriod = 0.25f;
+	private const float blickPeriod = 0.25f;
 
 	private bool blicking;
 	private float blickTime;

@@ -148,6 +148,8 @@ public class MineManager : InGameSerializedSingleton<MineManager>
 		}
 		InGameSerializedSingleton<SpecialOfferManager>.Instance.minePlayed(mine.mineIndex);
 		Save();
+		// Its lock and particles change.
+		MinemapSetter.anyPotentialChange();
 		return true;
 	}
 }

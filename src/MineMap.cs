@@ -6,6 +6,7 @@ public class MineMap : Gui
 	public MinemapSetter setter;
 	public DimensionSwitchDialog dimensionDialog;
 	public GameObject dimensionButton;
+	public UILabel dimensionLabel;
 
 	DataForMine focusMine;
 
@@ -25,7 +26,7 @@ public class MineMap : Gui
 	public override void ShowStarted()
 	{
 		base.ShowStarted();
-		MinemapSetter.anyPotentialChange();
+		showDimension();
 		// A newly unlocked dimension is announced once.
 		MineManager mm = InGameSerializedSingleton<MineManager>.Instance;
 		if (mm.showedDimensionDialog < mm.getLastUnlockedDimension)
@@ -37,11 +38,17 @@ public class MineMap : Gui
 	public void dimensionSwitch(int dimension)
 	{
 		InGameSerializedSingleton<MineManager>.Instance.setActiveDimension(dimension);
-		MinemapSetter.anyPotentialChange();
+		showDimension();
 		if (focusMine != null)
 		{
 			setter.alignToMine(focusMine, true);
 			focusMine = null;
 		}
+	}
+
+	void showDimension()
+	{
+		MinemapSetter.anyPotentialChange();
+		dimensionLabel.text = string.Format(Language.Get("Dim_no"), InGameSerializedSingleton<MineManager>.Instance.getActiveDimension);
 	}
 }

@@ -6,7 +6,6 @@ public class MinemapSetter : MonoBehaviour
 	static MinemapSetter current;
 
 	public Transform scrollRoot;
-	public float mineSpacing = 160f;
 	public EventMineIco freeSpinIco;
 	public EventMineIco[] mineIcos;
 
@@ -47,15 +46,12 @@ public class MinemapSetter : MonoBehaviour
 			return;
 		}
 		changed = false;
-		if (freeSpinIco != null)
+		bool free = InGameSerializedSingleton<spinnMachine>.Instance.isFreeSpinn;
+		freeSpinIco.gameObject.SetActive(free);
+		if (free)
 		{
-			bool free = InGameSerializedSingleton<spinnMachine>.Instance.isFreeSpinn;
-			freeSpinIco.gameObject.SetActive(free);
-			if (free)
-			{
-				freeSpinIco.loadFromData(null, this);
-				freeSpinIco.checkParticles();
-			}
+			freeSpinIco.loadFromData(null, this);
+			freeSpinIco.checkParticles();
 		}
 		for (int i = 0; i < mineIcos.Length; i++)
 		{
@@ -64,26 +60,24 @@ public class MinemapSetter : MonoBehaviour
 		}
 	}
 
-	// Centres the map on the mine: at its icon when it has one, else by its index.
+	// Centres the map on the mine's icon.
 	public void alignToMine(DataForMine mine, bool animate)
 	{
-		float y = mine.mineIndex * mineSpacing;
 		for (int i = 0; i < mineIcos.Length; i++)
 		{
 			if (mineIcos[i].myMine == mine)
 			{
-				y = mineIcos[i].transform.localPosition.y;
+				Vector3 pos = scrollRoot.localPosition;
+				pos.y = -mineIcos[i].transform.localPosition.y;
+				if (animate)
+				{
+					SpringPanel.Begin(scrollRoot.gameObject, pos, 8f);
+				}
+				else
+				{
+					scrollRoot.localPosition = pos;
+				}
 			}
-		}
-		Vector3 pos = scrollRoot.localPosition;
-		pos.y = -y;
-		if (animate)
-		{
-			SpringPanel.Begin(scrollRoot.gameObject, pos, 8f);
-		}
-		else
-		{
-			scrollRoot.localPosition = pos;
 		}
 	}
 }

@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The miner in a run. The host has no physics, so the miner finds what it touches by distance
-// and makes the contact calls that the trigger messages would.
+// The miner in a run: digs down (up when isUpUpUp) at CurrentDestinationSpeed, poses its animator,
+// clone, mouth and status icons. The host has no physics, so the miner finds what it touches by
+// distance and makes the contact calls that the trigger messages would.
 public class Miner : FunSingleton<Miner>
 {
 	public Transform MinerTransform;
@@ -11,6 +12,8 @@ public class Miner : FunSingleton<Miner>
 	public GameObject DrillGraphics;
 	public MinerStateDisplayer stateDisplayer;
 	public UILabel energyLabel;
+	public MinerMouthInGame mouth;
+	public MinerCopy minerCopy;
 
 	public bool isUpUpUp;
 	public bool IsAlive = true;
@@ -20,7 +23,7 @@ public class Miner : FunSingleton<Miner>
 	public bool isPerfectDrill;
 	public bool slugSpeedup;
 	public float baseSpeed;
-	public float contactRadius = 1f;
+	private const float contactRadius = 1f;
 
 	private bool catchedByRoot;
 	private float labelTime;
@@ -61,32 +64,41 @@ public class Miner : FunSingleton<Miner>
 			return false;
 		}
 		catchedByRoot = true;
-		if (stateDisplayer != null)
-		{
-			stateDisplayer.startControl();
-		}
+		stateDisplayer.startControl();
 		return true;
 	}
 
 	public void uncatchByRoot()
 	{
 		catchedByRoot = false;
-		if (stateDisplayer != null)
-		{
-			stateDisplayer.stopControl();
-		}
+		stateDisplayer.stopControl();
+	}
+
+	void Start()
+	{
+		stateDisplayer.reset();
+		mouth.resetShow();
+		MinerAnimator.minerAnimator.resetDraw(true);
+		MinerAnimator.minerAnimator.enabled = true;
+		minerCopy.preset();
+		minerCopy.gameObject.SetActive(true);
+	}
+
+	public void die()
+	{
+		IsAlive = false;
+		MinerAnimator.minerAnimator.onMInerKilled();
+		mouth.lockInState(MinerMouthInGame.MouthState.bad);
 	}
 
 	// Shows the energy change in a label beside the miner for a second.
 	public void onEnemyCollision(int energyChange, Vector3 labelOffset)
 	{
-		if (energyLabel != null)
-		{
-			energyLabel.text = energyChange.ToString();
-			energyLabel.cachedTransform.position = transform.position + labelOffset;
-			energyLabel.gameObject.SetActive(true);
-			labelTime = 1f;
-		}
+		energyLabel.text = energyChange.ToString();
+		energyLabel.cachedTransform.position = transform.position + labelOffset;
+		energyLabel.gameObject.SetActive(true);
+		labelTime = 1f;
+		mouth.updateMouth(MinerMouthInGame.MouthState.bad, 1f);
 	}
 
 	void Update()
@@ -99,6 +111,7 @@ public class Miner : FunSingleton<Miner>
 				energyLabel.gameObject.SetActive(false);
 			}
 		}
+		transform.position += (isUpUpUp ? Vector3.up : Vector3.down) * CurrentDestinationSpeed * Time.deltaTime;
 		slugSpeedup = false;
 		touchingNow.Clear();
 		if (IsAlive)
@@ -114,6 +127,10 @@ public class Miner : FunSingleton<Miner>
 						enemy.HasCollidedSinceInstatiation = true;
 					}
 					item.OnMinerCollision();
+					if (enemy == null)
+					{
+						mouth.updateMouth(MinerMouthInGame.MouthState.good, 1f);
+					}
 				}
 				if (enemy != null && enemy.subcollider != null && enemy.subcollider.gameObject.activeInHierarchy && touches(enemy.subcollider, enemy.subcollider.transform))
 				{

@@ -9,6 +9,8 @@ public class MissionManager : InGameSerializedSingleton<MissionManager>
 {
 	public const int missionsCount = 3;
 
+	private const int skipCost = 5;
+
 	[Serializable]
 	public class Mission
 	{
@@ -25,42 +27,35 @@ public class MissionManager : InGameSerializedSingleton<MissionManager>
 		}
 	}
 
-	[Serializable]
-	public class MissionsData
-	{
-		public List<Mission> missions = new List<Mission>();
-		public int skips;
-	}
-
-	private MissionsData data;
+	private List<Mission> data;
 
 	public List<Mission> missions
 	{
-		get { return data.missions; }
+		get { return data; }
 	}
 
 	public override Type SerializeType
 	{
-		get { return typeof(MissionsData); }
+		get { return typeof(List<Mission>); }
 	}
 
 	public override object SerializedObject
 	{
 		get { return data; }
-		set { data = value == null ? (MissionsData)EmptySerializedObject : (MissionsData)value; }
+		set { data = value == null ? (List<Mission>)EmptySerializedObject : (List<Mission>)value; }
 	}
 
 	public override object EmptySerializedObject
 	{
-		get { return new MissionsData(); }
+		get { return new List<Mission>(); }
 	}
 
 	public override void Init()
 	{
 		base.Init();
-		while (data.missions.Count < missionsCount)
+		while (data.Count < missionsCount)
 		{
-			data.missions.Add(createMission());
+			data.Add(createMission());
 		}
 	}
 
@@ -86,25 +81,22 @@ public class MissionManager : InGameSerializedSingleton<MissionManager>
 		return m;
 	}
 
-	// Each skip makes the next one cost 5 crystals more.
 	public int getSkipCost(int missionNum)
 	{
-		return 5 * (data.skips + 1);
+		return skipCost;
 	}
 
 	// Refused when the asking element has been freed meanwhile (no click handler) or the crystals
 	// are short.
 	public bool skipMission(int missionNum, Action<object> clickHandler)
 	{
-		int cost = getSkipCost(missionNum);
-		if (clickHandler == null || !SpecialInvetory.Instance.canPayCrystals(cost, true))
+		if (clickHandler == null || !SpecialInvetory.Instance.canPayCrystals(skipCost, true))
 		{
 			return false;
 		}
-		SpecialInvetory.Instance.Remove(SpecialInvetory.Instance.DiamondItem, cost, true);
-		SpecialInvetory.Instance.logSpendCrystals("skip mission", cost);
-		data.skips++;
-		data.missions[missionNum] = createMission();
+		SpecialInvetory.Instance.Remove(SpecialInvetory.Instance.DiamondItem, skipCost, true);
+		SpecialInvetory.Instance.logSpendCrystals("skip mission", skipCost);
+		data[missionNum] = createMission();
 		Save();
 		return true;
 	}

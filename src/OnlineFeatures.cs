@@ -62,11 +62,6 @@ public class OnlineFeatures : InGameSerializedSingleton<OnlineFeatures>
 			callback("unknown action " + actionId, null);
 			return;
 		}
-		if (!isFBonline)
-		{
-			callback("not logged in", null);
-			return;
-		}
 		if (!FacebookCommon.getSessionPermissions().Contains(publishPermissions[0]))
 		{
 			FacebookCommon.loginWithPublishPermissions(publishPermissions);

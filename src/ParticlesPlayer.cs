@@ -10,7 +10,6 @@ public class ParticlesPlayer : FunSingleton<ParticlesPlayer>
 
 	public AudioClip laserSound;
 	public ParticleSystem[] particles = new ParticleSystem[0];
-	public AudioClip lastSound;
 
 	public static ParticlesPlayer particlePlayer
 	{
@@ -19,7 +18,6 @@ public class ParticlesPlayer : FunSingleton<ParticlesPlayer>
 
 	public void playSound(AudioClip clip, float volume = 1f)
 	{
-		lastSound = clip;
 	}
 
 	public void playParticle(ParticleType type, Transform at)

@@ -3,7 +3,7 @@ using UnityEngine;
 // The shield round the miner grows in when shown and shrinks away when hidden.
 public class ShieldAnimator : MonoBehaviour
 {
-	public float animTime = 0.3f;
+	private const float animTime = 0.3f;
 
 	private bool active;
 	private float size;

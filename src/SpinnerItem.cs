@@ -87,15 +87,9 @@ public class SpinnerItem : MonoBehaviour
 
 	public UISprite sprite;
 
+	// The reels' rewards, the commonest first; ingredients are added after start.
 	private static List<SpinnerItemData> items;
-	private static List<int> weights;
 	private static int ingredientStart;
-
-	private static void add(SpinnerItemData item, int weight)
-	{
-		items.Add(item);
-		weights.Add(weight);
-	}
 
 	private static void prepare()
 	{
@@ -104,14 +98,13 @@ public class SpinnerItem : MonoBehaviour
 			return;
 		}
 		items = new List<SpinnerItemData>();
-		weights = new List<int>();
-		add(new SpinnerItemData(SpinnerItemData.RewardType.coin, "menu-coin", null), 30);
-		add(new SpinnerItemData(SpinnerItemData.RewardType.crystal, "menu-crystal", null), 10);
-		add(new SpinnerItemData(SpinnerItemData.RewardType.booster, "game-boosters-box", "booster-box"), 15);
-		add(new SpinnerItemData(SpinnerItemData.RewardType.WoodenKey, "menu-key-wooden", "WoodenKey"), 12);
-		add(new SpinnerItemData(SpinnerItemData.RewardType.BronzeKey, "menu-key-bronze", "BronzeKey"), 8);
-		add(new SpinnerItemData(SpinnerItemData.RewardType.SilverKey, "menu-key-silver", "SilverKey"), 4);
-		add(new SpinnerItemData(SpinnerItemData.RewardType.GoldenKey, "menu-key-golden", "GoldenKey"), 2);
+		items.Add(new SpinnerItemData(SpinnerItemData.RewardType.coin, "menu-coin", null));
+		items.Add(new SpinnerItemData(SpinnerItemData.RewardType.crystal, "menu-crystal", null));
+		items.Add(new SpinnerItemData(SpinnerItemData.RewardType.booster, "game-boosters-box", "booster-box"));
+		items.Add(new SpinnerItemData(SpinnerItemData.RewardType.WoodenKey, "menu-key-wooden", "WoodenKey"));
+		items.Add(new SpinnerItemData(SpinnerItemData.RewardType.BronzeKey, "menu-key-bronze", "BronzeKey"));
+		items.Add(new SpinnerItemData(SpinnerItemData.RewardType.SilverKey, "menu-key-silver", "SilverKey"));
+		items.Add(new SpinnerItemData(SpinnerItemData.RewardType.GoldenKey, "menu-key-golden", "GoldenKey"));
 		ingredientStart = items.Count;
 	}
 
@@ -121,7 +114,6 @@ public class SpinnerItem : MonoBehaviour
 	{
 		prepare();
 		items.RemoveRange(ingredientStart, items.Count - ingredientStart);
-		weights.RemoveRange(ingredientStart, weights.Count - ingredientStart);
 		for (int i = 0; i < 2; i++)
 		{
 			DimensionedInventoryItem ingr = ResourcesManager.Instance.getRandomIngredient(free ? 0 : -1);
@@ -131,35 +123,25 @@ public class SpinnerItem : MonoBehaviour
 				SpinnerItemData d = new SpinnerItemData(SpinnerItemData.RewardType.item, item.SpriteName, ingr.inventoryName);
 				d.data.isIngredient = true;
 				d.data.itemRarity = item.itemRarity;
-				add(d, 20);
+				items.Add(d);
 			}
 		}
 	}
 
-	// A weighted draw, other than except; with more draws the most common of them is kept, so
-	// rarer rewards come less often.
+	// Any reward but except; of several draws the one listed first is kept, so more draws give
+	// commoner rewards.
 	public static SpinnerItemData getRandomItem(SpinnerItemData except, int draws)
 	{
 		prepare();
-		int best = -1;
+		int best = items.Count;
 		for (int d = 0; d < draws; d++)
 		{
-			int total = 0;
-			for (int i = 0; i < items.Count; i++)
+			int i = UnityEngine.Random.Range(0, items.Count);
+			if (items[i] == except)
 			{
-				if (items[i] != except) total += weights[i];
+				i = (i + 1) % items.Count;
 			}
-			int n = UnityEngine.Random.Range(0, total);
-			for (int i = 0; i < items.Count; i++)
-			{
-				if (items[i] == except) continue;
-				n -= weights[i];
-				if (n < 0)
-				{
-					if (best < 0 || weights[i] > weights[best]) best = i;
-					break;
-				}
-			}
+			best = Mathf.Min(best, i);
 		}
 		return items[best];
 	}

@@ -5,7 +5,6 @@ public class TabContainer : FunBehaviour
 {
 	public GameObject[] selectedMarks = new GameObject[0];
 	public int defaultTab;
-	public int currentTab = -1;
 
 	public void switchDefaultTab(int num)
 	{
@@ -14,7 +13,6 @@ public class TabContainer : FunBehaviour
 
 	public void switchToNum(int num)
 	{
-		currentTab = num;
 		for (int i = 0; i < selectedMarks.Length; i++)
 		{
 			selectedMarks[i].SetActive(i == num);

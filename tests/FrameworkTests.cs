@@ -3,64 +3,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-static class FrameworkScene
-{
-	// A component on a new inactive object, as a scene holds it before it is switched on.
-	public static T Make<T>(string name, Transform parent = null) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		if (parent != null) go.transform.parent = parent;
-		return go.AddComponent<T>();
-	}
-
-	public static UIPanel Panel(string name, float clipHeight)
-	{
-		UIPanel panel = Make<UIPanel>(name);
-		panel.clipRange = new Vector4(0, 0, 400, clipHeight);
-		panel.gameObject.SetActive(true);
-		return panel;
-	}
-
-	// Ten clouds of 200 x 150 (100 high in the strip), the table's top at the clip's top.
-	public static UITableWithPooledContent CloudStrip(UIPanel panel)
-	{
-		CloudLoader prefab = Make<CloudLoader>("Cloud");
-		UISprite sprite = Make<UISprite>("Sprite", prefab.transform);
-		sprite.gameObject.SetActive(true);
-		sprite.transform.localScale = new Vector3(200, 150, 1);
-		prefab.mySprite = sprite;
-		UITableWithPooledContent table = Make<UITableWithPooledContent>("Clouds", panel.transform);
-		CloudContenthandler handler = table.gameObject.AddComponent<CloudContenthandler>();
-		handler.spriteNameA = "cloud-a";
-		handler.spriteNameB = "cloud-b-long-name";
-		CloudInstantier instantier = table.gameObject.AddComponent<CloudInstantier>();
-		instantier.contentToShow = prefab;
-		table.contentHandler = handler;
-		table.instantier = instantier;
-		table.panel = panel;
-		table.transform.localPosition = new Vector3(0, 300, 0);
-		table.gameObject.SetActive(true);
-		return table;
-	}
-
-	public static CloudLoader[] Shown(UITableWithPooledContent table)
-	{
-		return table.GetComponentsInChildren<CloudLoader>();
-	}
-}
-
 public class FrameworkJobTests
 {
 	[Fact]
 	public void AdsStartHandsTheAndroidIdAndSignature()
 	{
 		Engine.Reset();
-		ChartboostManager ads = FrameworkScene.Make<ChartboostManager>("Ads");
-		ads.androidAppId = "android-id";
-		ads.androidAppSignature = "android-signature";
-		ads.gameObject.SetActive(true);
-		FunSingleton<ChartboostManager>.Instance.InitChartboost();
+		Scene.Ads();
 		Assert.Equal("android-id", Prime31.ChartboostAndroid.appId);
 		Assert.Equal("android-signature", Prime31.ChartboostAndroid.appSignature);
 		Assert.False(Prime31.ChartboostAndroid.shouldRequestInterstitialsInFirstSession);
@@ -70,9 +19,9 @@ public class FrameworkJobTests
 	public void CloudStripShowsAlternatingPooledCloudsInsideTheClip()
 	{
 		Engine.Reset();
-		UITableWithPooledContent table = FrameworkScene.CloudStrip(FrameworkScene.Panel("Panel", 600));
+		UITableWithPooledContent table = Scene.CloudStrip(Scene.Panel("Panel", 600));
 		table.Show();
-		CloudLoader[] shown = FrameworkScene.Shown(table);
+		CloudLoader[] shown = table.GetComponentsInChildren<CloudLoader>();
 		Assert.Equal(6, shown.Length);
 		for (int i = 0; i < shown.Length; i++)
 		{
@@ -90,21 +39,11 @@ public class FrameworkJobTests
 	public void MineMapCoinAnimatesReportsItsTapFliesAndGoesBackToThePool()
 	{
 		Engine.Reset();
-		ScreenGuiContainer screens = FrameworkScene.Make<ScreenGuiContainer>("Screens");
-		GameObject front = new GameObject("Front");
-		GameObject coinTarget = new GameObject("CoinTarget");
-		coinTarget.transform.position = new Vector3(100, 200, 5);
-		screens.frontPanel = front.transform;
-		screens.targets = new[] { new GameObject("EnergyTarget").transform, coinTarget.transform };
-		screens.gameObject.SetActive(true);
-		CoinInMineMap prefab = FrameworkScene.Make<CoinInMineMap>("Coin");
-		prefab.mySpritre = prefab.gameObject.AddComponent<UISprite>();
-		prefab.boxCollider = prefab.gameObject.AddComponent<BoxCollider>();
-
-		CoinInMineMap coin = (CoinInMineMap)prefab.PoolInstantiate();
+		ScreenGuiContainer screens = Scene.Screens();
+		screens.targets[1].position = new Vector3(100, 200, 5);
+		CoinInMineMap coin = Scene.Coin(4, Vector3.zero);
 		int tapped = -1;
 		coin.onClick = i => tapped = i;
-		coin.setFor(4);
 		int frame = int.Parse(coin.mySpritre.spriteName.Substring(6));
 		Engine.Step(0.08f);
 		Assert.Equal("mince_0" + (frame % 8 + 1), coin.mySpritre.spriteName);
@@ -112,7 +51,7 @@ public class FrameworkJobTests
 		coin.gameObject.SendMessage("OnClick");
 		Assert.Equal(4, tapped);
 		Assert.False(coin.boxCollider.enabled);
-		Assert.Same(front.transform, coin.transform.parent);
+		Assert.Same(screens.frontPanel, coin.transform.parent);
 		for (int i = 0; i < 12; i++) Engine.Step(0.05f);
 		Assert.Equal(100f, coin.transform.position.x, 3);
 		Assert.Equal(200f, coin.transform.position.y, 3);
@@ -124,21 +63,14 @@ public class FrameworkJobTests
 	public void ParallaxPanelFollowsByAFractionAndRefreshesItsTable()
 	{
 		Engine.Reset();
-		UIPanel front = FrameworkScene.Panel("Front", 600);
+		UIPanel front = Scene.Panel("Front", 600);
 		front.transform.localPosition = new Vector3(0, 10, 0);
-		UIPanel back = FrameworkScene.Panel("Back", 100);
+		UIPanel back = Scene.Panel("Back", 100);
 		back.transform.localPosition = new Vector3(5, 0, 7);
-		UITableWithPooledContent table = FrameworkScene.CloudStrip(back);
-		MoveChecker checker = FrameworkScene.Make<MoveChecker>("Parallax");
-		checker.checkedTransform = front.transform;
-		checker.checkedPanel = front;
-		checker.myTransform = back.transform;
-		checker.myPanel = back;
-		checker.pooledTable = new[] { table };
-		checker.diffMult = 0.5f;
-		checker.gameObject.SetActive(true);
+		UITableWithPooledContent table = Scene.CloudStrip(back);
+		Scene.Parallax(front, table);
 		Assert.Equal(600f, back.clipRange.w);
-		Assert.Equal(6, FrameworkScene.Shown(table).Length);
+		Assert.Equal(6, table.GetComponentsInChildren<CloudLoader>().Length);
 
 		// The front panel is dragged 500 up, its clip 500 down.
 		front.transform.localPosition = new Vector3(0, 510, 0);
@@ -146,7 +78,7 @@ public class FrameworkJobTests
 		Engine.Step(0.1f);
 		Assert.Equal(new Vector3(0, 260, 7), back.transform.localPosition);
 		Assert.Equal(-250f, back.clipRange.y);
-		CloudLoader[] shown = FrameworkScene.Shown(table);
+		CloudLoader[] shown = table.GetComponentsInChildren<CloudLoader>();
 		Assert.Equal(7, shown.Length);
 		Assert.Equal(-250f, shown[0].transform.localPosition.y);
 		Assert.Equal("cloud-a", shown[0].mySprite.spriteName);
@@ -157,17 +89,10 @@ public class FrameworkJobTests
 	{
 		Engine.Reset();
 		GameObject holder = new GameObject("Holder");
-		PoolableObject piece = FrameworkScene.Make<PoolableObject>("Trail");
-		ObjectMoverWithTrail mover = FrameworkScene.Make<ObjectMoverWithTrail>("Mover", holder.transform);
-		mover.TransformToMove = mover.transform;
-		mover.moveOnlyWithMiner = false;
-		mover.speed = new Vector3(0, 4, 0);
-		mover.Target = new Vector3(0, 5, 0);
-		mover.generate = piece;
+		ObjectMoverWithTrail mover = Scene.Mover(holder.transform);
 		int started = 0, ended = 0;
 		mover.MoveStarted += () => started++;
 		mover.MoveEnded += () => ended++;
-		mover.gameObject.SetActive(true);
 
 		Engine.Step(0.5f);
 		Assert.False(mover.IsMoving);
@@ -190,7 +115,7 @@ public class FrameworkJobTests
 	public void PoolCountersFollowGetFreeAndMarkFree()
 	{
 		Engine.Reset();
-		PoolableObject prefab = FrameworkScene.Make<PoolableObject>("Thing");
+		PoolableObject prefab = Scene.Make<PoolableObject>("Thing");
 		ObjectPool pool = FunSingleton<ObjectPool>.Instance;
 		PooledObjectManager manager = pool.GetManager(prefab, 2);
 		Assert.Equal(2, manager.AllocatedCount);
@@ -241,7 +166,7 @@ public class FrameworkRuleTests
 	public void PoolHandsBackAMarkedInstanceTakenAgainInTheSameFrame()
 	{
 		Engine.Reset();
-		PoolableObject prefab = FrameworkScene.Make<PoolableObject>("Thing");
+		PoolableObject prefab = Scene.Make<PoolableObject>("Thing");
 		PoolableObject a = prefab.PoolInstantiate();
 		a.MarkAsPoolFree();
 		Assert.Same(a, prefab.PoolInstantiate());
@@ -254,13 +179,13 @@ public class FrameworkRuleTests
 	public void ContainerShowsItsDefaultGuiAndTabOnceAndHides()
 	{
 		Engine.Reset();
-		SwitchingGuiContainer root = FrameworkScene.Make<SwitchingGuiContainer>("Container");
-		Gui a = FrameworkScene.Make<Gui>("A", root.transform);
-		a.gameObject.SetActive(true);
-		Gui b = FrameworkScene.Make<Gui>("B", root.transform);
-		FrameworkRecorder inB = FrameworkScene.Make<FrameworkRecorder>("InB", b.transform);
-		inB.gameObject.SetActive(true);
-		FrameworkRecorder off = FrameworkScene.Make<FrameworkRecorder>("Off", root.transform);
+		SwitchingGuiContainer root = Scene.Make<SwitchingGuiContainer>("Container");
+		Gui a = Scene.Make<Gui>("A", root.transform);
+		Gui b = Scene.Make<Gui>("B", root.transform);
+		b.gameObject.SetActive(false);
+		FrameworkRecorder inB = Scene.Make<FrameworkRecorder>("InB", b.transform);
+		FrameworkRecorder off = Scene.Make<FrameworkRecorder>("Off", root.transform);
+		off.gameObject.SetActive(false);
 		TabContainer tabs = root.gameObject.AddComponent<TabContainer>();
 		tabs.selectedMarks = new[] { new GameObject("Tab0"), new GameObject("Tab1") };
 		root.Guis = new[] { a, b };
@@ -288,7 +213,7 @@ public class FrameworkRuleTests
 	{
 		Engine.Reset();
 		object got = null;
-		DialogGui dialog = DialogGui.Instance;
+		DialogGui dialog = Scene.Dialog();
 		dialog.showWithTitleAndCost("Title", "Text", "No", "Skip", null, null, o => got = o, 7, 12, "diamond");
 		Assert.True(dialog.IsShowed);
 		Assert.Equal("Skip", dialog.button2Label.text);
@@ -312,13 +237,13 @@ public class FrameworkRuleTests
 	public void AlignToIndexScrollsNoFurtherThanTheContentEnd()
 	{
 		Engine.Reset();
-		UIPanel panel = FrameworkScene.Panel("Panel", 600);
-		UITableWithPooledContent table = FrameworkScene.CloudStrip(panel);
+		UIPanel panel = Scene.Panel("Panel", 600);
+		UITableWithPooledContent table = Scene.CloudStrip(panel);
 		table.Show();
 		table.alignToIndex(5, false, 0);
 		Assert.Equal(400f, panel.transform.localPosition.y);
 		Assert.Equal(-400f, panel.clipRange.y);
-		CloudLoader[] shown = FrameworkScene.Shown(table);
+		CloudLoader[] shown = table.GetComponentsInChildren<CloudLoader>();
 		Assert.Equal(6, shown.Length);
 		Assert.Equal(-450f, shown[0].transform.localPosition.y);
 	}

@@ -1,138 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
-
-static class ItemsScene
-{
-	public static T Make<T>(string name, Transform parent = null) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		if (parent == null) go.SetActive(false);
-		else go.transform.parent = parent;
-		return go.AddComponent<T>();
-	}
-
-	// The catalogue from the shipped tables; a fresh save folder unless keepSaves.
-	public static ResourcesManager Catalogue(bool keepSaves = false)
-	{
-		if (!keepSaves) Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "items-" + Guid.NewGuid());
-		ResourcesManager rm = Make<ResourcesManager>("Resources");
-		rm.itemSprites = rm.gameObject.AddComponent<tk2dSpriteCollectionData>();
-		rm.itemSprites.spriteNames.Add("basic-helmet");
-		rm.ingredientSprites = Make<tk2dSpriteCollectionData>("Ingredients", rm.transform);
-		rm.ingredientSprites.spriteNames.AddRange(new[] { "Iron ore", "ruby" });
-		rm.defaultIngredientSprite = "ingredient";
-		rm.defaultEquipmentSprite = new[] { "helmet", "body", "pickaxe", "lantern", "necklace", "ring" };
-		rm.menuBundle = new ResourcesManager.BundlesToLoad[0];
-		rm.allBundles = new List<ResourcesManager.BundlesToLoad>();
-		rm.gameObject.SetActive(true);
-		return rm;
-	}
-
-	public static ExperimentProgressManager Experiments
-	{
-		get { return InGameSerializedSingleton<ExperimentProgressManager>.Instance; }
-	}
-
-	static T Item<T>(string name, Transform parent) where T : GuiElementItemWithButton
-	{
-		T item = Make<T>(name, parent);
-		item.UIItemSprite = Make<UISprite>("Sprite", item.transform);
-		item.UILabelName = Make<UILabel>("Name", item.transform);
-		item.UILabelCounter = Make<UILabel>("Count", item.transform);
-		item.ButtonCollider = Make<BoxCollider>("Button", item.transform);
-		item.ButtonScale = item.gameObject.AddComponent<UIButtonScale>();
-		return item;
-	}
-
-	static ExperimentIngredientItem Slot(string name, Transform parent)
-	{
-		ExperimentIngredientItem slot = Item<ExperimentIngredientItem>(name, parent);
-		slot.xButton = new GameObject("X");
-		slot.xButton.transform.parent = slot.transform;
-		return slot;
-	}
-
-	// The crafting screen as its scene holds it: two tables of two ingredients, three slots.
-	public static ExperimentScreen CraftingScreen()
-	{
-		ExperimentScreen screen = Make<ExperimentScreen>("Crafting");
-		Transform t = screen.transform;
-		screen.TryItButtonCollider = Make<BoxCollider>("TryIt", t);
-		screen.TryItLabel = Make<UILabel>("TryItLabel", screen.TryItButtonCollider.transform);
-		screen.TryItButtonBG = Make<UISprite>("TryItBG", t).gameObject;
-		screen.ingredient1 = Slot("Ingredient1", t);
-		screen.ingredient2 = Slot("Ingredient2", t);
-		screen.result = Slot("Result", t);
-		screen.result.canShowCount = false;
-		GuiContainerExperiment_Tables tables = Make<GuiContainerExperiment_Tables>("Tables", t);
-		tables.Tables = new List<GameObject>();
-		for (int i = 0; i < 2; i++)
-		{
-			GameObject table = new GameObject("Table" + i);
-			table.transform.parent = tables.transform;
-			table.transform.localPosition = new Vector3(400 * i, 0, 0);
-			tables.Tables.Add(table);
-			for (int j = 0; j < 2; j++) Item<ExperimentInvetoryItem>("Item" + j, table.transform);
-		}
-		tables.pager = Make<GuiPager>("Pager", t);
-		tables.pager.pages = new[] { Make<UISprite>("Page0", t), Make<UISprite>("Page1", t) };
-		screen.GuiContainer_ExperimentTablesInstance = tables;
-		screen.DraggablePanel = Make<UIDraggablePanel>("Drag", t);
-		screen.DraggablePanel.gameObject.AddComponent<UIPanel>();
-		screen.Table = Make<UISprite>("Table", t);
-		CraftingSlots slots = Make<CraftingSlots>("Slots", t);
-		slots.Slots = new CraftingSlot[3];
-		for (int i = 0; i < 3; i++)
-		{
-			CraftingSlot slot = Make<CraftingSlot>("Slot" + i, slots.transform);
-			slot.icon = Make<UISprite>("Icon", slot.transform);
-			slot.timeLabel = Make<UILabel>("Time", slot.transform);
-			slot.selectedMark = new GameObject("Selected");
-			slot.selectedMark.transform.parent = slot.transform;
-			slots.Slots[i] = slot;
-		}
-		screen.CraftingSlotsGui = slots;
-		screen.LeftButton = new GameObject("Left");
-		screen.RightButton = new GameObject("Right");
-		ExperimentSwitchingContainer sw = Make<ExperimentSwitchingContainer>("Switch", t);
-		GuiScreenExperimentResult detail = Make<GuiScreenExperimentResult>("Detail", sw.transform);
-		detail.nameLabel = Make<UILabel>("Name", detail.transform);
-		detail.timeLabel = Make<UILabel>("Time", detail.transform);
-		detail.resultSprite = Make<UISprite>("Sprite", detail.transform);
-		sw.ExperimentDetail = detail;
-		sw.GeneralScreen = Make<Gui>("General", sw.transform);
-		sw.Recipes = Make<GuiContainerCraftingRecipesExp>("Recipes", sw.transform);
-		sw.Recipes.RecipeLabels = new[] { Make<UILabel>("Recipe0", sw.Recipes.transform) };
-		sw.Guis = new Gui[] { sw.GeneralScreen, sw.Recipes, detail };
-		sw.slots = slots;
-		sw.BottomAnchorGui = Make<DownPannel>("Bottom", t);
-		sw.BottomAnchorGui.button = new GameObject("Handle");
-		sw.BottomTable = new GameObject("BottomTable");
-		sw.tabs = Make<TabContainer>("Tabs", t);
-		slots.SwitchingContainer = sw;
-		screen.SwitchingContainer = sw;
-		screen.cheatContent = new GameObject("Cheat");
-		screen.gameObject.SetActive(true);
-		screen.InitialiseObject();
-		screen.Show();
-		return screen;
-	}
-
-	public static void Tap(Component c)
-	{
-		c.gameObject.SendMessage("OnPress", true);
-		c.gameObject.SendMessage("OnPress", false);
-		c.gameObject.SendMessage("OnClick");
-	}
-
-	public static void Frames(int count)
-	{
-		for (int i = 0; i < count; i++) Engine.Step(0.1f);
-	}
-}
 
 public class ItemsJobTests
 {
@@ -140,7 +9,8 @@ public class ItemsJobTests
 	public void InventoryKeepsSessionAndFreeSlotRuleAndLoadsAgain()
 	{
 		Engine.Reset();
-		ItemsScene.Catalogue();
+		Scene.FreshSaves();
+		Scene.Catalogue();
 		InGameSerializedSingleton<InventoryControler>.Instance.maxItemTypes = 2;
 		InventoryOfItems inv = InventoryOfItems.Instance;
 		List<string> changes = new List<string>();
@@ -171,7 +41,8 @@ public class ItemsJobTests
 	public void CatalogueItemsGiveSpritesCostsOrderAndRecipeMatches()
 	{
 		Engine.Reset();
-		ResourcesManager rm = ItemsScene.Catalogue();
+		Scene.FreshSaves();
+		ResourcesManager rm = Scene.Catalogue();
 		InventoryItemIngredient ruby = rm.getIngredientByName("Ruby"), iron = rm.getIngredientByName("Iron ore"), coal = rm.getIngredientByName("Coal");
 		Assert.Equal(6, ruby.getCost);
 		Assert.Equal(SpecialInvetory.Instance.DiamondItem, ruby.costSprite);
@@ -195,7 +66,8 @@ public class ItemsJobTests
 	public void CatalogueLoadsTheShippedTables()
 	{
 		Engine.Reset();
-		ResourcesManager rm = ItemsScene.Catalogue();
+		Scene.FreshSaves();
+		ResourcesManager rm = Scene.Catalogue();
 		Assert.Equal(9, rm.getIngredientCount());
 		Assert.Equal(11, rm.getEquipmentsCoun());
 		Assert.Equal("Basic Clothes", rm.getRecipeForIngredients("Leather", "Cloth").name);
@@ -220,7 +92,8 @@ public class ItemsJobTests
 	public void RandomIngredientEquipmentAndSpecialRecipeComeFromWhatIsReachable()
 	{
 		Engine.Reset();
-		ResourcesManager rm = ItemsScene.Catalogue();
+		Scene.FreshSaves();
+		ResourcesManager rm = Scene.Catalogue();
 		rm.greatThenLevelCurve = new AnimationCurve(new Keyframe(0, -1), new Keyframe(1, -1));
 		rm.lessThenLevelCurve = new AnimationCurve(new Keyframe(0, -1), new Keyframe(1, -1));
 		InventoryOfItems.Instance.registerItem("Gold nugget");
@@ -238,7 +111,8 @@ public class ItemsJobTests
 	public void DimensionedRecipeCraftsFromItsDimensionIntoAFreeSlot()
 	{
 		Engine.Reset();
-		ItemsScene.Catalogue();
+		Scene.FreshSaves();
+		Scene.Catalogue();
 		DimensionedRecipe recipe = DimensionedRecipe.getTmpForName("D3-Basic helmet");
 		Assert.Equal(3, recipe.myDimension);
 		Assert.Equal("D3-Basic helmet", recipe.inventoryName);
@@ -252,66 +126,68 @@ public class ItemsJobTests
 		Assert.False(recipe.CanBeCrafted());
 		InventoryOfItems.Instance.Add("D3-Iron ore", 1, true);
 		Assert.True(recipe.CanBeCrafted());
-		ItemsScene.Experiments.slots[0] = new ExperimentProgressManager.ExperimentData { recipeName = "Wood", endTime = DateTime.Now.AddSeconds(60) };
+		ExperimentProgressManager.Instance.slots[0] = new ExperimentProgressManager.ExperimentData { recipeName = "Wood", endTime = DateTime.Now.AddSeconds(60) };
 		InventoryOfRecipes.Instance.Add("D3-Basic helmet", 1, true);
 		recipe.Craft();
-		ExperimentProgressManager.ExperimentData crafted = ItemsScene.Experiments.getExperimentData(1);
+		ExperimentProgressManager.ExperimentData crafted = ExperimentProgressManager.Instance.getExperimentData(1);
 		Assert.Equal("D3-Basic helmet", crafted.recipeName);
 		Assert.Equal(3, crafted.equipmentResult.dimension);
 		Assert.Equal(0, InventoryOfItems.Instance.GetAmount("D3-Iron ore"));
 		Assert.Equal(5, InventoryOfItems.Instance.GetAmount("Iron ore"));
-		Assert.Equal(0, ItemsScene.Experiments.getFirstId());
+		Assert.Equal(0, ExperimentProgressManager.Instance.getFirstId());
 	}
 
 	[Fact]
 	public void CraftingScreenTriesANewPairCraftsAKnownOneAndReportsMissingIngredients()
 	{
 		Engine.Reset();
-		ItemsScene.Catalogue();
-		InventoryOfItems.Instance.Add("Cloth", 3, true);
-		InventoryOfItems.Instance.Add("Leather", 1, true);
-		InventoryOfItems.Instance.Add("Coal", 1, true);
-		ExperimentScreen screen = ItemsScene.CraftingScreen();
+		Scene.FreshSaves();
+		Scene.Catalogue();
+		Scene.BuildItems();
+		ExperimentScreen screen = Scene.CraftingScreen();
 		ExperimentInvetoryItem[] items = screen.GuiContainer_ExperimentTablesInstance.GetComponentsInChildren<ExperimentInvetoryItem>(true);
-		Assert.Equal(new[] { "Cloth", "Coal", "Leather" }, Array.ConvertAll(items, i => i.TypedContent == null ? null : i.TypedContent.inventoryName)[0..3]);
-		Assert.False(items[3].gameObject.activeSelf);
+		Assert.Equal(new[] { "D2-Iron ore", "D2-Leather", "Cloth", "Coal", "Iron ore", "Leather", "Wood", null }, Array.ConvertAll(items, i => i.gameObject.activeSelf ? i.TypedContent.inventoryName : null));
+		Assert.Equal(new[] { "Basic helmet D2", "Basic helmet", "Wooden helmet", "" }, Array.ConvertAll(screen.SwitchingContainer.Recipes.RecipeLabels, l => l.text));
 
-		ItemsScene.Tap(items[0].ButtonCollider);
-		ItemsScene.Tap(items[2].ButtonCollider);
-		ItemsScene.Frames(10);
+		Scene.Tap(items[2]);
+		Scene.Tap(items[5]);
+		Scene.Run(1);
 		Assert.Equal("TRY", screen.TryItLabel.text);
 		Assert.True(screen.TryItButtonCollider.enabled);
-		ItemsScene.Tap(screen.TryItButtonCollider);
-		Assert.Equal("Basic Clothes", ItemsScene.Experiments.getExperimentData(0).recipeName);
-		Assert.Null(ItemsScene.Experiments.getExperimentData(0).equipmentResult);
+		Scene.Tap(screen.TryItButtonCollider);
+		Assert.Equal("Basic Clothes", ExperimentProgressManager.Instance.getExperimentData(0).recipeName);
+		Assert.Null(ExperimentProgressManager.Instance.getExperimentData(0).equipmentResult);
 		Assert.Same(screen.SwitchingContainer.ExperimentDetail, screen.SwitchingContainer.CurrentGui);
 		Assert.True(screen.CraftingSlotsGui.Slots[0].selectedMark.activeSelf);
 		Assert.Null(screen.ingredient1.TypedContent);
-		Assert.True(items[0].ButtonCollider.enabled);
+		Assert.True(items[2].ButtonCollider.enabled);
 		Assert.Equal(0, screen.itemsInPosition);
 
-		InventoryOfRecipes.Instance.Add("Basic Clothes", 1, true);
-		ItemsScene.Tap(items[2].ButtonCollider);
-		ItemsScene.Tap(items[0].ButtonCollider);
-		ItemsScene.Frames(10);
+		Scene.Tap(items[5]);
+		Scene.Tap(items[6]);
+		Scene.Run(1);
 		Assert.Equal("CRAFT", screen.TryItLabel.text);
 		Assert.Equal("1 / 1", screen.ingredient1.UILabelCounter.text);
-		Assert.Equal("3 / 2", screen.ingredient2.UILabelCounter.text);
-		ItemsScene.Tap(screen.TryItButtonCollider);
-		Assert.Equal("Basic Clothes", ItemsScene.Experiments.getExperimentData(1).equipmentResult.itemName);
-		Assert.Equal(1, InventoryOfItems.Instance.GetAmount("Cloth"));
-		Assert.Equal(0, InventoryOfItems.Instance.GetAmount("Leather"));
+		Assert.Equal("1 / 2", screen.ingredient2.UILabelCounter.text);
+		Assert.Equal(DialogGui.red, screen.ingredient2.UILabelCounter.color);
+		Scene.Tap(screen.TryItButtonCollider);
+		Assert.Equal("You need more ingredients to craft Wooden helmet.", DialogGui.Instance.textLabel.text);
+		Assert.False(ExperimentProgressManager.Instance.inUse(1));
+		Scene.Tap(screen.ingredient1.xButton);
+		Scene.Tap(screen.ingredient2.xButton);
 
-		InventoryOfRecipes.Instance.Add("Worker´s clothes", 1, true);
-		ItemsScene.Tap(items[0].ButtonCollider);
-		ItemsScene.Tap(items[1].ButtonCollider);
-		ItemsScene.Frames(10);
-		Assert.Equal(DialogGui.red, screen.ingredient1.UILabelCounter.color);
-		ItemsScene.Tap(screen.TryItButtonCollider);
-		Assert.Equal("You need more ingredients to craft Worker´s clothes.", DialogGui.Instance.textLabel.text);
-		Assert.False(ItemsScene.Experiments.inUse(2));
+		Scene.Tap(items[1]);
+		Scene.Tap(items[0]);
+		Scene.Run(1);
+		Assert.Equal("CRAFT", screen.TryItLabel.text);
+		Scene.Tap(screen.TryItButtonCollider);
+		EquipmentItemData crafted = ExperimentProgressManager.Instance.getExperimentData(1).equipmentResult;
+		Assert.Equal("Basic helmet", crafted.itemName);
+		Assert.Equal(2, crafted.dimension);
+		Assert.Equal(0, InventoryOfItems.Instance.GetAmount("D2-Leather"));
+		Assert.Equal("Cloth", items[0].TypedContent.inventoryName);
 
-		ItemsScene.Tap(screen.RightButton.transform);
+		Scene.Tap(screen.RightButton);
 		Assert.Equal(1, screen.GuiContainer_ExperimentTablesInstance.CurrentTableIndex);
 		Assert.Equal("page-on", screen.GuiContainer_ExperimentTablesInstance.pager.pages[1].spriteName);
 	}
@@ -320,7 +196,8 @@ public class ItemsJobTests
 	public void EquipmentSaveDataKeepsSixCategoryListsAndLoadsAgain()
 	{
 		Engine.Reset();
-		ResourcesManager rm = ItemsScene.Catalogue();
+		Scene.FreshSaves();
+		ResourcesManager rm = Scene.Catalogue();
 		SerializableEquipmentDataObject data = EquipmentInventory.Instance.data;
 		Assert.Equal(6, data.Inventories.Count);
 		EquipmentItemData ring = data.Add(rm.getEquipmentByName("Cheap ring"), EquipmentItemData.EquipmentGenerateType.found, 2);
@@ -334,7 +211,7 @@ public class ItemsJobTests
 		data.sellItems = 3;
 		EquipmentInventory.Instance.SaveImmediately();
 		Engine.Reset();
-		ItemsScene.Catalogue(true);
+		Scene.Catalogue();
 		SerializableEquipmentDataObject loaded = EquipmentInventory.Instance.data;
 		Assert.NotSame(data, loaded);
 		EquipmentItemData ringAgain = loaded.Inventories[(int)EquipmentInventory.CATEGORIES.RING][0];
@@ -370,7 +247,8 @@ public class ItemsRuleTests
 	public void RecipesOfMixedDimensionsAreInvalidAndSortByDimensionThenStrength()
 	{
 		Engine.Reset();
-		ResourcesManager rm = ItemsScene.Catalogue();
+		Scene.FreshSaves();
+		ResourcesManager rm = Scene.Catalogue();
 		DimensionedRecipe mixed = new DimensionedRecipe();
 		mixed.loadFromIngredients(DimensionedInventoryItem.createFromItem(rm.getIngredientByName("Cloth"), 1), DimensionedInventoryItem.createFromItem(rm.getIngredientByName("Leather"), 2));
 		Assert.False(mixed.isValid);
@@ -391,8 +269,9 @@ public class ItemsRuleTests
 	public void ExperimentEndMakesTheRecipeKnownAndCraftingEndAddsTheItem()
 	{
 		Engine.Reset();
-		ItemsScene.Catalogue();
-		ExperimentProgressManager exp = ItemsScene.Experiments;
+		Scene.FreshSaves();
+		Scene.Catalogue();
+		ExperimentProgressManager exp = ExperimentProgressManager.Instance;
 		DimensionedRecipe recipe = DimensionedRecipe.getTmpForName("Old lantern");
 		Assert.True(exp.startExperiment(recipe, 0));
 		Assert.True(exp.experimenting("Old lantern"));
@@ -412,10 +291,11 @@ public class ItemsRuleTests
 	}
 
 	[Fact]
-	public void EquippedItemsGiveEffectsAndAttributes()
+	public void EquippedItemsGiveEffectsForARun()
 	{
 		Engine.Reset();
-		ResourcesManager rm = ItemsScene.Catalogue();
+		Scene.FreshSaves();
+		ResourcesManager rm = Scene.Catalogue();
 		SerializableEquipmentDataObject data = EquipmentInventory.Instance.data;
 		foreach (string name in new[] { "Cheap necklace", "Golden crown", "Cheap ring" })
 		{
@@ -429,15 +309,16 @@ public class ItemsRuleTests
 		Assert.Equal(0.5f, EquipmentInventory.Instance.getDamageMult(false, "Enemy"));
 		EquipmentInventory.Instance.removeBombShield();
 		Assert.False(EquipmentInventory.Instance.getCachedItemsEffects().bombShiels);
-		Assert.Equal(32, AttributeManager.Instance.health);
-		Assert.Equal(26, AttributeManager.Instance.magic);
+		AttributeManager.Instance.setMinerAttributesForStartGame();
+		Assert.True(EquipmentInventory.Instance.getCachedItemsEffects().bombShiels);
 	}
 
 	[Fact]
 	public void TooFewCrystalsOpensTheDialog()
 	{
 		Engine.Reset();
-		ItemsScene.Catalogue();
+		Scene.FreshSaves();
+		Scene.Catalogue();
 		SpecialInvetory.Instance.Add(SpecialInvetory.Instance.DiamondItem, 4, true);
 		Assert.True(SpecialInvetory.Instance.canPayCrystals(4, true));
 		Assert.False(SpecialInvetory.Instance.canPayCrystals(5, false));

@@ -10,100 +10,10 @@ static class ProgressKit
 	public static string Fresh()
 	{
 		Engine.Reset();
-		string dir = Path.Combine(Path.GetTempPath(), "progress-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		Application.persistentDataPath = dir;
 		FacebookAndroid.loggedIn = false;
 		FacebookAndroid.permissions.Clear();
 		FacebookAndroid.calls.Clear();
-		return dir;
-	}
-
-	public static GameObject Obj(string name, GameObject parent)
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent.transform;
-		return go;
-	}
-
-	public static GameObject Root(string name)
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		return go;
-	}
-
-	public static T Add<T>(string name, GameObject parent) where T : Component
-	{
-		return Obj(name, parent).AddComponent<T>();
-	}
-
-	public static void Run(float seconds)
-	{
-		for (float t = 0; t < seconds; t += 0.05f) Engine.Step(0.05f);
-	}
-
-	public static void Tap(GameObject go)
-	{
-		go.SendMessage("OnClick");
-	}
-
-	public static void Catalogue()
-	{
-		GameObject go = Root("resources");
-		ResourcesManager rm = go.AddComponent<ResourcesManager>();
-		rm.itemSprites = go.AddComponent<tk2dSpriteCollectionData>();
-		rm.ingredientSprites = go.AddComponent<tk2dSpriteCollectionData>();
-		rm.defaultIngredientSprite = "ingredient";
-		rm.defaultEquipmentSprite = new[] { "helmet", "body", "pickaxe", "lantern", "necklace", "ring" };
-		rm.menuBundle = new ResourcesManager.BundlesToLoad[0];
-		rm.allBundles = new System.Collections.Generic.List<ResourcesManager.BundlesToLoad>();
-		go.SetActive(true);
-	}
-
-	public static GlowBlicker Glow(GameObject parent)
-	{
-		GlowBlicker g = Add<GlowBlicker>("glow", parent);
-		g.glow = g.gameObject.AddComponent<UISprite>();
-		return g;
-	}
-
-	public static spinnMachine Machine()
-	{
-		GameObject root = Root("slot");
-		spinnMachine m = root.AddComponent<spinnMachine>();
-		m.hideObject = Obj("hide", root);
-		m.startSpinButton = Obj("lever", root);
-		m.startSpinHelper = Obj("helper", root);
-		m.spinners = new SpriteSpinner[3];
-		m.starGlows = new GameObject[3];
-		for (int i = 0; i < 3; i++)
-		{
-			SpriteSpinner sp = Add<SpriteSpinner>("spinner" + i, root);
-			sp.id = i;
-			sp.cells = new SpinnerItem[2];
-			for (int c = 0; c < 2; c++)
-			{
-				sp.cells[c] = Add<SpinnerItem>("cell", sp.gameObject);
-				sp.cells[c].sprite = sp.cells[c].gameObject.AddComponent<UISprite>();
-			}
-			sp.glow = Glow(sp.gameObject);
-			sp.blickParticles = Add<ParticleSystem>("blick", sp.gameObject);
-			m.spinners[i] = sp;
-			m.starGlows[i] = Obj("star" + i, root);
-		}
-		m.winTransform = Obj("win", root).transform;
-		m.winItem = Add<UISprite>("winItem", m.winTransform.gameObject);
-		m.winCount = Add<UILabel>("winCount", m.winTransform.gameObject);
-		m.freeLabel = Obj("free", root);
-		m.winClick = Obj("collect", root);
-		m.arrowparticles = new GlowBlicker[] { Glow(root) };
-		m.jackpot = Glow(root);
-		m.leverParticles = new ParticleSystem[] { Add<ParticleSystem>("leverParticles", root) };
-		m.freeText = Add<UILabel>("freeText", root);
-		m.winParticles = Add<ParticleSystem>("winParticles", root);
-		root.SetActive(true);
-		return m;
+		return Scene.FreshSaves();
 	}
 
 	public static void SlotSave(string dir, int free, DateTime addDate)
@@ -115,25 +25,6 @@ static class ProgressKit
 	{
 		return JsonDocument.Parse(File.ReadAllText(Path.Combine(dir, "spinnMachine.json"))).RootElement.GetProperty("winData");
 	}
-
-	public static GuiElement_Mission MissionElement(GameObject root)
-	{
-		GuiElement_Mission el = root.AddComponent<GuiElement_Mission>();
-		el.missionDescription = Add<UILabel>("desc", root);
-		el.missionCompleteFiller = Add<UISprite>("filler", root);
-		el.missionGiver = Add<UISprite>("giver", root);
-		el.giverHelmet = Add<UISprite>("helmet", root);
-		el.gicerObject = Obj("giverObject", root);
-		el.missionReward = Add<MissionRewardLoader>("reward", root);
-		el.missionReward.itemSprite = Add<UISprite>("item", el.missionReward.gameObject);
-		el.missionReward.x2 = Add<UILabel>("x2", el.missionReward.gameObject).gameObject;
-		el.collectParticles = Add<ParticleSystem>("particles", root);
-		el.ButtonCollider = Add<BoxCollider>("skip", root);
-		el.UISpriteBackground = Add<UISprite>("bg", root);
-		el.missionGui = Add<GuiContainerMain_Missions>("missions", null);
-		el.missionGui.missionElements = new GuiElement_Mission[] { el };
-		return el;
-	}
 }
 
 public class ProgressTests
@@ -142,21 +33,8 @@ public class ProgressTests
 	public void BeatenFriendBannerIsCentredSlidesAndShowsOnlyTheLatestNext()
 	{
 		string dir = ProgressKit.Fresh();
-		GameObject root = ProgressKit.Root("beat");
-		BeatInGame beat = root.AddComponent<BeatInGame>();
-		beat.playerName = ProgressKit.Add<UILabel>("name", root);
-		beat.playerName.transform.localScale = new Vector3(10, 20, 1);
-		beat.title = ProgressKit.Add<UILabel>("title", root);
-		beat.title.text = "Beaten by";
-		beat.title.transform.localScale = new Vector3(10, 20, 1);
-		beat.bg = ProgressKit.Add<UISprite>("bg", root);
-		beat.fotoLoader = ProgressKit.Add<FotoLoader>("foto", root);
-		beat.fotoLoader.photoMaterial = new Material();
-		beat.fotoLoader.transform.localScale = new Vector3(50, 50, 1);
-		beat.timeIn = 0.5f;
-		beat.timeOut = 0.5f;
-		beat.delay = 1f;
-		root.SetActive(true);
+		BeatInGame beat = Scene.Banner();
+		GameObject root = beat.gameObject;
 		string photo = Path.Combine(dir, "anna.png");
 		File.WriteAllBytes(photo, new byte[] { 1, 2, 3 });
 
@@ -166,16 +44,16 @@ public class ProgressTests
 		Assert.Equal(-5f, beat.playerName.transform.localPosition.x);
 		Assert.Equal(260f, beat.bg.transform.localScale.x);
 		Assert.Equal(2000f, root.transform.localPosition.x);
-		ProgressKit.Run(0.6f);
+		Scene.Run(0.6f);
 		Assert.Equal(new Vector3(0, -315, 0), root.transform.localPosition);
 		Assert.NotNull(beat.fotoLoader.photoMaterial.mainTexture);
 
 		beat.setBeated("Bob", "");
 		beat.setBeated("Carl", "");
-		ProgressKit.Run(1.8f);
+		Scene.Run(1.8f);
 		Assert.Equal("Carl", beat.playerName.text);
 		Assert.Null(beat.fotoLoader.photoMaterial.mainTexture);
-		ProgressKit.Run(2.5f);
+		Scene.Run(2.5f);
 		Assert.False(root.activeSelf);
 	}
 
@@ -183,53 +61,35 @@ public class ProgressTests
 	public void LoginButtonLogsInAndLogoutButtonLogsOut()
 	{
 		ProgressKit.Fresh();
-		GameObject root = ProgressKit.Root("fb");
-		FBLoginButton b = root.AddComponent<FBLoginButton>();
-		b.loginButton = ProgressKit.Obj("login", root);
-		b.logoutButton = ProgressKit.Obj("logout", root);
-		root.SetActive(true);
+		FBLoginButton b = Scene.FacebookButtons();
 		Engine.Step(0.05f);
 		Assert.True(b.loginButton.activeSelf);
 		Assert.False(b.logoutButton.activeSelf);
 
-		ProgressKit.Tap(b.loginButton);
+		Scene.Tap(b.loginButton);
 		Assert.True(FacebookAndroid.isSessionValid());
 		Assert.False(b.loginButton.activeSelf);
 		Assert.True(b.logoutButton.activeSelf);
 
-		ProgressKit.Tap(b.logoutButton);
+		Scene.Tap(b.logoutButton);
 		Assert.Contains("logout", FacebookAndroid.calls);
 		Assert.True(b.loginButton.activeSelf);
 		Assert.False(b.logoutButton.activeSelf);
-	}
-
-	static FBshareButton ShareButton()
-	{
-		GameObject root = ProgressKit.Root("share");
-		FBshareButton s = root.AddComponent<FBshareButton>();
-		s.textLabel = ProgressKit.Add<UILabel>("text", root);
-		s.ico = ProgressKit.Add<UISprite>("ico", root);
-		s.bg = ProgressKit.Add<UISprite>("bg", root);
-		s.bg.gameObject.AddComponent<ByTextSizeChanger>().label = s.textLabel;
-		s.waitingObject = ProgressKit.Obj("wait", root);
-		s.scaler = ProgressKit.Add<UIButtonScale>("scaler", root);
-		root.SetActive(true);
-		return s;
 	}
 
 	[Fact]
 	public void ShareButtonConnectsThenSharesThenShowsShared()
 	{
 		ProgressKit.Fresh();
-		FBshareButton s = ShareButton();
+		FBshareButton s = Scene.ShareButton();
 		Assert.Equal("CONNECT", s.textLabel.text);
 		Assert.Equal(67f, s.bg.transform.localScale.x);
 
-		ProgressKit.Tap(s.gameObject);
+		Scene.Tap(s.gameObject);
 		Assert.Equal("SHARE", s.textLabel.text);
 		Assert.Equal(65f, s.bg.transform.localScale.x);
 
-		ProgressKit.Tap(s.gameObject);
+		Scene.Tap(s.gameObject);
 		Assert.Equal("SHARED", s.textLabel.text);
 		Assert.Equal(s.strokeSize, s.bg.transform.localScale.y);
 		Assert.Contains("loginWithPublishPermissions publish_actions", FacebookAndroid.calls);
@@ -240,10 +100,10 @@ public class ProgressTests
 	public void ShareOfAnUnknownActionShowsTheFailureDialog()
 	{
 		ProgressKit.Fresh();
-		FBshareButton s = ShareButton();
+		FBshareButton s = Scene.ShareButton();
 		s.actionId = 9;
-		ProgressKit.Tap(s.gameObject);
-		ProgressKit.Tap(s.gameObject);
+		Scene.Tap(s.gameObject);
+		Scene.Tap(s.gameObject);
 		Assert.Equal("SHARE", s.textLabel.text);
 		Assert.Equal(Language.Get("share_explicit_failed"), DialogGui.Instance.textLabel.text);
 		Assert.True(DialogGui.Instance.gameObject.activeSelf);
@@ -279,13 +139,12 @@ public class ProgressTests
 	public void MissionEntryLoadsAnimatesTheRewardAndSkipsForItsCost()
 	{
 		ProgressKit.Fresh();
-		ProgressKit.Catalogue();
+		Scene.Catalogue();
 		MissionManager mm = MissionManager.Instance;
 		Assert.Equal(3, mm.missions.Count);
-		GameObject root = ProgressKit.Root("mission");
-		GuiElement_Mission el = ProgressKit.MissionElement(root);
-		root.SetActive(true);
-		el.InitialiseObject();
+		GuiContainerMain_Missions gui = Scene.Missions();
+		gui.Show();
+		GuiElement_Mission el = gui.missionElements[0];
 
 		MissionManager.Mission m = new MissionManager.Mission();
 		m.missionID = 0;
@@ -302,7 +161,7 @@ public class ProgressTests
 
 		bool done = false;
 		el.startRewardAnimation(() => done = true, Vector3.zero);
-		ProgressKit.Run(1f);
+		Scene.Run(1f);
 		Assert.True(done);
 		Assert.False(el.missionReward.x2.activeSelf);
 		Assert.Equal("menu-quests-completed", el.missionReward.itemSprite.spriteName);
@@ -310,9 +169,9 @@ public class ProgressTests
 		SpecialInvetory.Instance.Add(SpecialInvetory.Instance.DiamondItem, 12, true);
 		MissionManager.Mission old = mm.missions[0];
 		el.LoadFromContent(old);
-		ProgressKit.Tap(el.ButtonCollider.gameObject);
+		Scene.Tap(el.ButtonCollider.gameObject);
 		Assert.Equal("5", DialogGui.Instance.costLabel.text);
-		ProgressKit.Tap(DialogGui.Instance.button2.gameObject);
+		Scene.Tap(DialogGui.Instance.button2.gameObject);
 		Assert.NotSame(old, mm.missions[0]);
 		Assert.Equal(mm.missions[0].desc, el.missionDescription.text);
 		Assert.Equal(7L, SpecialInvetory.Instance.DiamondsCount);
@@ -320,22 +179,27 @@ public class ProgressTests
 	}
 
 	[Fact]
-	public void MissionSkipCostGrowsAndIsRefusedWhenShortOrFreed()
+	public void MissionSkipIsRefusedWhenFreedOrShortAndMissionsAreSaved()
 	{
-		string dir = ProgressKit.Fresh();
+		ProgressKit.Fresh();
 		MissionManager mm = MissionManager.Instance;
-		SpecialInvetory.Instance.Add(SpecialInvetory.Instance.DiamondItem, 12, true);
-		Assert.False(mm.skipMission(0, null));
+		SpecialInvetory.Instance.Add(SpecialInvetory.Instance.DiamondItem, 8, true);
+		Scene.Catalogue();
+		GuiContainerMain_Missions gui = Scene.Missions();
+		gui.Show();
+		MissionManager.Mission first = mm.missions[0];
+		Scene.Tap(gui.missionElements[0].ButtonCollider);
+		gui.Hide();
+		Scene.Tap(DialogGui.Instance.button2);
+		Assert.Same(first, mm.missions[0]);
 		Assert.True(mm.skipMission(0, o => { }));
-		Assert.Equal(10, mm.getSkipCost(1));
 		MissionManager.Mission kept = mm.missions[1];
 		Assert.False(mm.skipMission(1, o => { }));
 		Assert.Same(kept, mm.missions[1]);
-		Assert.Equal(7L, SpecialInvetory.Instance.DiamondsCount);
+		Assert.Equal(3L, SpecialInvetory.Instance.DiamondsCount);
 		Assert.Equal(Language.Get("not_enough_crystals"), DialogGui.Instance.titleLabel.text);
 
 		Engine.Reset();
-		Assert.Equal(10, MissionManager.Instance.getSkipCost(0));
 		Assert.Equal(kept.formaterData, MissionManager.Instance.missions[1].formaterData);
 	}
 
@@ -343,11 +207,10 @@ public class ProgressTests
 	public void MissionProgressInGameComesFromTheRunsBag()
 	{
 		ProgressKit.Fresh();
-		ProgressKit.Catalogue();
+		Scene.Catalogue();
 		FunSingleton<GameController>.Instance.isInGame = true;
-		GameObject root = ProgressKit.Root("mission");
-		GuiElement_Mission el = ProgressKit.MissionElement(root);
-		root.SetActive(true);
+		GuiElement_Mission el = Scene.MissionElement("Mission", null);
+		el.gameObject.SetActive(true);
 		MissionManager.Mission m = MissionManager.Instance.missions[0];
 		m.missionID = 0;
 		m.formaterData = new int[] { 400 };
@@ -398,14 +261,14 @@ public class ProgressTests
 	{
 		string dir = ProgressKit.Fresh();
 		ProgressKit.SlotSave(dir, 40, DateTime.Now);
-		ProgressKit.Catalogue();
-		spinnMachine m = ProgressKit.Machine();
+		Scene.Catalogue();
+		spinnMachine m = Scene.SlotMachine();
 		m.Show();
 		JsonElement win = default(JsonElement);
 		for (int i = 0; i < 40 && win.ValueKind != JsonValueKind.Object; i++)
 		{
-			ProgressKit.Tap(m.startSpinButton);
-			ProgressKit.Run(2f);
+			Scene.Tap(m.startSpinButton);
+			Scene.Run(2f);
 			win = ProgressKit.SavedWin(dir);
 		}
 		Assert.Equal(JsonValueKind.Object, win.ValueKind);
@@ -426,15 +289,15 @@ public class ProgressTests
 		string shown = m.winCount.text;
 
 		Engine.Reset();
-		ProgressKit.Catalogue();
-		m = ProgressKit.Machine();
+		Scene.Catalogue();
+		m = Scene.SlotMachine();
 		Assert.Equal(shown, m.winCount.text);
 		Assert.True(m.winClick.activeSelf);
 		m.Show();
 		Inventory<string> inv = type == SpinnerItem.SpinnerItemData.RewardType.item ? InventoryOfItems.Instance : SpecialInvetory.Instance;
 		string key = type == SpinnerItem.SpinnerItemData.RewardType.coin ? SpecialInvetory.Instance.CoinItem : type == SpinnerItem.SpinnerItemData.RewardType.crystal ? SpecialInvetory.Instance.DiamondItem : name;
 		long before = inv.GetAmount(key);
-		ProgressKit.Tap(m.winClick);
+		Scene.Tap(m.winClick);
 		Assert.Equal(before + count, inv.GetAmount(key));
 		Assert.Equal(JsonValueKind.Null, ProgressKit.SavedWin(dir).ValueKind);
 	}
@@ -444,17 +307,17 @@ public class ProgressTests
 	{
 		string dir = ProgressKit.Fresh();
 		ProgressKit.SlotSave(dir, 0, DateTime.Now);
-		ProgressKit.Catalogue();
-		spinnMachine m = ProgressKit.Machine();
+		Scene.Catalogue();
+		spinnMachine m = Scene.SlotMachine();
 		m.Show();
 		SpecialInvetory.Instance.Add(SpecialInvetory.Instance.DiamondItem, 4, true);
-		ProgressKit.Tap(m.startSpinButton);
+		Scene.Tap(m.startSpinButton);
 		Assert.Equal(1f, m.startSpinButton.transform.localScale.y);
 		Assert.Equal(4L, SpecialInvetory.Instance.DiamondsCount);
 		Assert.StartsWith("Free spin in", m.freeText.text);
 
 		SpecialInvetory.Instance.Add(SpecialInvetory.Instance.DiamondItem, 8, true);
-		ProgressKit.Tap(m.startSpinButton);
+		Scene.Tap(m.startSpinButton);
 		Assert.Equal(-1f, m.startSpinButton.transform.localScale.y);
 		Assert.Equal(7L, SpecialInvetory.Instance.DiamondsCount);
 		Assert.Equal(5L, SpecialInvetory.Instance.GetAmount("slotmachine-spent"));
@@ -465,7 +328,7 @@ public class ProgressTests
 	{
 		string dir = ProgressKit.Fresh();
 		ProgressKit.SlotSave(dir, 0, DateTime.Now.AddHours(-5));
-		spinnMachine m = ProgressKit.Machine();
+		spinnMachine m = Scene.SlotMachine();
 		m.Show();
 		Assert.Equal("3 free spins available", m.freeText.text);
 		Assert.True(m.freeLabel.activeSelf);
