@@ -53,8 +53,7 @@ public class OnlineFeatures : InGameSerializedSingleton<OnlineFeatures>
 		return isFBonline;
 	}
 
-	// Answers callback(error, action): the action with its parameters once the session may
-	// publish, asking for the publish permission first when it is missing.
+	// Posts the action through the graph, asking for the publish permission first when it is missing.
 	public void commonOpengraphAction(int actionId, Dictionary<string, object> parameters, bool explicitlyShared, Action<string, object> callback)
 	{
 		if (actionId < 0 || actionId >= opengraphActions.Length)
@@ -66,15 +65,9 @@ public class OnlineFeatures : InGameSerializedSingleton<OnlineFeatures>
 		{
 			FacebookCommon.loginWithPublishPermissions(publishPermissions);
 		}
-		if (!FacebookCommon.getSessionPermissions().Contains(publishPermissions[0]))
-		{
-			callback("publishing not permitted", null);
-			return;
-		}
 		Dictionary<string, object> action = parameters == null ? new Dictionary<string, object>() : new Dictionary<string, object>(parameters);
-		action["action"] = opengraphActions[actionId];
 		action["fb:explicitly_shared"] = explicitlyShared;
-		callback(null, action);
+		Prime31.Facebook.instance.graphRequest("me/" + opengraphActions[actionId], Prime31.HTTPVerb.POST, action, callback);
 	}
 
 	public static bool checkOpengraphAction(string error, object result)

@@ -93,6 +93,7 @@ public class ProgressTests
 		Assert.Equal("SHARED", s.textLabel.text);
 		Assert.Equal(s.strokeSize, s.bg.transform.localScale.y);
 		Assert.Contains("loginWithPublishPermissions publish_actions", FacebookAndroid.calls);
+		Assert.Contains(FacebookAndroid.calls, c => c.StartsWith("graphRequest POST me/"));
 		Assert.False(s.waitingObject.activeSelf);
 	}
 
