@@ -5,7 +5,9 @@ using UnityEngine;
 // Dimensions, unlocked mines, the time locks of the gold mines and the mine chosen for the run.
 public class MineManager : InGameSerializedSingleton<MineManager>
 {
-	public const int MinesInDimension = 250;
+	// A dimension's map holds 250 mines; its first 5 repeat the last 5 of the one before, so each
+	// dimension adds 245 (DimensionSwitchButton's ranges).
+	public const int MinesInDimension = 245;
 	public static readonly TimeSpan GoldMineTimeLimit = TimeSpan.FromHours(4);
 
 	[Serializable]
@@ -71,7 +73,7 @@ public class MineManager : InGameSerializedSingleton<MineManager>
 		get { return (data.lastUnlockedDimension - 1) * MinesInDimension + data.lastUnlockedMine; }
 	}
 
-	// The mine's number in its own dimension, 1 to 250.
+	// The mine's number counted from its dimension's start.
 	public int getBaseMineMultiplier(int totalMine)
 	{
 		return totalMine % MinesInDimension + 1;

@@ -171,10 +171,10 @@ public class MinesRulesTests
 		Assert.Equal(11, mm.getBaseMineMultiplier(mm.totalyLastUnlockedMine));
 		DataForMine gold = new DataForMine { mineIndex = 4, mineLimitedType = DataForMine.MineLimitType.PerTime };
 		Assert.True(mm.tryPlayMine(gold, true));
-		Assert.Equal(254, mm.lastStartedMine);
+		Assert.Equal(249, mm.lastStartedMine);
 		Engine.Reset();
 		mm = InGameSerializedSingleton<MineManager>.Instance;
-		Assert.Equal(254, mm.lastStartedMine);
+		Assert.Equal(249, mm.lastStartedMine);
 		Assert.False(mm.isNotTemporaryLocked(gold, false, -1));
 		Assert.True(mm.isNotTemporaryLocked(gold, false, 3));
 		Assert.InRange(mm.getLockTime(gold, 2).TotalHours, 3.99, 4.0);
