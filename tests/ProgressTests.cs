@@ -13,6 +13,7 @@ static class ProgressKit
 		FacebookAndroid.loggedIn = false;
 		FacebookAndroid.permissions.Clear();
 		FacebookAndroid.calls.Clear();
+		AppsFlyer.richEvents.Clear();
 		return Scene.FreshSaves();
 	}
 
@@ -316,12 +317,14 @@ public class ProgressTests
 		Assert.Equal(1f, m.startSpinButton.transform.localScale.y);
 		Assert.Equal(4L, SpecialInvetory.Instance.DiamondsCount);
 		Assert.StartsWith("Free spin in", m.freeText.text);
+		Assert.Empty(AppsFlyer.richEvents);
 
 		SpecialInvetory.Instance.Add(SpecialInvetory.Instance.DiamondItem, 8, true);
 		Scene.Tap(m.startSpinButton);
 		Assert.Equal(-1f, m.startSpinButton.transform.localScale.y);
 		Assert.Equal(7L, SpecialInvetory.Instance.DiamondsCount);
 		Assert.Equal(5L, SpecialInvetory.Instance.GetAmount("slotmachine-spent"));
+		Assert.Equal(new[] { "Slot machine used – paid spin" }, AppsFlyer.richEvents);
 	}
 
 	[Fact]

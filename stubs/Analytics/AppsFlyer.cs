@@ -1,12 +1,12 @@
-// Stands in for the AppsFlyer analytics SDK: records the rich events it is given.
+// Stands in for the AppsFlyer analytics SDK: records the rich events it is given and sends nothing.
 using System.Collections.Generic;
 
 public static class AppsFlyer
 {
-	public static List<KeyValuePair<string, Dictionary<string, string>>> richEvents = new List<KeyValuePair<string, Dictionary<string, string>>>();
+	public static readonly List<string> richEvents = new List<string>();
 
 	public static void trackRichEvent(string eventName, Dictionary<string, string> eventValues)
 	{
-		richEvents.Add(new KeyValuePair<string, Dictionary<string, string>>(eventName, eventValues));
+		richEvents.Add(eventName);
 	}
 }

@@ -8,8 +8,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static implicit operator ObscuredFloat(float v) { return new ObscuredFloat { value = v }; }
 		public static implicit operator float(ObscuredFloat v) { return v.value; }
-		public static ObscuredFloat operator ++(ObscuredFloat v) { return v.value + 1; }
-		public static ObscuredFloat operator --(ObscuredFloat v) { return v.value - 1; }
 
 		public override bool Equals(object obj) { return obj is ObscuredFloat && value == ((ObscuredFloat)obj).value; }
 		public override int GetHashCode() { return value.GetHashCode(); }

@@ -8,8 +8,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static implicit operator ObscuredInt(int v) { return new ObscuredInt { value = v }; }
 		public static implicit operator int(ObscuredInt v) { return v.value; }
-		public static ObscuredInt operator ++(ObscuredInt v) { return v.value + 1; }
-		public static ObscuredInt operator --(ObscuredInt v) { return v.value - 1; }
 
 		public override bool Equals(object obj) { return obj is ObscuredInt && value == ((ObscuredInt)obj).value; }
 		public override int GetHashCode() { return value.GetHashCode(); }

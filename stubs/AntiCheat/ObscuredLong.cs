@@ -8,8 +8,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static implicit operator ObscuredLong(long v) { return new ObscuredLong { value = v }; }
 		public static implicit operator long(ObscuredLong v) { return v.value; }
-		public static ObscuredLong operator ++(ObscuredLong v) { return v.value + 1; }
-		public static ObscuredLong operator --(ObscuredLong v) { return v.value - 1; }
 
 		public override bool Equals(object obj) { return obj is ObscuredLong && value == ((ObscuredLong)obj).value; }
 		public override int GetHashCode() { return value.GetHashCode(); }

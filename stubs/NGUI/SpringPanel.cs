@@ -4,11 +4,8 @@ using UnityEngine;
 
 public class SpringPanel : MonoBehaviour
 {
-	public delegate void OnFinished();
-
 	public Vector3 target;
 	public float strength = 10f;
-	public OnFinished onFinished;
 
 	void Update()
 	{
@@ -27,11 +24,7 @@ public class SpringPanel : MonoBehaviour
 			clip.y -= after.y - before.y;
 			panel.clipRange = clip;
 		}
-		if (done)
-		{
-			enabled = false;
-			if (onFinished != null) onFinished();
-		}
+		if (done) enabled = false;
 	}
 
 	public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
@@ -40,7 +33,6 @@ public class SpringPanel : MonoBehaviour
 		if (spring == null) spring = go.AddComponent<SpringPanel>();
 		spring.target = pos;
 		spring.strength = strength;
-		spring.onFinished = null;
 		spring.enabled = true;
 		return spring;
 	}

@@ -3,8 +3,8 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
-	public enum Style { Once, Loop, PingPong }
+	public enum Method { Linear, EaseIn }
+	public enum Style { Once, PingPong }
 
 	public delegate void OnFinished(UITweener tween);
 
@@ -13,7 +13,7 @@ public abstract class UITweener : MonoBehaviour
 	public float delay;
 	public float duration = 1f;
 	public OnFinished onFinished;
-	// False makes a Loop or PingPong tween stop at the end of the cycle it is in.
+	// False makes a PingPong tween stop at the end of the cycle it is in.
 	public bool canContinue = true;
 
 	float mFactor;
@@ -40,11 +40,6 @@ public abstract class UITweener : MonoBehaviour
 		if (style == Style.Once)
 		{
 			finished = mFactor >= 1f;
-		}
-		else if (style == Style.Loop && mFactor >= 1f)
-		{
-			if (canContinue) mFactor -= Mathf.Floor(mFactor);
-			else finished = true;
 		}
 		else if (style == Style.PingPong && mFactor >= 1f)
 		{
@@ -76,20 +71,7 @@ public abstract class UITweener : MonoBehaviour
 	{
 		float val = Mathf.Clamp01(factor);
 		if (method == Method.EaseIn) val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val));
-		else if (method == Method.EaseOut) val = Mathf.Sin(0.5f * Mathf.PI * val);
-		else if (method == Method.EaseInOut) val = val - Mathf.Sin(val * 2f * Mathf.PI) / (2f * Mathf.PI);
-		else if (method == Method.BounceIn) val = 1f - Bounce(1f - val);
-		else if (method == Method.BounceOut) val = Bounce(val);
 		OnUpdate(val, isFinished);
-	}
-
-	static float Bounce(float v)
-	{
-		if (v < 0.363636f) return 7.5625f * v * v;
-		if (v < 0.727272f) { v -= 0.545454f; return 7.5625f * v * v + 0.75f; }
-		if (v < 0.909090f) { v -= 0.818181f; return 7.5625f * v * v + 0.9375f; }
-		v -= 0.9545454f;
-		return 7.5625f * v * v + 0.984375f;
 	}
 
 	// Puts the value back where the tween started and stops it.

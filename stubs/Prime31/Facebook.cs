@@ -6,7 +6,6 @@ namespace Prime31
 {
 	public enum HTTPVerb
 	{
-		GET,
 		POST
 	}
 

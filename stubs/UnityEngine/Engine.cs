@@ -1,25 +1,20 @@
-// Stand-in for the Unity engine: the frame loop (Engine, the host's entry), Time, Debug, Application, Screen.
+// Stand-in for the Unity engine: the frame loop (Engine, the host's entry), Time, Debug, Application.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine {
 	public static class Engine {
-		internal class Timer { public MonoBehaviour owner; public string method; public float at, repeat; public Action action; }
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<Coroutine> routines = new List<Coroutine>();
-		internal static List<Timer> timers = new List<Timer>();
 		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-		public static bool throwExceptions;
 
 		public static void Step(float seconds) {
 			Time.frameCount++;
-			Time.deltaTime = seconds * Time.timeScale;
+			Time.deltaTime = seconds;
 			Time.time += Time.deltaTime;
-			Time.realtimeSinceStartup += seconds;
 			foreach (MonoBehaviour mb in Live(false))
 				if (!mb.started && Live(mb)) {
 					mb.started = true;
@@ -27,12 +22,6 @@ namespace UnityEngine {
 				}
 			Each("FixedUpdate");
 			Each("Update");
-			foreach (Timer t in timers.ToArray()) {
-				if (t.at > Time.time || !timers.Contains(t)) continue;
-				if (t.repeat > 0f) t.at += t.repeat; else timers.Remove(t);
-				if (t.action != null) t.action();
-				else Call(t.owner, t.method, null, true);
-			}
 			foreach (Coroutine c in routines.ToArray()) if (!c.done && Ready(c)) Advance(c);
 			routines.RemoveAll(c => c.done);
 			Each("LateUpdate");
@@ -42,10 +31,8 @@ namespace UnityEngine {
 			foreach (GameObject go in objects.ToArray()) Object.Destroy(go.transform.root.gameObject);
 			objects.Clear();
 			routines.Clear();
-			timers.Clear();
 			Time.time = Time.deltaTime = 0f;
 			Time.frameCount = 0;
-			Time.timeScale = 1f;
 		}
 
 		static void Each(string message) { foreach (MonoBehaviour mb in Live(true)) if (Live(mb)) Call(mb, message); }
@@ -58,9 +45,6 @@ namespace UnityEngine {
 						if (c is MonoBehaviour mb && mb._enabled && mb.awoken && (mb.started || !startedOnly)) r.Add(mb);
 			return r;
 		}
-
-		internal static void AddTimer(MonoBehaviour owner, string method, float at, float repeat, Action action) =>
-			timers.Add(new Timer { owner = owner, method = method, at = at, repeat = repeat, action = action });
 
 		static bool Ready(Coroutine c) {
 			if (c.owner.destroyed) return false;
@@ -108,7 +92,6 @@ namespace UnityEngine {
 		}
 
 		static void Report(Exception e) {
-			if (throwExceptions) ExceptionDispatchInfo.Capture(e).Throw();
 			Console.Error.WriteLine(e);
 		}
 	}
@@ -116,8 +99,6 @@ namespace UnityEngine {
 	public static class Time {
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float realtimeSinceStartup { get; internal set; }
-		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
 	}
 
@@ -127,31 +108,15 @@ namespace UnityEngine {
 		public static void Log(object message) => Write("", message);
 		public static void LogWarning(object message) => Write("Warning: ", message);
 		public static void LogError(object message) => Write("Error: ", message);
-		public static void LogException(Exception exception) => Write("", exception);
 		public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
-		public static void Assert(bool condition) { if (!condition) Write("Assertion failed", ""); }
-		public static void Assert(bool condition, object message) { if (!condition) Write("Assertion failed: ", message); }
 	}
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application {
 		static string persistent = Path.Combine(Path.GetTempPath(), "UnityPersistentData");
 		public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
 		public static string persistentDataPath { get { Directory.CreateDirectory(persistent); return persistent; } set { persistent = value; } }
-		public static string temporaryCachePath => Path.GetTempPath();
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;
-		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-		public static bool isEditor => false;
-		public static readonly List<string> openedURLs = new List<string>();
-		public static void OpenURL(string url) => openedURLs.Add(url);
-		public static bool quitRequested { get; private set; }
-		public static void Quit() { quitRequested = true; }
-	}
-
-	public static class Screen {
-		public static int width { get; set; } = 800;
-		public static int height { get; set; } = 480;
 	}
 }

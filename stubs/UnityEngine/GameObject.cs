@@ -1,8 +1,6 @@
 // Stand-in for the Unity engine: GameObject (activation, components, messages).
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine {
 	public sealed class GameObject : Object {
@@ -27,7 +25,6 @@ namespace UnityEngine {
 		public bool activeInHierarchy {
 			get { return _active && !destroyed && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy); }
 		}
-		public bool CompareTag(string tag) => this.tag == tag;
 
 		public void SetActive(bool value) {
 			if (_active == value || destroyed) return;
@@ -75,7 +72,6 @@ namespace UnityEngine {
 			foreach (Component c in comps) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			return null;
 		}
-		public T[] GetComponents<T>() => Cast<T>(GetComponents(typeof(T)));
 		public Component[] GetComponents(Type type) {
 			List<Component> r = new List<Component>();
 			foreach (Component c in comps) if (type.IsInstanceOfType(c) && !c.destroyed) r.Add(c);
@@ -83,14 +79,12 @@ namespace UnityEngine {
 		}
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 		public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-		public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
 		public Component GetComponentInChildren(Type type, bool includeInactive) {
 			Component[] a = GetComponentsInChildren(type, includeInactive);
 			return a.Length > 0 ? a[0] : null;
 		}
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => Cast<T>(GetComponentsInChildren(typeof(T), includeInactive));
-		public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive) {
 			List<Component> r = new List<Component>();
 			Collect(type, includeInactive, r);
@@ -112,18 +106,10 @@ namespace UnityEngine {
 
 		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) {
 			if (!activeInHierarchy) return;
 			foreach (Component c in comps.ToArray())
 				if (c is MonoBehaviour && !c.destroyed) Engine.Call(c, methodName, value, true);
-		}
-		public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) {
-			SendMessage(methodName, parameter, options);
-			foreach (Transform ch in _transform.children.ToArray()) ch.gameObject.BroadcastMessage(methodName, parameter, options);
 		}
 		public static GameObject Find(string name) {
 			foreach (GameObject go in Engine.objects) if (go.activeInHierarchy && go.name == name) return go;

@@ -7,7 +7,6 @@ namespace UnityEngine {
 	public class YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public sealed class Coroutine : YieldInstruction {
 		internal MonoBehaviour owner;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -15,7 +14,6 @@ namespace UnityEngine {
 		internal int frame;
 		internal float resumeAt;
 		internal bool done;
-		internal string methodName;
 	}
 	public abstract class CustomYieldInstruction : IEnumerator {
 		public abstract bool keepWaiting { get; }
@@ -24,13 +22,10 @@ namespace UnityEngine {
 		public virtual void Reset() { }
 	}
 
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum SendMessageOptions { RequireReceiver }
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type requiredComponent) { } }
-	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-	public sealed class ExecuteInEditMode : Attribute { }
 
 	public class ScriptableObject : Object {
 		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
@@ -53,15 +48,6 @@ namespace UnityEngine {
 		List<Keyframe> list = new List<Keyframe>();
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 		public Keyframe[] keys { get => list.ToArray(); set { list = new List<Keyframe>(value); list.Sort((a, b) => a.time.CompareTo(b.time)); } }
-		public int length => list.Count;
-		public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-		public int AddKey(Keyframe key) {
-			int i = list.FindIndex(k => k.time >= key.time);
-			if (i < 0) i = list.Count;
-			else if (list[i].time == key.time) return -1;
-			list.Insert(i, key);
-			return i;
-		}
 		public float Evaluate(float time) {
 			int n = list.Count;
 			if (n == 0) return 0f;
@@ -77,22 +63,15 @@ namespace UnityEngine {
 			float t = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, t), new Keyframe(timeEnd, valueEnd, t, 0f));
 		}
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-			new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 	}
 
 	public class Collider : Component {
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 	}
-	public class BoxCollider : Collider {
-		public Vector3 center { get; set; }
-		public Vector3 size { get; set; } = Vector3.one;
-	}
+	public class BoxCollider : Collider { }
 
 	public class Rigidbody : Component {
 		public Vector3 velocity { get; set; }
-		public bool isKinematic { get; set; }
 	}
 
 	public class ParticleSystem : Component {

@@ -13,7 +13,6 @@ namespace UnityEngine {
 		internal bool destroyed;
 
 		public virtual string name { get { return _name; } set { _name = value; } }
-		public int GetInstanceID() => id;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 		public override bool Equals(object o) => o is Object ? this == (Object)o : o == null && destroyed;
 		public override int GetHashCode() => id;
@@ -24,7 +23,6 @@ namespace UnityEngine {
 			return an || bn ? an && bn : ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) => !(a == b);
-		public static implicit operator bool(Object o) => !IsNull(o);
 
 		public static void Destroy(Object obj) {
 			if (IsNull(obj)) return;
@@ -34,13 +32,6 @@ namespace UnityEngine {
 			else if (obj is Component) ((Component)obj).DestroyComponent();
 			else obj.destroyed = true;
 		}
-		public static void Destroy(Object obj, float t) {
-			if (t <= 0f) Destroy(obj);
-			else Engine.AddTimer(null, null, Time.time + t, -1f, () => Destroy(obj));
-		}
-		public static void DestroyImmediate(Object obj) => Destroy(obj);
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Destroy(obj);
-		public static void DontDestroyOnLoad(Object target) { }
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static T[] FindObjectsOfType<T>() where T : Object {
@@ -64,18 +55,10 @@ namespace UnityEngine {
 			return r.ToArray();
 		}
 
-		public static Object Instantiate(Object original) => Clone(original, null, false, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, true, position, rotation);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Clone(original, parent, true, position, rotation);
-		public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, null, null);
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Clone(original, parent, instantiateInWorldSpace, null, null);
+		public static Object Instantiate(Object original) => Clone(original);
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
 
-		static Object Clone(Object original, Transform parent, bool world, Vector3? pos, Quaternion? rot) {
+		static Object Clone(Object original) {
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original is Component ? ((Component)original).gameObject : original as GameObject;
 			if (src == null) {
@@ -97,9 +80,8 @@ namespace UnityEngine {
 					}
 			}
 			Transform rt = root.transform, st = src.transform;
-			if (parent != null) rt.SetParent(parent, false);
-			if (pos.HasValue) { rt.position = pos.Value; rt.rotation = rot.Value; }
-			else if (parent == null || world) { rt.position = st.position; rt.rotation = st.rotation; }
+			rt.position = st.position;
+			rt.rotation = st.rotation;
 			root._active = src._active;
 			if (root.activeInHierarchy) root.ActiveChanged(true);
 			return (Object)map[original];

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 
 namespace UnityEngine {
 	public static class Resources {
-		public static Object Load(string path) => Load(path, typeof(Object));
 		public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 		public static Object Load(string path, Type systemTypeInstance) {
 			if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return Placeholder(systemTypeInstance, Path.GetFileName(path));
@@ -32,45 +31,26 @@ namespace UnityEngine {
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
 	}
 
-	public class AsyncOperation : YieldInstruction {
-		public bool isDone => true;
-		public float progress => 1f;
-	}
+	public class AsyncOperation : YieldInstruction { }
 
 	public class TextAsset : Object {
 		public byte[] bytes { get; internal set; } = new byte[0];
 		public string text => Encoding.UTF8.GetString(bytes);
 	}
 
-	public class Texture : Object {
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
-	}
+	public class Texture : Object { }
 
 	public class Texture2D : Texture {
-		internal byte[] data;
 		internal Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public bool LoadImage(byte[] data) {
-			this.data = data;
-			if (data != null && data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G') {
-				width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
-				height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
-			}
-			return true;
-		}
-		public byte[] EncodeToPNG() => data;
-		public void Apply() { }
+		public Texture2D(int width, int height) { }
+		public bool LoadImage(byte[] data) => true;
 	}
 
 	public class Material : Object {
 		public Texture mainTexture { get; set; }
-		public Color color { get; set; } = Color.white;
 	}
 
-	public class AudioClip : Object {
-		public float length { get; set; }
-	}
+	public class AudioClip : Object { }
 
 	public class AssetBundle : Object {
 		List<string> names = new List<string>();
@@ -78,15 +58,9 @@ namespace UnityEngine {
 			foreach (string l in Encoding.UTF8.GetString(bytes).Split('\n'))
 				if (l.Trim().Length > 0) names.Add(l.Trim());
 		}
-		public static AssetBundle LoadFromMemory(byte[] binary) => new AssetBundle(binary);
-		public bool Contains(string name) => names.Contains(name);
-		public string[] GetAllAssetNames() => names.ToArray();
 		public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
-		public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
 		public Object LoadAsset(string name, Type type) =>
 			destroyed || !names.Contains(name) ? null : Resources.Placeholder(type == typeof(Object) ? typeof(Texture2D) : type, name);
-		public T[] LoadAllAssets<T>() where T : Object => names.ConvertAll(n => LoadAsset<T>(n)).FindAll(o => o != null).ToArray();
-		public Object[] LoadAllAssets() => LoadAllAssets<Object>();
 		public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
 	}
 
@@ -96,9 +70,7 @@ namespace UnityEngine {
 			Directory.CreateDirectory(dir);
 			return Path.Combine(dir, n.Substring(n.LastIndexOf('/') + 1) + "." + version);
 		}
-		public static bool ready => true;
 		public static bool IsVersionCached(string url, int version) => File.Exists(FileFor(url, version));
-		public static bool CleanCache() { Directory.Delete(Path.Combine(Application.persistentDataPath, "UnityCache"), true); return true; }
 	}
 
 	public class WWW : CustomYieldInstruction, IDisposable {
@@ -138,10 +110,7 @@ namespace UnityEngine {
 		public float progress => done ? 1f : 0f;
 		public string error => done ? _error : null;
 		public byte[] bytes => done ? _bytes : new byte[0];
-		public string text => Encoding.UTF8.GetString(bytes);
 		public Texture2D texture { get { Texture2D t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
-		public AudioClip audioClip => GetAudioClip(false);
-		public AudioClip GetAudioClip(bool threeD) => done ? new AudioClip { name = Path.GetFileNameWithoutExtension(url.Split('?')[0]) } : null;
 		public AssetBundle assetBundle { get { if (bundle == null && done && _error == null) bundle = new AssetBundle(_bytes); return bundle; } }
 		public override bool keepWaiting => !done;
 		public void Dispose() { }
