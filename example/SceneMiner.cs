@@ -38,7 +38,8 @@ public static partial class Scene
 		m = Make<Miner>("Miner");
 		Transform t = m.transform;
 		m.tag = "Miner";
-		m.gameObject.AddComponent<BoxCollider>();
+		m.gameObject.AddComponent<BoxCollider>().size = new Vector3(1f, 0.75f, 1f);
+		m.gameObject.AddComponent<Rigidbody>();
 		m.baseSpeed = 2f;
 		MinerAnimator a = Make<MinerAnimator>("MinerBody", t);
 		m.MinerTransform = a.transform;
@@ -137,10 +138,12 @@ public static partial class Scene
 		return c;
 	}
 
-	// An object of the mine at x, y; a root (no parent) is left for the caller to activate.
+	// An object of the mine at x, y with a unit box (it meets the miner's 1 x 0.75 box when less
+	// than 1 apart in x and 0.875 in y); a root (no parent) is left for the caller to activate.
 	public static T MineObject<T>(string name, Transform parent, float x, float y) where T : Component
 	{
 		T c = Make<T>(name, parent);
+		c.gameObject.AddComponent<BoxCollider>();
 		c.transform.localPosition = new Vector3(x, y, 0f);
 		return c;
 	}

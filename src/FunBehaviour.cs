@@ -22,6 +22,16 @@ public class FunBehaviour : MonoBehaviour
 	{
 	}
 
+	// The cached one while it lives, else the one in the scene.
+	protected static T FindOrCreate<T>(ref T cached) where T : Component
+	{
+		if (cached == null)
+		{
+			cached = FindOrCreate<T>();
+		}
+		return cached;
+	}
+
 	// The one in the scene, inactive ones too, else a new one on its own GameObject.
 	protected static T FindOrCreate<T>() where T : Component
 	{

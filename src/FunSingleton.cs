@@ -6,13 +6,6 @@ public class FunSingleton<T> : FunBehaviour where T : Component
 
 	public static T Instance
 	{
-		get
-		{
-			if (instance == null)
-			{
-				instance = FindOrCreate<T>();
-			}
-			return instance;
-		}
+		get { return FindOrCreate(ref instance); }
 	}
 }

@@ -6,13 +6,6 @@ public class InGameSerializedSingleton<T> : InGameSerializedObject where T : Com
 
 	public static T Instance
 	{
-		get
-		{
-			if (instance == null)
-			{
-				instance = FindOrCreate<T>();
-			}
-			return instance;
-		}
+		get { return FindOrCreate(ref instance); }
 	}
 }

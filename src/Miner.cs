@@ -1,9 +1,7 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 // The miner in a run: digs down (up when isUpUpUp) at CurrentDestinationSpeed, poses its animator,
-// clone, mouth and status icons. The host has no physics, so the miner finds what it touches by
-// distance and makes the contact calls that the trigger messages would.
+// clone, mouth and status icons, and takes or meets what it touches (trigger messages).
 public class Miner : FunSingleton<Miner>
 {
 	public Transform MinerTransform;
@@ -23,12 +21,9 @@ public class Miner : FunSingleton<Miner>
 	public bool isPerfectDrill;
 	public bool slugSpeedup;
 	public float baseSpeed;
-	private const float contactRadius = 1f;
 
 	private bool catchedByRoot;
 	private float labelTime;
-	private HashSet<Object> touching = new HashSet<Object>();
-	private HashSet<Object> touchingNow = new HashSet<Object>();
 
 	public float CurrentDestinationSpeed
 	{
@@ -112,62 +107,34 @@ public class Miner : FunSingleton<Miner>
 			}
 		}
 		transform.position += (isUpUpUp ? Vector3.up : Vector3.down) * CurrentDestinationSpeed * Time.deltaTime;
-		slugSpeedup = false;
-		touchingNow.Clear();
-		if (IsAlive)
-		{
-			Collider minerCollider = GetComponent<Collider>();
-			foreach (TakeableObject item in FindObjectsOfType(typeof(TakeableObject)))
-			{
-				Enemy enemy = item as Enemy;
-				if (touches(item, item.transform))
-				{
-					if (enemy != null)
-					{
-						enemy.HasCollidedSinceInstatiation = true;
-					}
-					item.OnMinerCollision();
-					if (enemy == null)
-					{
-						mouth.updateMouth(MinerMouthInGame.MouthState.good, 1f);
-					}
-				}
-				if (enemy != null && enemy.subcollider != null && enemy.subcollider.gameObject.activeInHierarchy && touches(enemy.subcollider, enemy.subcollider.transform))
-				{
-					enemy.someSubcollide();
-				}
-			}
-			foreach (ActionTrigger trigger in FindObjectsOfType(typeof(ActionTrigger)))
-			{
-				if (touches(trigger, trigger.transform))
-				{
-					trigger.SendMessage("OnTriggerEnter", minerCollider);
-				}
-			}
-			foreach (SlugSlime slime in FindObjectsOfType(typeof(SlugSlime)))
-			{
-				touches(slime, slime.transform);
-				if (touchingNow.Contains(slime))
-				{
-					slime.StartCoroutine("OnTriggerStay", minerCollider);
-				}
-			}
-		}
-		HashSet<Object> last = touching;
-		touching = touchingNow;
-		touchingNow = last;
 	}
 
-	// True when the contact begins this frame.
-	private bool touches(Object part, Transform where)
+	// Slime sets slugSpeedup in each physics step it touches the miner, after this.
+	void FixedUpdate()
 	{
-		Vector3 distance = where.position - transform.position;
-		distance.z = 0f;
-		if (distance.magnitude > contactRadius)
+		slugSpeedup = false;
+	}
+
+	void OnTriggerEnter(Collider other)
+	{
+		Enemy owner = other.GetComponentInParent<Enemy>();
+		TakeableObject item = other.GetComponent<TakeableObject>();
+		if (owner != null && owner.subcollider == other)
 		{
-			return false;
+			owner.someSubcollide();
 		}
-		touchingNow.Add(part);
-		return !touching.Contains(part);
+		else if (item != null)
+		{
+			Enemy enemy = item as Enemy;
+			if (enemy != null)
+			{
+				enemy.HasCollidedSinceInstatiation = true;
+			}
+			item.OnMinerCollision();
+			if (enemy == null)
+			{
+				mouth.updateMouth(MinerMouthInGame.MouthState.good, 1f);
+			}
+		}
 	}
 }

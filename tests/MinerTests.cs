@@ -276,6 +276,7 @@ public class MinerEnemyTests
 		Assert.Equal(86f, e.energy);
 		Assert.False(m.stateDisplayer.poisonBlick.gameObject.activeSelf);
 
+		Engine.Step(0.01f);
 		m.realDrilling = true;
 		spider.transform.position = m.transform.position;
 		Engine.Step(0.1f);

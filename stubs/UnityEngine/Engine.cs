@@ -21,6 +21,7 @@ namespace UnityEngine {
 					Call(mb, "Start", null, true);
 				}
 			Each("FixedUpdate");
+			Physics.Step();
 			Each("Update");
 			foreach (Coroutine c in routines.ToArray()) if (!c.done && Ready(c)) Advance(c);
 			routines.RemoveAll(c => c.done);

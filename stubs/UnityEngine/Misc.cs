@@ -68,7 +68,10 @@ namespace UnityEngine {
 	public class Collider : Component {
 		public bool enabled { get; set; } = true;
 	}
-	public class BoxCollider : Collider { }
+	public class BoxCollider : Collider {
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+	}
 
 	public class Rigidbody : Component {
 		public Vector3 velocity { get; set; }
