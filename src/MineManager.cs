@@ -81,7 +81,7 @@ public class MineManager : InGameSerializedSingleton<MineManager>
 
 	public void setActiveDimension(int dimension)
 	{
-		data.activeDimension = Mathf.Max(1, Mathf.Min(dimension, data.lastUnlockedDimension));
+		data.activeDimension = dimension;
 		Save();
 	}
 

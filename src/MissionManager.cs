@@ -65,17 +65,18 @@ public class MissionManager : InGameSerializedSingleton<MissionManager>
 		int level = InGameSerializedSingleton<LevelManager>.Instance.CurrentLevel;
 		Mission m = new Mission();
 		m.missionID = UnityEngine.Random.Range(0, MissionProgresClass.getMissionCompleteFractInGame.Length);
-		m.missionGiverID = UnityEngine.Random.Range(1, 8);
+		// The low three bits pick the giver, the rest its helmet (GuiElement_Mission, getHelmetSpriteForGiver).
+		m.missionGiverID = UnityEngine.Random.Range(1, 8) + 8 * UnityEngine.Random.Range(0, ResourcesManager.Instance.equipmentsByCategory[0].Count);
 		int[] targets = { 200 * (level + 1), 2 + level / 10, 5 + level / 2 };
 		m.formaterData = new int[] { targets[m.missionID] };
 		if (UnityEngine.Random.Range(0, 4) == 0)
 		{
-			m.reward = new SpinnerItem.SpinnerItemData(SpinnerItem.SpinnerItemData.RewardType.crystal, "menu-crystal", null);
+			m.reward = new SpinnerItem.SpinnerItemData(SpinnerItem.SpinnerItemData.RewardType.crystal, SpecialInvetory.Instance.DiamondItem, null);
 			m.reward.count = 3;
 		}
 		else
 		{
-			m.reward = new SpinnerItem.SpinnerItemData(SpinnerItem.SpinnerItemData.RewardType.coin, "menu-coin", null);
+			m.reward = new SpinnerItem.SpinnerItemData(SpinnerItem.SpinnerItemData.RewardType.coin, SpecialInvetory.Instance.CoinItem, null);
 			m.reward.count = 50 * (level + 2);
 		}
 		return m;

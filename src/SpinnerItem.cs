@@ -98,8 +98,8 @@ public class SpinnerItem : MonoBehaviour
 			return;
 		}
 		items = new List<SpinnerItemData>();
-		items.Add(new SpinnerItemData(SpinnerItemData.RewardType.coin, "menu-coin", null));
-		items.Add(new SpinnerItemData(SpinnerItemData.RewardType.crystal, "menu-crystal", null));
+		items.Add(new SpinnerItemData(SpinnerItemData.RewardType.coin, SpecialInvetory.Instance.CoinItem, null));
+		items.Add(new SpinnerItemData(SpinnerItemData.RewardType.crystal, SpecialInvetory.Instance.DiamondItem, null));
 		items.Add(new SpinnerItemData(SpinnerItemData.RewardType.booster, "game-boosters-box", "booster-box"));
 		items.Add(new SpinnerItemData(SpinnerItemData.RewardType.WoodenKey, "menu-key-wooden", "WoodenKey"));
 		items.Add(new SpinnerItemData(SpinnerItemData.RewardType.BronzeKey, "menu-key-bronze", "BronzeKey"));

@@ -184,9 +184,9 @@ public class ProgressTests
 	public void MissionSkipIsRefusedWhenFreedOrShortAndMissionsAreSaved()
 	{
 		ProgressKit.Fresh();
+		Scene.Catalogue();
 		MissionManager mm = MissionManager.Instance;
 		SpecialInvetory.Instance.Add(SpecialInvetory.Instance.DiamondItem, 8, true);
-		Scene.Catalogue();
 		GuiContainerMain_Missions gui = Scene.Missions();
 		gui.Show();
 		MissionManager.Mission first = mm.missions[0];
