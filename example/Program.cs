@@ -15,8 +15,8 @@ public static class Program
 		Scene.Build();
 		Engine.Step(1f / 30f);
 		Console.WriteLine("ready: tap NAME, wait SECONDS, screen, quit");
-		string line;
-		while ((line = Console.ReadLine()) != null)
+		string line = "";
+		while (line != null && (line = Console.ReadLine()) != null)
 		{
 			string[] words = line.Trim().Split(new[] { ' ' }, 2);
 			string arg = words.Length > 1 ? words[1].Trim() : "";
@@ -40,7 +40,8 @@ public static class Program
 					foreach (string shown in Scene.Screen()) Console.WriteLine(shown);
 					break;
 				case "quit":
-					return;
+					line = null;
+					break;
 				case "":
 					break;
 				default:
@@ -48,5 +49,6 @@ public static class Program
 					break;
 			}
 		}
+		System.IO.Directory.Delete(saves, true);
 	}
 }

@@ -51,12 +51,16 @@ public static partial class Scene
 		return go;
 	}
 
-	// A fresh, empty save folder.
+	private static string lastSaves;
+
+	// A fresh, empty save folder; the one made before is deleted.
 	public static string FreshSaves()
 	{
+		if (lastSaves != null && Directory.Exists(lastSaves)) Directory.Delete(lastSaves, true);
 		string dir = Path.Combine(Path.GetTempPath(), "mining-game-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		Application.persistentDataPath = dir;
+		lastSaves = dir;
 		return dir;
 	}
 

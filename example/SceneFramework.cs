@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 // The framework's part: ads, the screens' frame (main screen, front panel, targets), the dialog,
-// the mine map's scroll panel with its coins, the clouds behind it, and a mover with a trail.
+// the mine map's scroll panel with its coins, the clouds behind it; a mover with a trail (tests).
 public static partial class Scene
 {
 	public static void BuildFramework()
@@ -16,9 +16,6 @@ public static partial class Scene
 		}
 		UIPanel clouds = Panel("CloudPanel", 800, Screens().MainScreenInstance.transform);
 		Parallax(MapScroll(), CloudStrip(clouds));
-		GameObject run = Child("Run");
-		Mover(run.transform);
-		run.SetActive(true);
 	}
 
 	// The one already in the scene, inactive ones too.

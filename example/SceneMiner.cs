@@ -7,24 +7,42 @@ public static partial class Scene
 	public static void BuildMiner()
 	{
 		MinerRig();
-		Transform mine = Child("Mine").transform;
-		Enemy spider = MineObject<Enemy>("Spider", mine, 0.5f, -3f);
-		spider.EnergyDecrease = 10f;
+		Gui mine = Mine();
+		Enemy spider = Foe<Enemy>("Spider", 10f);
 		spider.poisonStreange = 4f;
 		spider.poisonTime = 3f;
-		MineFlower(mine, -0.5f, -7f);
-		MineTrail(mine, 6f, -5f);
-		MineSkull(mine, 3f, -11f);
-		MineObject<SlugSlime>("SlugSlime", mine, 0.5f, -15f);
-		MineBubble(mine, 0f, -19f);
-		MineObject<Sarcofag>("Sarcophagus", mine, 0.5f, -22f).EnergyDecrease = 10f;
-		MineObject<Mummy>("Mummy", mine, -0.5f, -24f).EnergyDecrease = 10f;
-		Enemy lava = MineObject<Enemy>("LavaBlob", mine, 0.5f, -33f);
-		lava.EnergyDecrease = 10f;
+		Spawn(spider, mine, 0.5f, -3f);
+		Spawn(MineFlower(), mine, -0.5f, -7f);
+		MineTrail(mine.transform, 6f, -5f);
+		Spawn(MineSkull(), mine, 3f, -11f);
+		Spawn(MineObject<SlugSlime>("SlugSlime"), mine, 0.5f, -15f);
+		Spawn(MineBubble(), mine, 0f, -19f);
+		Spawn(Foe<Sarcofag>("Sarcophagus", 10f), mine, 0.5f, -22f);
+		Spawn(Foe<Mummy>("Mummy", 10f), mine, -0.5f, -24f);
+		Enemy lava = Foe<Enemy>("LavaBlob", 10f);
 		lava.fireTime = 10f;
 		lava.fireDemage = 10f;
-		MineRoot(mine, 0.5f, -38f, new Vector3(0f, 1.5f, 0f));
-		mine.gameObject.SetActive(true);
+		Spawn(lava, mine, 0.5f, -33f);
+		Spawn(MineRoot(new Vector3(0f, 1.5f, 0f)), mine, 0.5f, -38f);
+		mine.Show();
+	}
+
+	// The mine of a started run, hidden until shown: the run's mine is picked as a mine icon's
+	// tap does.
+	public static Gui Mine()
+	{
+		InGameSerializedSingleton<MineManager>.Instance.tryPlayMine(new DataForMine(), false);
+		return Make<Gui>("Mine");
+	}
+
+	// A copy of the prefab from the pool at x, y in the mine, told its column (the side of the
+	// miner's path) and row as the mine generator does.
+	public static T Spawn<T>(T prefab, Gui mine, float x, float y) where T : PoolableObject
+	{
+		T c = (T)prefab.InstantiateAsChildAtLocal(new Vector3(x, y, 0f), Quaternion.identity, mine.transform);
+		Enemy enemy = c as Enemy;
+		if (enemy != null) enemy.UpdatePosition((int)Mathf.Sign(x), Mathf.RoundToInt(-y));
+		return c;
 	}
 
 	// The miner, its clone and the energy on the HUD (one of each in the scene).
@@ -139,8 +157,8 @@ public static partial class Scene
 	}
 
 	// An object of the mine at x, y with a unit box (it meets the miner's 1 x 0.75 box when less
-	// than 1 apart in x and 0.875 in y); a root (no parent) is left for the caller to activate.
-	public static T MineObject<T>(string name, Transform parent, float x, float y) where T : Component
+	// than 1 apart in x and 0.875 in y); a root (no parent) is an inactive prefab.
+	public static T MineObject<T>(string name, Transform parent = null, float x = 0f, float y = 0f) where T : Component
 	{
 		T c = Make<T>(name, parent);
 		c.gameObject.AddComponent<BoxCollider>();
@@ -148,35 +166,41 @@ public static partial class Scene
 		return c;
 	}
 
-	public static PoisonImunityItem MineFlower(Transform parent, float x, float y)
+	public static T Foe<T>(string name, float energyDecrease) where T : Enemy
 	{
-		PoisonImunityItem item = MineObject<PoisonImunityItem>("PoisonFlower", parent, x, y);
+		T foe = MineObject<T>(name);
+		foe.EnergyDecrease = energyDecrease;
+		return foe;
+	}
+
+	public static PoisonImunityItem MineFlower()
+	{
+		PoisonImunityItem item = MineObject<PoisonImunityItem>("PoisonFlower");
 		RunSprite<DynamicSprite>("FlowerSprite", item.transform);
 		return item;
 	}
 
-	public static ProtectiveShield MineBubble(Transform parent, float x, float y)
+	public static ProtectiveShield MineBubble()
 	{
-		ProtectiveShield shield = MineObject<ProtectiveShield>("ShieldBubble", parent, x, y);
+		ProtectiveShield shield = MineObject<ProtectiveShield>("ShieldBubble");
 		shield.glow = RunSprite<DynamicSpriteWithScale>("ShieldGlow", shield.transform);
 		return shield;
 	}
 
-	public static SkullEnemy MineSkull(Transform parent, float x, float y)
+	public static SkullEnemy MineSkull()
 	{
-		SkullEnemy skull = MineObject<SkullEnemy>("SkullLaser", parent, x, y);
+		SkullEnemy skull = Foe<SkullEnemy>("SkullLaser", 10f);
 		skull.leftTrigger = MineObject<ActionTrigger>("LaserLeft", skull.transform, -2.5f, 0f);
 		skull.rightTrigger = MineObject<ActionTrigger>("LaserRight", skull.transform, 2.5f, 0f);
 		skull.leftparticles = Make<ParticleSystem>("LaserLeftBeam", skull.transform);
 		skull.rightParticles = Make<ParticleSystem>("LaserRightBeam", skull.transform);
-		skull.EnergyDecrease = 10f;
 		return skull;
 	}
 
-	// The root at x, y reaches for the miner from reach (local).
-	public static SnapRoot MineRoot(Transform parent, float x, float y, Vector3 reach)
+	// The root reaches for the miner from reach (local).
+	public static SnapRoot MineRoot(Vector3 reach)
 	{
-		SnapRoot r = MineObject<SnapRoot>("SnapRoot", parent, x, y);
+		SnapRoot r = Foe<SnapRoot>("SnapRoot", 5f);
 		r.chapadlo = RunSprite<DynamicSpriteAdaptive>("Tentacle", r.transform);
 		r.chapadlo.gameObject.SetActive(false);
 		r.snapCollider = MinerPart("SnapCollider", r.transform, 0.3f, 0f);
@@ -184,7 +208,6 @@ public static partial class Scene
 		r.subcollider = Make<BoxCollider>("RootReach", r.transform);
 		r.subcollider.transform.localPosition = reach;
 		r.holdDamage = new float[] { 3f, 3f, 3f, 3f };
-		r.EnergyDecrease = 5f;
 		return r;
 	}
 

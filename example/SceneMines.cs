@@ -10,7 +10,7 @@ public static partial class Scene
 	{
 		MineManager mm = Mines(1, 3, 10, 3);
 		EventOffer(2);
-		SlotMachine().SerializedObject = new spinnMachine.SpinMachineData { freeSpinsAwailable = 3, addDate = DateTime.Now };
+		SlotState(3, DateTime.Now);
 		MineMap map = MineMap();
 		mm.isNotTemporaryLocked(map.setter.mineIcos[3].myMine, true, -1);
 		map.Show();

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 
@@ -147,6 +148,15 @@ public static partial class Scene
 		m.leverParticles = new ParticleSystem[] { Make<ParticleSystem>("LeverParticles", t) };
 		m.winParticles = Make<ParticleSystem>("WinParticles", t);
 		m.gameObject.SetActive(true);
+		return m;
+	}
+
+	// A saved slot machine: its free spins and when they were last refilled.
+	public static spinnMachine SlotState(int free, DateTime addDate)
+	{
+		spinnMachine m = SlotMachine();
+		m.SerializedObject = new spinnMachine.SpinMachineData { freeSpinsAwailable = free, addDate = addDate };
+		m.Save();
 		return m;
 	}
 

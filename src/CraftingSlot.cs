@@ -48,6 +48,6 @@ public class CraftingSlot : MonoBehaviour
 			return;
 		}
 		icon.spriteName = exData.equipmentResult != null ? exData.equipmentResult.getItem().SpriteName : unknownSpriteName;
-		timeLabel.text = UILabelTime.getFormatedTimeString(exData.endTime - DateTime.Now, false);
+		timeLabel.text = exData.endTime <= DateTime.Now ? Language.Get("experiment_done") : UILabelTime.getFormatedTimeString(exData.endTime - DateTime.Now, false);
 	}
 }

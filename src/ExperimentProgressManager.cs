@@ -124,19 +124,9 @@ public class ExperimentProgressManager : InGameSerializedSingleton<ExperimentPro
 		return true;
 	}
 
-	void Update()
-	{
-		for (int i = 0; i < slots.Length; i++)
-		{
-			if (slots[i] != null && slots[i].endTime <= DateTime.Now)
-			{
-				finish(i);
-			}
-		}
-	}
-
-	// An experiment makes its recipe known; crafting puts the item into the equipment.
-	void finish(int id)
+	// An ended slot stays in use until its detail is opened: an experiment makes its recipe known,
+	// crafting puts the item into the equipment.
+	public void finish(int id)
 	{
 		ExperimentData exData = slots[id];
 		slots[id] = null;

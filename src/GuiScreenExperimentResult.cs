@@ -18,11 +18,19 @@ public class GuiScreenExperimentResult : Gui
 		bool crafting = Parameters.Length > 2 && Parameters[2] != null;
 		nameLabel.text = crafting ? recipe.resultIngameName : Language.Get("experimenting");
 		resultSprite.spriteName = crafting ? recipe.resultSpritename : unknownSpriteName;
+		Update();
 	}
 
+	// Opening an ended slot, or its end while open, finishes it.
 	void Update()
 	{
-		ExperimentProgressManager.ExperimentData exData = InGameSerializedSingleton<ExperimentProgressManager>.Instance.getExperimentData(slot);
+		ExperimentProgressManager manager = InGameSerializedSingleton<ExperimentProgressManager>.Instance;
+		ExperimentProgressManager.ExperimentData exData = manager.getExperimentData(slot);
+		if (exData != null && exData.endTime <= DateTime.Now)
+		{
+			manager.finish(slot);
+			exData = null;
+		}
 		timeLabel.text = exData == null ? Language.Get("experiment_done") : UILabelTime.getFormatedTimeString(exData.endTime - DateTime.Now, false);
 	}
 }

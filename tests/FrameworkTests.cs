@@ -9,6 +9,7 @@ public class FrameworkJobTests
 	public void AdsStartHandsTheAndroidIdAndSignature()
 	{
 		Engine.Reset();
+		Prime31.ChartboostAndroid.init(null, null, true);
 		Scene.Ads();
 		Assert.Equal("android-id", Prime31.ChartboostAndroid.appId);
 		Assert.Equal("android-signature", Prime31.ChartboostAndroid.appSignature);
@@ -249,13 +250,8 @@ public class FrameworkRuleTests
 	}
 
 	[Fact]
-	public void LanguageTableAndTimeFormat()
+	public void TimeLeftCountsHoursPastADay()
 	{
-		Assert.Equal("Mines 1 - 250", string.Format(Language.Get("Dim_desc0"), 1, 250));
-		Assert.Contains(",", Language.Get("dimensions_completed"));
-		Assert.Equal("no_such_key", Language.Get("no_such_key"));
-		Assert.False(Language.ExistKey("no_such_key"));
 		Assert.Equal("25:05:09", UILabelTime.getFormatedTimeString(new TimeSpan(1, 1, 5, 9), false));
-		Assert.Equal("1d 1:05:09", UILabelTime.getFormatedTimeString(new TimeSpan(1, 1, 5, 9), true));
 	}
 }

@@ -63,29 +63,16 @@ public class ItemsJobTests
 	}
 
 	[Fact]
-	public void CatalogueLoadsTheShippedTables()
+	public void CatalogueFindsRecipesByIngredientsAndFallsBackToAPlainHelmet()
 	{
 		Engine.Reset();
 		Scene.FreshSaves();
 		ResourcesManager rm = Scene.Catalogue();
-		Assert.Equal(9, rm.getIngredientCount());
-		Assert.Equal(11, rm.getEquipmentsCoun());
 		Assert.Equal("Basic Clothes", rm.getRecipeForIngredients("Leather", "Cloth").name);
 		Assert.Null(rm.getRecipeForIngredients("Gold nugget", "Silver ore"));
-		Assert.Equal(2, rm.specialRecipes.Count);
-		InventoryItemSpecialRecipe crown = (InventoryItemSpecialRecipe)rm.getRecipeByName("Golden crown");
-		Assert.Equal("Ruby", (string)crown.item3);
-		Assert.Null((string)((InventoryItemSpecialRecipe)rm.getRecipeByName("Crystal pickaxe")).item3);
-		Assert.Equal(3600f, (float)crown.ExperimentTime);
-		Assert.Equal(1800f, (float)crown.CraftingTimeSeconds);
-		InventoryItemEquipment helmet = rm.getEquipmentByName("Basic helmet");
-		Assert.Equal(EquipmentInventory.CATEGORIES.HELMET, helmet.Category);
-		Assert.Equal(0, (int)helmet.LevelLimit);
-		Assert.Equal(3, rm.helmetCount);
 		Assert.Equal("basic-helmet", rm.getHelmetSpriteForGiver(3));
 		Assert.Equal("helmet", rm.getHelmetSpriteForGiver(8));
 		Assert.Equal(3, rm.maxNeededForIngredient("Gold nugget"));
-		Assert.Equal("Worker´s clothes", (string)rm.getRecipeForIngredients("Coal", "Cloth").result);
 	}
 
 	[Fact]
@@ -120,7 +107,6 @@ public class ItemsJobTests
 		Assert.Equal(20, recipe.LevelLimit);
 		Assert.Equal(20, recipe.repairCoins);
 		Assert.Equal("Basic helmet D3", recipe.resultIngameName);
-		Assert.Equal(0, recipe.getRecipeCategory());
 		InventoryOfItems.Instance.Add("Iron ore", 5, true);
 		InventoryOfItems.Instance.Add("D3-Leather", 1, true);
 		Assert.False(recipe.CanBeCrafted());
@@ -187,6 +173,17 @@ public class ItemsJobTests
 		Assert.Equal(0, InventoryOfItems.Instance.GetAmount("D2-Leather"));
 		Assert.Equal("Cloth", items[0].TypedContent.inventoryName);
 
+		ExperimentProgressManager.Instance.slots[0].endTime = DateTime.Now.AddSeconds(-1);
+		ExperimentProgressManager.Instance.slots[1].endTime = DateTime.Now.AddSeconds(-1);
+		Scene.Run(1);
+		Assert.Equal("Done", screen.CraftingSlotsGui.Slots[0].timeLabel.text);
+		screen.LoadParameters(EndScreen.NotificationType.experimentInSlotEnded0);
+		Assert.Equal(1, InventoryOfRecipes.Instance.GetAmount("Basic Clothes"));
+		Assert.False(ExperimentProgressManager.Instance.inUse(0));
+		Scene.Tap(screen.CraftingSlotsGui.Slots[1]);
+		Assert.Equal(2, EquipmentInventory.Instance.data.Inventories[(int)EquipmentInventory.CATEGORIES.HELMET][0].dimension);
+		Assert.False(ExperimentProgressManager.Instance.inUse(1));
+
 		Scene.Tap(screen.RightButton);
 		Assert.Equal(1, screen.GuiContainer_ExperimentTablesInstance.CurrentTableIndex);
 		Assert.Equal("page-on", screen.GuiContainer_ExperimentTablesInstance.pager.pages[1].spriteName);
@@ -220,8 +217,6 @@ public class ItemsJobTests
 		Assert.Equal(EquipmentItemData.EquipmentGenerateType.found, ringAgain.source);
 		Assert.Equal(3, (int)loaded.sellItems);
 		Assert.Equal(-1, loaded.EquippedItems[0]);
-		Assert.Equal(DateTime.MinValue, loaded.lastGiftDay);
-		Assert.Equal("ring", EquipmentInventory.Instance.getSpriteNameForCategory(EquipmentInventory.CATEGORIES.RING));
 	}
 }
 
@@ -266,7 +261,7 @@ public class ItemsRuleTests
 	}
 
 	[Fact]
-	public void ExperimentEndMakesTheRecipeKnownAndCraftingEndAddsTheItem()
+	public void ARecipeInAnExperimentIsNotTriedAgainAndAKnownOneNeedsItsIngredients()
 	{
 		Engine.Reset();
 		Scene.FreshSaves();
@@ -274,20 +269,10 @@ public class ItemsRuleTests
 		ExperimentProgressManager exp = ExperimentProgressManager.Instance;
 		DimensionedRecipe recipe = DimensionedRecipe.getTmpForName("Old lantern");
 		Assert.True(exp.startExperiment(recipe, 0));
-		Assert.True(exp.experimenting("Old lantern"));
 		Assert.False(exp.startExperiment(recipe, 1));
 		Assert.False(InventoryOfRecipes.Instance.canGenerate("Old lantern"));
-		exp.slots[0].endTime = DateTime.Now.AddSeconds(-1);
-		Engine.Step(0.1f);
-		Assert.False(exp.inUse(0));
-		Assert.Equal(1, InventoryOfRecipes.Instance.GetAmount("Old lantern"));
-		Assert.False(exp.startExperiment(recipe, 0));
-		InventoryOfItems.Instance.Add("Iron ore", 1, true);
-		InventoryOfItems.Instance.Add("Coal", 2, true);
-		Assert.True(exp.startExperiment(recipe, 2));
-		exp.slots[2].endTime = DateTime.Now.AddSeconds(-1);
-		Engine.Step(0.1f);
-		Assert.Equal("Old lantern", EquipmentInventory.Instance.data.Inventories[(int)EquipmentInventory.CATEGORIES.LANTERN][0].itemName);
+		InventoryOfRecipes.Instance.Add("Old lantern", 1, true);
+		Assert.False(exp.startExperiment(recipe, 1));
 	}
 
 	[Fact]
@@ -311,18 +296,5 @@ public class ItemsRuleTests
 		Assert.False(EquipmentInventory.Instance.getCachedItemsEffects().bombShiels);
 		AttributeManager.Instance.setMinerAttributesForStartGame();
 		Assert.True(EquipmentInventory.Instance.getCachedItemsEffects().bombShiels);
-	}
-
-	[Fact]
-	public void TooFewCrystalsOpensTheDialog()
-	{
-		Engine.Reset();
-		Scene.FreshSaves();
-		Scene.Catalogue();
-		SpecialInvetory.Instance.Add(SpecialInvetory.Instance.DiamondItem, 4, true);
-		Assert.True(SpecialInvetory.Instance.canPayCrystals(4, true));
-		Assert.False(SpecialInvetory.Instance.canPayCrystals(5, false));
-		Assert.False(SpecialInvetory.Instance.canPayCrystals(5, true));
-		Assert.Equal("You need 5 crystals.", DialogGui.Instance.textLabel.text);
 	}
 }

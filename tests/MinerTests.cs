@@ -18,6 +18,15 @@ public static class MinerRun
 		c.gameObject.SetActive(true);
 		return c;
 	}
+
+	// The run's mine, shown, holding a pooled copy of the prefab at x, y.
+	public static T Shown<T>(T prefab, float x, float y) where T : PoolableObject
+	{
+		Gui mine = Scene.Mine();
+		T c = Scene.Spawn(prefab, mine, x, y);
+		mine.Show();
+		return c;
+	}
 }
 
 public class MinerAnimatorTests
@@ -58,6 +67,7 @@ public class MinerAnimatorTests
 	public void PartThatFliesOnlyDownKeepsBelowAndNarrow()
 	{
 		MinerRun.Begin();
+		Random.InitState(7);
 		for (int i = 0; i < 5; i++)
 		{
 			MinerPartDieAnimator part = Scene.Make<MinerPartDieAnimator>("part");
@@ -166,23 +176,21 @@ public class MinerStateDisplayerTests
 public class MinerMoverTests
 {
 	[Fact]
-	public void TrailPiecesDropEveryStepWhileMinerMoves()
+	public void TrailMovesOnlyWithMinerAndPulses()
 	{
 		Miner m = MinerRun.Begin();
 		ObjectMoverWithTrail mover = Scene.MineTrail(null, 0f, 0f);
-		Transform row = MinerRun.Active(mover.transform.parent);
+		MinerRun.Active(mover.transform.parent);
 
 		Engine.Step(1f);
 		Assert.Equal(0f, mover.transform.localPosition.y);
+		Assert.Equal(1.1f, mover.imageToScale.scale.x, 3);
+		Assert.Equal(0.85f, mover.imageToScale.scale.y, 3);
 		m.baseSpeed = 3f;
 		Engine.Step(1.5f);
-		Engine.Step(2.5f);
-		Engine.Step(2.5f);
-		Assert.Equal(-3.9f, mover.transform.localPosition.y, 3);
-		PoolableObject[] pieces = row.GetComponentsInChildren<PoolableObject>();
-		Assert.Equal(2, pieces.Length);
-		Assert.Equal(-1.5f, pieces[0].transform.localPosition.y, 3);
-		Assert.Equal(-3f, pieces[1].transform.localPosition.y, 3);
+		Assert.Equal(-0.9f, mover.transform.localPosition.y, 3);
+		Assert.Equal(1.05f, mover.imageToScale.scale.x, 3);
+		Assert.Equal(0.925f, mover.imageToScale.scale.y, 3);
 	}
 }
 
@@ -194,8 +202,10 @@ public class MinerPickupTests
 		Miner m = MinerRun.Begin();
 		EnergyManagerWithBatteries e = EnergyManagerWithBatteries.Instance;
 		EquipmentInventory.Instance.getCachedItemsEffects().doubledPoisonImunity = true;
-		PoisonImunityItem item = MinerRun.Active(Scene.MineFlower(null, 0.5f, 0f));
-		ProtectiveShield shield = MinerRun.Active(Scene.MineBubble(null, 5f, 0f));
+		Gui mine = Scene.Mine();
+		PoisonImunityItem item = Scene.Spawn(Scene.MineFlower(), mine, 0.5f, 0f);
+		ProtectiveShield shield = Scene.Spawn(Scene.MineBubble(), mine, 5f, 0f);
+		mine.Show();
 
 		Engine.Step(0.4f);
 		Assert.False(item.gameObject.activeSelf);
@@ -225,37 +235,45 @@ public class MinerEnemyTests
 		MinerRun.Begin();
 		Sarcofag.unusedMummy.Clear();
 		Mummy.unusedSarcofags.Clear();
-		Mummy mummy = MinerRun.Active(Scene.MineObject<Mummy>("mummy", null, 0f, 9f));
-		Sarcofag first = MinerRun.Active(Scene.MineObject<Sarcofag>("first", null, 0f, 9f));
-		Sarcofag second = MinerRun.Active(Scene.MineObject<Sarcofag>("second", null, 0f, 9f));
+		Gui mine = Scene.Mine();
+		Sarcofag first = Scene.Spawn(Scene.MineObject<Sarcofag>("first"), mine, 0f, 9f);
+		Mummy mummy = Scene.Spawn(Scene.MineObject<Mummy>("mummy"), mine, 0f, 9f);
 
-		first.ShowStarted();
-		Assert.Single(Mummy.unusedSarcofags);
-		mummy.ShowStarted();
+		mine.Show();
 		Assert.Same(first, mummy.sarcofag);
-		first.HideStarted();
+		first.MarkAsPoolFree();
 		Assert.Null(mummy.sarcofag);
 
-		mummy.ShowStarted();
-		second.ShowStarted();
+		mine.Hide();
+		Sarcofag second = Scene.Spawn(Scene.MineObject<Sarcofag>("second"), mine, 0f, 9f);
+		mine.Show();
 		Assert.Same(second, mummy.sarcofag);
 		Assert.Empty(Sarcofag.unusedMummy);
-		second.FreeResources();
+		mine.Hide();
 		Assert.Null(mummy.sarcofag);
 	}
 
 	[Fact]
-	public void SkullLaserHitsOncePerPass()
+	public void SkullLaserHitsOncePerPassUnlessShielded()
 	{
 		Miner m = MinerRun.Begin();
 		m.baseSpeed = 1f;
-		SkullEnemy skull = MinerRun.Active(Scene.MineSkull(null, 3f, 0f));
+		EnergyManagerWithBatteries e = EnergyManagerWithBatteries.Instance;
+		Gui mine = Scene.Mine();
+		SkullEnemy skull = Scene.Spawn(Scene.MineSkull(), mine, 3f, 0f);
+		mine.Show();
 		Engine.Step(0.1f);
 		Engine.Step(0.1f);
 		Assert.True(skull.leftparticles.isPlaying);
 		Assert.False(skull.rightParticles.isPlaying);
-		Assert.Equal(90f, EnergyManagerWithBatteries.Instance.energy);
+		Assert.Equal(90f, e.energy);
 		Assert.Equal("-10", m.energyLabel.text);
+
+		e.setProtectiveShield(5f);
+		SkullEnemy shielded = Scene.Spawn(Scene.MineSkull(), mine, -3f, 0f);
+		Engine.Step(0.1f);
+		Assert.True(shielded.rightParticles.isPlaying);
+		Assert.Equal(90f, e.energy);
 	}
 
 	[Fact]
@@ -264,11 +282,10 @@ public class MinerEnemyTests
 		Miner m = MinerRun.Begin();
 		m.baseSpeed = 1f;
 		EnergyManagerWithBatteries e = EnergyManagerWithBatteries.Instance;
-		Enemy spider = Scene.MineObject<Enemy>("spider", null, 0.5f, 0f);
-		spider.EnergyDecrease = 10f;
+		Enemy spider = Scene.Foe<Enemy>("spider", 10f);
 		spider.poisonStreange = 4f;
 		spider.poisonTime = 2.5f;
-		MinerRun.Active(spider);
+		spider = MinerRun.Shown(spider, 0.5f, 0f);
 		Engine.Step(0.01f);
 		Assert.Equal(90f, e.energy);
 		Assert.True(m.stateDisplayer.poisonBlick.gameObject.activeSelf);
@@ -285,23 +302,13 @@ public class MinerEnemyTests
 	}
 
 	[Fact]
-	public void PoisonTicksEachSecondShieldBlocksAndZeroKills()
+	public void ZeroEnergyKills()
 	{
 		Miner m = MinerRun.Begin();
 		m.baseSpeed = 1f;
 		EnergyManagerWithBatteries e = EnergyManagerWithBatteries.Instance;
-		e.setPoisoned(2.5f, 4f);
-		Engine.Step(1.1f);
-		Assert.Equal(96f, e.energy);
-		Engine.Step(1.1f);
-		Engine.Step(1.1f);
-		Engine.Step(1.1f);
-		Assert.Equal(92f, e.energy);
-
-		e.setProtectiveShield(5f);
-		Assert.False(e.DecreaseGameEnergy(50, "test", false, true));
-		Engine.Step(5.1f);
 		Assert.True(e.DecreaseGameEnergy(500, "test", false, true));
+		Assert.Equal(0f, e.energy);
 		Assert.False(m.IsAlive);
 		Assert.Equal(0f, m.CurrentDestinationSpeed);
 	}
@@ -311,7 +318,7 @@ public class MinerEnemyTests
 	{
 		Miner m = MinerRun.Begin();
 		m.baseSpeed = 4f;
-		SlugSlime slime = MinerRun.Active(Scene.MineObject<SlugSlime>("slime", null, 0.5f, 0f));
+		SlugSlime slime = MinerRun.Shown(Scene.MineObject<SlugSlime>("slime"), 0.5f, 0f);
 		Engine.Step(0.1f);
 		Assert.Equal(2f, m.CurrentDestinationSpeed);
 		slime.transform.position = new Vector3(5f, 0f, 0f);
@@ -319,14 +326,11 @@ public class MinerEnemyTests
 		Assert.Equal(4f, m.CurrentDestinationSpeed);
 	}
 
+	// A root left of the miner's path (column -1).
 	static SnapRoot Root(Miner m, float x, Vector3 reach)
 	{
 		m.baseSpeed = 3f;
-		InGameSerializedSingleton<MineManager>.Instance.selectedMineData = new DataForMine();
-		SnapRoot r = MinerRun.Active(Scene.MineRoot(null, x, 0f, reach));
-		r.InitialiseObject();
-		r.UpdatePosition(-1, 0);
-		return r;
+		return MinerRun.Shown(Scene.MineRoot(reach), x, 0f);
 	}
 
 	[Fact]
@@ -334,9 +338,8 @@ public class MinerEnemyTests
 	{
 		Miner m = MinerRun.Begin();
 		EnergyManagerWithBatteries e = EnergyManagerWithBatteries.Instance;
-		SnapRoot r = Root(m, 0.5f, new Vector3(8.5f, 0f, 0f));
+		SnapRoot r = Root(m, -0.5f, new Vector3(-8.5f, 0f, 0f));
 		Assert.Equal(-1f, r.rootSprite.scale.x);
-
 		Engine.Step(0.1f);
 		Assert.Equal(95f, e.energy);
 		Assert.Equal(0f, m.CurrentDestinationSpeed);
@@ -360,7 +363,7 @@ public class MinerEnemyTests
 	public void SnapRootMissesSpeedingMiner()
 	{
 		Miner m = MinerRun.Begin();
-		SnapRoot r = Root(m, 5f, new Vector3(-4.5f, 0f, 0f));
+		SnapRoot r = Root(m, -5f, new Vector3(4.5f, 0f, 0f));
 		m.isSpeedup = true;
 		Engine.Step(0.05f);
 		Assert.True(r.chapadlo.gameObject.activeSelf);

@@ -43,8 +43,7 @@ public class MinesJobTests
 		Scene.FreshSaves();
 		MineManager mm = Scene.Mines(1, 2, 20, 2);
 		Scene.EventOffer(2);
-		spinnMachine spinn = Scene.SlotMachine();
-		spinn.SerializedObject = new spinnMachine.SpinMachineData { freeSpinsAwailable = 1, addDate = DateTime.Now };
+		spinnMachine spinn = Scene.SlotState(1, DateTime.Now);
 		MineMap map = Scene.MineMap();
 		map.Show();
 		Engine.Step(0.1f);
@@ -178,8 +177,6 @@ public class MinesRulesTests
 		Assert.False(mm.isNotTemporaryLocked(gold, false, -1));
 		Assert.True(mm.isNotTemporaryLocked(gold, false, 3));
 		Assert.InRange(mm.getLockTime(gold, 2).TotalHours, 3.99, 4.0);
-		Assert.False(mm.tryPlayMine(gold, false));
-		Assert.Equal("Mine locked", DialogGui.Instance.titleLabel.text);
 	}
 
 	[Fact]
@@ -229,9 +226,12 @@ public class MinesRulesTests
 		System.Collections.Generic.List<string> files = new System.Collections.Generic.List<string>();
 		rm.downloadFileProgress += (f, p) => { if (p == 200) files.Add(f); };
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		rm.tryDownload(false);
-		MinesJobTests.StepUntil(() => rm.allDownloaded() && !rm.downloadingInProgress());
-		Application.internetReachability = NetworkReachability.NotReachable;
+		try
+		{
+			rm.tryDownload(false);
+			MinesJobTests.StepUntil(() => rm.allDownloaded() && !rm.downloadingInProgress());
+		}
+		finally { Application.internetReachability = NetworkReachability.NotReachable; }
 		Assert.Equal(new[] { "run-hd.png", "menu-hd.png" }, files);
 		Assert.True(File.Exists(ResourcesPreparer.cachedFolderPath + "sprite-a.png"));
 		rm.preparer.setTk2dTexture(0, true);

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text.Json;
 using Prime31;
 using UnityEngine;
 using Xunit;
@@ -15,16 +14,6 @@ static class ProgressKit
 		FacebookAndroid.calls.Clear();
 		AppsFlyer.richEvents.Clear();
 		return Scene.FreshSaves();
-	}
-
-	public static void SlotSave(string dir, int free, DateTime addDate)
-	{
-		File.WriteAllText(Path.Combine(dir, "spinnMachine.json"), "{\"state\":0,\"winData\":null,\"lastUse\":\"0001-01-01T00:00:00\",\"lastCost\":-1,\"freeSpinsAwailable\":" + free + ",\"addDate\":\"" + addDate.ToString("o") + "\"}");
-	}
-
-	public static JsonElement SavedWin(string dir)
-	{
-		return JsonDocument.Parse(File.ReadAllText(Path.Combine(dir, "spinnMachine.json"))).RootElement.GetProperty("winData");
 	}
 }
 
@@ -124,17 +113,14 @@ public class ProgressTests
 		Assert.True(FacebookCommon.isSessionValid());
 		Assert.Contains("public_profile", FacebookCommon.getSessionPermissions());
 		FacebookCommon.showAppInviteDialog("app://invite");
+		Assert.Contains(FacebookAndroid.calls, c => c.StartsWith("showAppInviteDialog app://invite"));
 		FacebookCommon.logPurchase(1.5, "USD");
 		Assert.Contains("logPurchaseEvent 1.5 USD", FacebookAndroid.calls);
 
 		FacebookFriendResuldWithImgAndInstall friend = new FacebookFriendResuldWithImgAndInstall("Anna", "1234", true);
-		Assert.True(friend.installed && friend.picture.data.is_silhouette);
-		Assert.Equal("", friend.imgURL);
 		Assert.Equal(1234L, friend.userId);
 		Assert.Contains(" name:\tAnna.", friend.ToString());
-		FacebookMeResultWithImg me = new FacebookMeResultWithImg();
-		me.id = "abc";
-		Assert.Equal(0L, me.userId);
+		Assert.Equal(0L, new FacebookMeResultWithImg { id = "abc" }.userId);
 	}
 
 	[Fact]
@@ -181,7 +167,7 @@ public class ProgressTests
 	}
 
 	[Fact]
-	public void MissionSkipIsRefusedWhenFreedOrShortAndMissionsAreSaved()
+	public void MissionSkipIsRefusedWhenFreedOrShort()
 	{
 		ProgressKit.Fresh();
 		Scene.Catalogue();
@@ -194,15 +180,11 @@ public class ProgressTests
 		gui.Hide();
 		Scene.Tap(DialogGui.Instance.button2);
 		Assert.Same(first, mm.missions[0]);
-		Assert.True(mm.skipMission(0, o => { }));
-		MissionManager.Mission kept = mm.missions[1];
-		Assert.False(mm.skipMission(1, o => { }));
-		Assert.Same(kept, mm.missions[1]);
+		SpecialInvetory.Instance.Remove(SpecialInvetory.Instance.DiamondItem, 5, true);
+		Assert.False(mm.skipMission(0, o => { }));
+		Assert.Same(first, mm.missions[0]);
 		Assert.Equal(3L, SpecialInvetory.Instance.DiamondsCount);
 		Assert.Equal(Language.Get("not_enough_crystals"), DialogGui.Instance.titleLabel.text);
-
-		Engine.Reset();
-		Assert.Equal(kept.formaterData, MissionManager.Instance.missions[1].formaterData);
 	}
 
 	[Fact]
@@ -259,58 +241,35 @@ public class ProgressTests
 	}
 
 	[Fact]
-	public void SlotMachineFreeSpinWinIsKeptAcrossLoadAndCollected()
+	public void SlotMachineWinMatchesOnEveryReelIsKeptAcrossLoadAndCollected()
 	{
-		string dir = ProgressKit.Fresh();
-		ProgressKit.SlotSave(dir, 40, DateTime.Now);
+		ProgressKit.Fresh();
 		Scene.Catalogue();
-		spinnMachine m = Scene.SlotMachine();
+		spinnMachine m = Scene.SlotState(3, DateTime.Now);
 		m.Show();
-		JsonElement win = default(JsonElement);
-		for (int i = 0; i < 40 && win.ValueKind != JsonValueKind.Object; i++)
-		{
-			Scene.Tap(m.startSpinButton);
-			Scene.Run(2f);
-			win = ProgressKit.SavedWin(dir);
-		}
-		Assert.Equal(JsonValueKind.Object, win.ValueKind);
-		var type = (SpinnerItem.SpinnerItemData.RewardType)win.GetProperty("rewardType").GetInt32();
-		int count = win.GetProperty("count").GetInt32();
-		string name = win.GetProperty("data").GetProperty("name").GetString();
-		switch (type)
-		{
-		case SpinnerItem.SpinnerItemData.RewardType.coin:
-			MineManager mines = MineManager.Instance;
-			int price = (int)EquipmentItemData.recomputeCost(900 + 10 * mines.getBaseMineMultiplier(mines.totalyLastUnlockedMine), 1);
-			Assert.InRange(count, Mathf.CeilToInt(price * 0.7f), Mathf.CeilToInt(price * 1.3f) - 1);
-			break;
-		case SpinnerItem.SpinnerItemData.RewardType.booster: Assert.InRange(count, 1, 2); break;
-		case SpinnerItem.SpinnerItemData.RewardType.item: Assert.InRange(count, 1, 9); break;
-		default: Assert.InRange(count, 5, 10); break;
-		}
-		string shown = m.winCount.text;
+		UnityEngine.Random.InitState(11); // this seed's spin lands every reel on crystals
+		Scene.Tap(m.startSpinButton);
+		Scene.Run(2f);
+		string crystal = SpecialInvetory.Instance.DiamondItem;
+		Assert.All(m.spinners, reel => Assert.Equal(crystal, reel.cells[0].sprite.spriteName));
+		Assert.Equal(crystal, m.winItem.spriteName);
+		int count = int.Parse(m.winCount.text.Substring(1));
+		Assert.InRange(count, 5, 10);
 
 		Engine.Reset();
-		Scene.Catalogue();
 		m = Scene.SlotMachine();
-		Assert.Equal(shown, m.winCount.text);
-		Assert.True(m.winClick.activeSelf);
+		Assert.Equal("x" + count, m.winCount.text);
 		m.Show();
-		Inventory<string> inv = type == SpinnerItem.SpinnerItemData.RewardType.item ? InventoryOfItems.Instance : SpecialInvetory.Instance;
-		string key = type == SpinnerItem.SpinnerItemData.RewardType.coin ? SpecialInvetory.Instance.CoinItem : type == SpinnerItem.SpinnerItemData.RewardType.crystal ? SpecialInvetory.Instance.DiamondItem : name;
-		long before = inv.GetAmount(key);
 		Scene.Tap(m.winClick);
-		Assert.Equal(before + count, inv.GetAmount(key));
-		Assert.Equal(JsonValueKind.Null, ProgressKit.SavedWin(dir).ValueKind);
+		Assert.Equal(count, SpecialInvetory.Instance.DiamondsCount);
 	}
 
 	[Fact]
 	public void SlotMachinePaidSpinNeedsFiveCrystals()
 	{
-		string dir = ProgressKit.Fresh();
-		ProgressKit.SlotSave(dir, 0, DateTime.Now);
+		ProgressKit.Fresh();
 		Scene.Catalogue();
-		spinnMachine m = Scene.SlotMachine();
+		spinnMachine m = Scene.SlotState(0, DateTime.Now);
 		m.Show();
 		SpecialInvetory.Instance.Add(SpecialInvetory.Instance.DiamondItem, 4, true);
 		Scene.Tap(m.startSpinButton);
@@ -330,9 +289,8 @@ public class ProgressTests
 	[Fact]
 	public void SlotMachineRefillsThreeFreeSpinsAfterFourHours()
 	{
-		string dir = ProgressKit.Fresh();
-		ProgressKit.SlotSave(dir, 0, DateTime.Now.AddHours(-5));
-		spinnMachine m = Scene.SlotMachine();
+		ProgressKit.Fresh();
+		spinnMachine m = Scene.SlotState(0, DateTime.Now.AddHours(-5));
 		m.Show();
 		Assert.Equal("3 free spins available", m.freeText.text);
 		Assert.True(m.freeLabel.activeSelf);

@@ -111,8 +111,16 @@ namespace UnityEngine {
 			foreach (Component c in comps.ToArray())
 				if (c is MonoBehaviour && !c.destroyed) Engine.Call(c, methodName, value, true);
 		}
+		// A name with '/' is a path: the last part is the object, the ones before its parents.
 		public static GameObject Find(string name) {
-			foreach (GameObject go in Engine.objects) if (go.activeInHierarchy && go.name == name) return go;
+			string[] path = name.Split('/');
+			foreach (GameObject go in Engine.objects) {
+				if (!go.activeInHierarchy) continue;
+				Transform t = go.transform;
+				int i = path.Length - 1;
+				while (i >= 0 && t != null && t.name == path[i]) { t = t.parent; i--; }
+				if (i < 0) return go;
+			}
 			return null;
 		}
 	}
