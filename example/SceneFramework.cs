@@ -33,7 +33,7 @@ public static partial class Scene
 		ads.androidAppId = "android-id";
 		ads.androidAppSignature = "android-signature";
 		ads.gameObject.SetActive(true);
-		ads.InitChartboost();
+		Make<GameController>("Game").gameObject.SetActive(true);
 		return ads;
 	}
 

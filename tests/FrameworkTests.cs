@@ -11,6 +11,7 @@ public class FrameworkJobTests
 		Engine.Reset();
 		Prime31.ChartboostAndroid.init(null, null, true);
 		Scene.Ads();
+		Engine.Step(0.1f);
 		Assert.Equal("android-id", Prime31.ChartboostAndroid.appId);
 		Assert.Equal("android-signature", Prime31.ChartboostAndroid.appSignature);
 		Assert.False(Prime31.ChartboostAndroid.shouldRequestInterstitialsInFirstSession);
