@@ -7,10 +7,12 @@ public class DownloadProgressDisplayerd : MonoBehaviour
 	public UILabel label;
 	public UISprite bar;
 	public GameObject button;
+	// A file of this tap's downloads failed.
+	bool failed;
 
 	void Awake()
 	{
-		UIEventListener.Get(button).onClick += (go) => { manager.downloadMusic(true); manager.tryDownload(true); };
+		UIEventListener.Get(button).onClick += (go) => { failed = false; manager.downloadMusic(true); manager.tryDownload(true); };
 	}
 
 	void OnEnable()
@@ -38,7 +40,8 @@ public class DownloadProgressDisplayerd : MonoBehaviour
 
 	void show(float progress, bool done)
 	{
-		if (progress < 0)
+		failed |= progress < 0;
+		if (failed)
 		{
 			label.text = Language.Get("download_failed");
 			return;

@@ -142,10 +142,12 @@ public class MinesJobTests
 	[Fact]
 	public void MissingFilesReportFailure()
 	{
-		DownloadProgressDisplayerd shown = Downloads("TM-GameMusic.mp3");
+		// Only the menu music is missing: the textures' later successes keep the failure shown.
+		DownloadProgressDisplayerd shown = Downloads("TM-GameMusic.mp3", "run-hd.png", "menu-hd.png");
 		ResourcesManager rm = shown.manager;
 		Assert.Equal(-9.63f, Fetch(shown), 3);
-		Assert.False(rm.haveMusicDownloaded || rm.allDownloaded());
+		Assert.False(rm.haveMusicDownloaded);
+		Assert.True(rm.allDownloaded());
 		Assert.Equal("Download failed", shown.label.text);
 		bool changed = false;
 		rm.allBundles[0].somethingChanged = () => changed = true;
