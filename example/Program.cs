@@ -8,11 +8,16 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
-		string saves = Scene.FreshSaves();
+		// Saves are kept in GAME_SAVES between starts: an empty or missing folder starts a new game.
+		// Without it, a fresh folder, deleted at quit.
+		string kept = Environment.GetEnvironmentVariable("GAME_SAVES");
+		string saves = string.IsNullOrEmpty(kept) ? Scene.FreshSaves() : kept;
+		bool newGame = !System.IO.Directory.Exists(saves) || System.IO.Directory.GetFileSystemEntries(saves).Length == 0;
+		Application.persistentDataPath = saves;
 		// Downloads come from this machine: GAME_STORAGE, else an empty local folder.
 		string storage = Environment.GetEnvironmentVariable("GAME_STORAGE");
 		ResourcesManager.baseStoragePath = string.IsNullOrEmpty(storage) ? System.IO.Path.Combine(saves, "storage") + "/" : storage;
-		Scene.Build();
+		Scene.Build(newGame);
 		Engine.Step(1f / 30f);
 		Console.WriteLine("ready: tap NAME, wait SECONDS, screen, quit");
 		string line = "";
@@ -24,12 +29,8 @@ public static class Program
 			{
 				case "tap":
 					GameObject go = GameObject.Find(arg);
-					if (go == null) Console.WriteLine("no active object named " + arg);
-					else
-					{
-						Scene.Tap(go);
-						Engine.Step(1f / 30f);
-					}
+					if (go == null || !Scene.Tap(go)) Console.WriteLine("no active object named " + arg);
+					else Engine.Step(1f / 30f);
 					break;
 				case "wait":
 					float seconds;
@@ -49,6 +50,6 @@ public static class Program
 					break;
 			}
 		}
-		System.IO.Directory.Delete(saves, true);
+		if (string.IsNullOrEmpty(kept)) System.IO.Directory.Delete(saves, true);
 	}
 }

@@ -8,15 +8,15 @@ using UnityEngine;
 // is in a Scene*.cs file beside this one; the tests build their scenes with the same code.
 public static partial class Scene
 {
-	// The whole scene: each area's part.
-	public static void Build()
+	// The whole scene: each area's part; a new game first seeds the saved game it starts from.
+	public static void Build(bool newGame = true)
 	{
 		Catalogue();
 		BuildFramework();
-		BuildItems();
-		BuildMines();
+		BuildItems(newGame);
+		BuildMines(newGame);
 		BuildMiner();
-		BuildProgress();
+		BuildProgress(newGame);
 	}
 
 	// What the screen shows: each active label's text and each active sprite's name, with the
@@ -64,12 +64,15 @@ public static partial class Scene
 		return dir;
 	}
 
-	// What NGUI's camera sends to the object under a finger.
-	public static void Tap(GameObject go)
+	// What NGUI's camera sends to the object under a finger; a disabled collider takes no touch.
+	public static bool Tap(GameObject go)
 	{
+		Collider collider = go.GetComponent<Collider>();
+		if (collider != null && !collider.enabled) return false;
 		go.SendMessage("OnPress", true);
 		go.SendMessage("OnPress", false);
 		go.SendMessage("OnClick");
+		return true;
 	}
 
 	public static void Tap(Component c)
