@@ -14,7 +14,12 @@ public class UIWidget : MonoBehaviour
 
 	public Transform cachedTransform { get { return transform; } }
 
+	// The sprite's own size: with no atlas, the scale it had when first made pixel perfect.
+	Vector3? pixelSize;
+
 	public virtual void MakePixelPerfect()
 	{
+		if (pixelSize == null) pixelSize = cachedTransform.localScale;
+		cachedTransform.localScale = pixelSize.Value;
 	}
 }
