@@ -9,11 +9,12 @@ public class GuiScreenExperimentResult : Gui
 	public UISprite resultSprite;
 	public string unknownSpriteName = "unknown";
 	int slot;
+	DimensionedRecipe recipe;
 
 	public override void LoadParameters(params object[] Parameters)
 	{
 		base.LoadParameters(Parameters);
-		DimensionedRecipe recipe = DimensionedRecipe.getTmpForName((string)Parameters[0]);
+		recipe = DimensionedRecipe.getTmpForName((string)Parameters[0]);
 		slot = (int)Parameters[1];
 		bool crafting = Parameters.Length > 2 && Parameters[2] != null;
 		nameLabel.text = crafting ? recipe.resultIngameName : Language.Get("experimenting");
@@ -21,7 +22,7 @@ public class GuiScreenExperimentResult : Gui
 		Update();
 	}
 
-	// Opening an ended slot, or its end while open, finishes it.
+	// Opening an ended slot, or its end while open, finishes it and shows the result.
 	void Update()
 	{
 		ExperimentProgressManager manager = InGameSerializedSingleton<ExperimentProgressManager>.Instance;
@@ -30,6 +31,8 @@ public class GuiScreenExperimentResult : Gui
 		{
 			manager.finish(slot);
 			exData = null;
+			nameLabel.text = recipe.resultIngameName;
+			resultSprite.spriteName = recipe.resultSpritename;
 		}
 		timeLabel.text = exData == null ? Language.Get("experiment_done") : UILabelTime.getFormatedTimeString(exData.endTime - DateTime.Now, false);
 	}

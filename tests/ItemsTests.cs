@@ -180,6 +180,7 @@ public class ItemsJobTests
 		screen.LoadParameters(EndScreen.NotificationType.experimentInSlotEnded0);
 		Assert.Equal(1, InventoryOfRecipes.Instance.GetAmount("Basic Clothes"));
 		Assert.False(ExperimentProgressManager.Instance.inUse(0));
+		Assert.Equal("Basic Clothes", screen.SwitchingContainer.ExperimentDetail.nameLabel.text);
 		Scene.Tap(screen.CraftingSlotsGui.Slots[1]);
 		Assert.Equal(2, EquipmentInventory.Instance.data.Inventories[(int)EquipmentInventory.CATEGORIES.HELMET][0].dimension);
 		Assert.False(ExperimentProgressManager.Instance.inUse(1));
