@@ -4,9 +4,9 @@ using UnityEngine;
 // Items and crafting: what a saved game holds and the crafting screen.
 public static partial class Scene
 {
-	public static void BuildItems()
+	public static void BuildItems(bool newGame = true)
 	{
-		SavedItems();
+		if (newGame) SavedItems();
 		CraftingScreen().Show();
 	}
 

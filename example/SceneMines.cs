@@ -6,13 +6,16 @@ using UnityEngine;
 // dialog and its mine icons; the slot machine icon; the download panel.
 public static partial class Scene
 {
-	public static void BuildMines()
+	public static void BuildMines(bool newGame = true)
 	{
-		MineManager mm = Mines(1, 3, 10, 3);
-		EventOffer(2);
-		SlotState(3, DateTime.Now);
+		if (newGame)
+		{
+			Mines(1, 3, 10, 3);
+			EventOffer(2);
+			SlotState(3, DateTime.Now);
+		}
 		MineMap map = MineMap();
-		mm.isNotTemporaryLocked(map.setter.mineIcos[3].myMine, true, -1);
+		if (newGame) InGameSerializedSingleton<MineManager>.Instance.isNotTemporaryLocked(map.setter.mineIcos[3].myMine, true, -1);
 		map.Show();
 		SlotMachineIcon();
 		Downloads();

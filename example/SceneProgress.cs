@@ -6,10 +6,10 @@ using UnityEngine;
 // missions screen (shown) and the slot machine (opened by the mine map's icons).
 public static partial class Scene
 {
-	public static void BuildProgress()
+	public static void BuildProgress(bool newGame = true)
 	{
 		// A saved game's crystals: enough for a mission skip and paid spins.
-		SpecialInvetory.Instance.Add(SpecialInvetory.Instance.DiamondItem, 20, true);
+		if (newGame) SpecialInvetory.Instance.Add(SpecialInvetory.Instance.DiamondItem, 20, true);
 		BeatInGame beat = Banner();
 		// The run's check of a friend's score, which calls the banner, is not in the game's code:
 		// this button stands in for it, passing the next of three names.
