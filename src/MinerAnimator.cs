@@ -171,7 +171,7 @@ public class MinerAnimator : MonoBehaviour {
 		// Flips the pickaxe swing to match the up/down orientation. The sign test makes this
 		// idempotent: e.g. start 10, amplitude 40 with isUPUPUP true becomes start 50, amplitude
 		// -40, and a second call changes nothing.
-		if ((startRotation < pickAxeCurve.YWhatGraphValue_1_EqualsTo) != isUPUPUP) {
+		if ((startRotation < pickAxeCurve.YWhatGraphValue_1_EqualsTo) == isUPUPUP) {
 			startRotation = startRotation + pickAxeCurve.YWhatGraphValue_1_EqualsTo;
 			pickAxeCurve.YWhatGraphValue_1_EqualsTo = -pickAxeCurve.YWhatGraphValue_1_EqualsTo;
 		}

@@ -61,6 +61,13 @@ public class MinerAnimatorTests
 		Assert.Equal(new Vector3(0f, 1f, 0f), a.head.localPosition);
 		Assert.False(a.animParts[0].enabled);
 		Assert.False(a.enabled);
+
+		// Upside down, the swing turns over once and stays.
+		FunSingleton<Miner>.Instance.isUpUpUp = true;
+		a.resetDraw(true);
+		a.resetDraw(true);
+		Assert.Equal(40f, a.startRotation);
+		Assert.Equal(-40f, a.pickAxeCurve.YWhatGraphValue_1_EqualsTo);
 	}
 
 	[Fact]
