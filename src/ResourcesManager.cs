@@ -1097,12 +1097,12 @@ public class ResourcesManager : MonoBehaviour {
 							}
 						}
 						if(lvls < level) {
-							if(bestE == null || bestE.LevelLimit < lvls || (bestE.LevelLimit == bestLevelReq && UnityEngine.Random.Range(0, 1001) < 350)) {
+							if(bestE == null || bestLevelReq < lvls || (bestLevelReq == lvls && UnityEngine.Random.Range(0, 1001) < 350)) {
 								bestE = equipmentsByCategory[category][j];
 								bestLevelReq = lvls;
 							}
 						} else if(lvls > level) {
-							if(bestU == null || bestU.LevelLimit > lvls || (bestU.LevelLimit == bestUppLevelReq && UnityEngine.Random.Range(0, 1001) < 350)) {
+							if(bestU == null || bestUppLevelReq > lvls || (bestUppLevelReq == lvls && UnityEngine.Random.Range(0, 1001) < 350)) {
 								bestU = equipmentsByCategory[category][j];
 								bestUppLevelReq = lvls;
 							}
