@@ -115,9 +115,7 @@ public class MinerPartDieAnimator : MonoBehaviour {
 	void Update () {
 		if (dir) {
 			if (animTime < maxAnimTime) {
-				// Outward speed is fixed at 30 but the return uses moveSpeed; with a different
-				// moveSpeed the part ends elsewhere before OnDisable snaps it back.
-				Vector3 transaltion = moveTarget * Time.deltaTime * 30f / FunSingleton<SizeManagerForGeneratig>.Instance.myScale;
+				Vector3 transaltion = moveTarget * Time.deltaTime * moveSpeed / FunSingleton<SizeManagerForGeneratig>.Instance.myScale;
 				cachedtransform.Translate(transaltion);
 				if (allowRotation) {
 					cachedtransform.Rotate(0f, 0f, rotate * Time.deltaTime * 25f);
