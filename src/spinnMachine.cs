@@ -451,11 +451,12 @@ public class spinnMachine : InGameSerializedSingleton<spinnMachine>,  IDialog {
 	private void updateTofreeTime()
 	{
 		DateTime end = stateData.addDate.AddHours(freePerHours);
-		// Expired timers refresh through checkDate; t can then be negative for this frame.
+		// Expired timers refresh through checkDate, which sets the label.
 		if(end <= DateTime.Now)
 		{
 			checkDate();
 			updateCosts();
+			return;
 		}
 		TimeSpan t = end-DateTime.Now;
 		freeText.text = string.Format(Language.Get("spin_available_in"), UILabelTime.getFormatedTimeString(t, false) );
