@@ -50,7 +50,7 @@ public class ExperimentScreen : GuiRoot {
                 // A negative index means no recipe to preselect: show the general screen instead.
                 if (index < 0)
                 {
-                    
+                    parameterLoaded = true;
                     SwitchingContainer.switchDefaultGui(0);
                     
                     SwitchingContainer.tabs.switchDefaultTab(0);
