@@ -494,7 +494,7 @@ public class ResourcesManager : MonoBehaviour {
 			}
 		}
 
-		return otherL * worF + worldL * othF;
+		return otherL * othF + worldL * worF;
 	}
 
 	public Texture2D getTextureForWorld(DataForMine.MineBG world, string imgName) {
