@@ -148,6 +148,7 @@ public class SnapRoot : Enemy {
         if (FunSingleton<Miner>.Instance.catchByRoot(mappedPositions[0].col))
         {
             catched = true;
+            catchTime = 0;
             updateChapadlo();
             chapadlo.gameObject.SetActive(true);
         }
