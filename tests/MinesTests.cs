@@ -121,6 +121,8 @@ public class MinesJobTests
 	[Fact]
 	public void MusicHdTexturesAndBundleAreFetchedIntoTheCache()
 	{
+		Engine.Reset();
+		Assert.Null(ResourcesManager.Instance);
 		DownloadProgressDisplayerd shown = Downloads("TM-MenuMusic.mp3", "TM-GameMusic.mp3", "run-hd.png", "menu-hd.png", "android/forest-bg");
 		ResourcesManager rm = shown.manager;
 		Assert.Equal(1.03f, Fetch(shown), 3);
