@@ -92,6 +92,15 @@ public class ItemsJobTests
 		InventoryOfRecipes.Instance.Add("Golden crown", 1, true);
 		Assert.True(rm.haveAnySpecialRecipe(8));
 		Assert.Equal("Crystal pickaxe", rm.getRandomSpecialRecipe(8));
+
+		// Dimension 2: both helmets ask level 11, so the first one found stays unless a draw replaces it.
+		InGameSerializedSingleton<MineManager>.Instance.SerializedObject = new MineManager.MineData { lastUnlockedDimension = 2 };
+		InGameSerializedSingleton<LevelManager>.Instance.CurrentLevel = 14;
+		UnityEngine.Random.InitState(3);
+		List<string> helmets = new List<string>();
+		for (int i = 0; i < 10; i++) helmets.Add(rm.getEquipmentInCategory((int)EquipmentInventory.CATEGORIES.HELMET).inventoryItem.name);
+		Assert.Contains("Basic helmet", helmets);
+		Assert.Contains("Wooden helmet", helmets);
 	}
 
 	[Fact]
