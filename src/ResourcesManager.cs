@@ -355,8 +355,7 @@ public class ResourcesManager : MonoBehaviour {
 	}
 
 	public bool haveTextureReady(int index) {
-		var cg = menuBundle[index].canGetBundle(this, Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork);
-		return cg == 1;
+		return menuBundle[index].canGetBundle(this, Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork) == 1;
 	}
 
 	public Texture2D getMenuTexture(string bgName, int index) {
@@ -416,8 +415,7 @@ public class ResourcesManager : MonoBehaviour {
 	public int loadTextureForWorld(DataForMine.MineBG world, bool force) {
 		for(int i=0;i<allBundles.Count;i++) {
 			if(world == allBundles[i].forWorld) {
-				int used = allBundles[i].canGetBundle(this, force);
-				return used;
+				return allBundles[i].canGetBundle(this, force);
 			}
 		}
 		// Returned when no bundle is tied to the world.
@@ -1401,10 +1399,9 @@ public class ResourcesManager : MonoBehaviour {
 	}
 
 	private static InventoryItemIngredient parsetIngredientItem(List<string> line) {
-		int i = 14;
 		// Needs only 14 columns. The sprite column 14 is optional, and when it is absent the
 		// display name is used.
-		if(line == null || line.Count < i || line[0] == string.Empty || line[1] == string.Empty || line[4] == string.Empty) {
+		if(line == null || line.Count < 14 || line[0] == string.Empty || line[1] == string.Empty || line[4] == string.Empty) {
 			return null;
 		}
 		InventoryItemIngredient item = UnityEngine.ScriptableObject.CreateInstance<InventoryItemIngredient>();
