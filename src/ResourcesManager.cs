@@ -998,7 +998,7 @@ public class ResourcesManager : MonoBehaviour {
 					eq.SpriteName = defaultEquipmentSprite[(int)eq.Category];
 				}
 				
-				if((int)eq.Category == 0) {
+				if(eq.Category == EquipmentInventory.CATEGORIES.HELMET) {
 					helmetSprites.Add(eq.SpriteName);
 				}
 
