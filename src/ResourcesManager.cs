@@ -558,19 +558,19 @@ public class ResourcesManager : MonoBehaviour {
 				if(!File.Exists(path)) {
 					StringBuilder sb = new StringBuilder(baseStoragePath);
 					sb.Append(musicNames[i]);
-					using(WWW itemBackgroundUrl = new WWW(sb.ToString())) {
-						while(!itemBackgroundUrl.isDone && itemBackgroundUrl.error == null) {
+					using(WWW www = new WWW(sb.ToString())) {
+						while(!www.isDone && www.error == null) {
 							if(musicDownloading != null) {
-								musicDownloading(false, itemBackgroundUrl.progress * musicFracts[i] + allFracts);
+								musicDownloading(false, www.progress * musicFracts[i] + allFracts);
 							}
 							yield return new WaitForSeconds(0.1f);
 						}
-						yield return itemBackgroundUrl;
-						if(itemBackgroundUrl.error != null && itemBackgroundUrl.error.Length > 0) {
+						yield return www;
+						if(www.error != null && www.error.Length > 0) {
 							allFracts = -10;
 							error = true;
 						} else {
-							File.WriteAllBytes(path, itemBackgroundUrl.bytes);
+							File.WriteAllBytes(path, www.bytes);
 						}
 					}
 				}
@@ -705,15 +705,15 @@ public class ResourcesManager : MonoBehaviour {
 		
 		downloadString.Append(fileName);
 		
-		using(WWW itemBackgroundUrl = new WWW(downloadString.ToString())) {
-			while(!itemBackgroundUrl.isDone && itemBackgroundUrl.error == null) {
+		using(WWW www = new WWW(downloadString.ToString())) {
+			while(!www.isDone && www.error == null) {
 				if(downloadFileProgress != null) {
-					downloadFileProgress(fileName, itemBackgroundUrl.progress);
+					downloadFileProgress(fileName, www.progress);
 				}
 				yield return new WaitForSeconds(0.1f);
 			}
-			yield return itemBackgroundUrl;
-			if(itemBackgroundUrl.error != null && itemBackgroundUrl.error.Length > 0) {
+			yield return www;
+			if(www.error != null && www.error.Length > 0) {
 				if(downloadFileProgress != null) {
 					downloadFileProgress(fileName, -200);
 				}
@@ -721,7 +721,7 @@ public class ResourcesManager : MonoBehaviour {
 				
 				string myPath = ResourcesPreparer.cachedFolderPath + fileName;
 				
-				File.WriteAllBytes(myPath, itemBackgroundUrl.bytes);
+				File.WriteAllBytes(myPath, www.bytes);
 
 				if(downloaded==null) {
 					downloaded = new Dictionary<string,bool>();
