@@ -435,64 +435,64 @@ public class ResourcesManager : MonoBehaviour {
 	/// flags are reset from the live loadinInProgress values.
 	/// </summary>
 	public float checkTextureLoading (DataForMine.MineBG world, bool freez = false) {
-		float otherL = -500;
-		float worldL = -500;
-		float othF = -1;
-		float worF = -1;
+		float otherStatus = -500;
+		float worldStatus = -500;
+		float otherWeight = -1;
+		float worldWeight = -1;
 
 		for(int i=0;i<allBundles.Count;i++) {
 			if(world == allBundles[i].forWorld) {
 				if(allBundles[i].loadinInProgress != 0 || (worlDownloading && !freez)) {
-					worF = 0.85f;
+					worldWeight = 0.85f;
 				}
 				if(freez) {
-					worlDownloading = worF > 0;
+					worlDownloading = worldWeight > 0;
 				}
-				worldL = allBundles[i].downloadingStatus;
+				worldStatus = allBundles[i].downloadingStatus;
 			}
 			
 			if(allBundles[i].forWorld == DataForMine.MineBG.notSelected) {
 				if(allBundles[i].loadinInProgress != 0 || (soundDownloading && !freez))  {
-					othF = 0.15f;
+					otherWeight = 0.15f;
 				}
 				if(freez) {
-					soundDownloading = othF > 0;
+					soundDownloading = otherWeight > 0;
 				}
-				otherL = allBundles[i].downloadingStatus;
+				otherStatus = allBundles[i].downloadingStatus;
 			}
 		}
 
-		if(othF < 0 && worF < 0) {
+		if(otherWeight < 0 && worldWeight < 0) {
 			return 100000;
 		}
 
-		if(othF < 0) {
-			return worldL;
+		if(otherWeight < 0) {
+			return worldStatus;
 		}
 
-		if(worF < 0) {
-			return otherL;
+		if(worldWeight < 0) {
+			return otherStatus;
 		}
 
 		// The product is negative only when exactly one status is negative. That one is treated as
 		// 1, so a single failure does not drag the blend negative.
-		if((worldL + 0.01f) * (otherL + 0.01f) < 0) {
-			if(otherL < 0) {
-				otherL = 1;
+		if((worldStatus + 0.01f) * (otherStatus + 0.01f) < 0) {
+			if(otherStatus < 0) {
+				otherStatus = 1;
 			}
-			if(worldL < 0) {
-				worldL = 1;
+			if(worldStatus < 0) {
+				worldStatus = 1;
 			}
-		} else	if(worldL + otherL < 350) {
-			if(otherL > 1){
-				otherL = 1;
+		} else	if(worldStatus + otherStatus < 350) {
+			if(otherStatus > 1){
+				otherStatus = 1;
 			}
-			if(worldL > 1) {
-				worldL=1;
+			if(worldStatus > 1) {
+				worldStatus=1;
 			}
 		}
 
-		return otherL * othF + worldL * worF;
+		return otherStatus * otherWeight + worldStatus * worldWeight;
 	}
 
 	public Texture2D getTextureForWorld(DataForMine.MineBG world, string imgName) {
