@@ -786,22 +786,22 @@ public class ResourcesManager : MonoBehaviour {
 	/// curve is read at 0.03 per level of difference and scaled by 50, so a gap of 10 reads the
 	/// curve at 0.3. Negative results, and items with a negative eLevel, score 0.
 	/// </summary>
-	int getVal(int level, int eLevel) {
+	int getLevelWeight(int level, int eLevel) {
 		if(eLevel<0) {
 			return 0;
 		}
 		if(eLevel>level) {
-			int rt = Mathf.RoundToInt(greatThenLevelCurve.Evaluate((eLevel - level)*0.03f)*50);
-			if(rt<0) {
+			int weight = Mathf.RoundToInt(greatThenLevelCurve.Evaluate((eLevel - level)*0.03f)*50);
+			if(weight<0) {
 				return 0;
 			}
-			return rt;
+			return weight;
 		} else if(eLevel<level) {
-			int rt = Mathf.RoundToInt(lessThenLevelCurve.Evaluate((level-eLevel)*0.03f)*50);
-			if(rt<0) {
+			int weight = Mathf.RoundToInt(lessThenLevelCurve.Evaluate((level-eLevel)*0.03f)*50);
+			if(weight<0) {
 				return 0;
 			}
-			return rt;
+			return weight;
 		} else {
 			return 50;
 		}
@@ -1184,17 +1184,17 @@ public class ResourcesManager : MonoBehaviour {
 		// it passes -5. After that the fallback is a fixed helmet.
 		for(;sum == 0 && maxLevel > -5;maxLevel-=5) {
 			for(int i=0;i<items.Count;i++) {
-				int compare = items[i].levelLimit;
-				if(compare < min){
-					min = compare;
+				int itemLevel = items[i].levelLimit;
+				if(itemLevel < min){
+					min = itemLevel;
 				}
-				if(compare > max){
-					max = compare;
+				if(itemLevel > max){
+					max = itemLevel;
 				}
 			
-				int diff = getVal(maxLevel, compare);
-				if(diff > 0) {
-					sum += diff;
+				int weight = getLevelWeight(maxLevel, itemLevel);
+				if(weight > 0) {
+					sum += weight;
 					positions.Add(new Tuple<int, DimensionedInventoryItem>(sum, items[i]));
 				}
 			}
@@ -1202,11 +1202,11 @@ public class ResourcesManager : MonoBehaviour {
 		if(sum==0) {
 			return DimensionedInventoryItem.createEquipmentFromName("Wooden helmet", maxDimensions);
 		}
-		// scsq runs from 0 to sum-1, and the first entry whose running total is not below it is
+		// roll runs from 0 to sum-1, and the first entry whose running total is not below it is
 		// returned.
-		int scsq = UnityEngine.Random.Range(0, sum);
+		int roll = UnityEngine.Random.Range(0, sum);
 		int l = 0;
-		while(positions[l].Value1 < scsq) {
+		while(positions[l].Value1 < roll) {
 			l++;
 		}
 		return positions[l].Value2;
@@ -1243,21 +1243,21 @@ public class ResourcesManager : MonoBehaviour {
 	}
 
 	public DimensionedInventoryItem getRandomIngredient(int rarity) {
-		int ld = InGameSerializedSingleton<MineManager>.Instance.getLastUnlockedDimension;
-		setIngredientProbabilities(InGameSerializedSingleton<MineManager>.Instance.lastStartedMine, rarity, ld);
+		int dimension = InGameSerializedSingleton<MineManager>.Instance.getLastUnlockedDimension;
+		setIngredientProbabilities(InGameSerializedSingleton<MineManager>.Instance.lastStartedMine, rarity, dimension);
 		// Falls back by only one dimension.
-		if(probabilityCount < 1 && ld > 1) {
-			ld--;
-			setIngredientProbabilities(InGameSerializedSingleton<MineManager>.Instance.lastStartedMine, rarity, ld);
+		if(probabilityCount < 1 && dimension > 1) {
+			dimension--;
+			setIngredientProbabilities(InGameSerializedSingleton<MineManager>.Instance.lastStartedMine, rarity, dimension);
 		}
-		// nmbr runs from 1 to probabilityCount, and the first entry whose running total reaches it
+		// roll runs from 1 to probabilityCount, and the first entry whose running total reaches it
 		// wins. For example, weights 50, 0, 10 give totals 50, 50, 60, so 55 picks the third and
-		// the zero-weight entry is never chosen. When every weight is 0, nmbr is 1, nothing
+		// the zero-weight entry is never chosen. When every weight is 0, roll is 1, nothing
 		// matches, and the result is null.
-		int nmbr = UnityEngine.Random.Range(0, probabilityCount) + 1;
+		int roll = UnityEngine.Random.Range(0, probabilityCount) + 1;
 		for(int i=0;i<probabilityGetter.Count;i++) {
-			if(nmbr <= probabilityGetter[i].Value3) {
-				return DimensionedInventoryItem.createFromItem(ingredients[probabilityGetter[i].Value2], ld);
+			if(roll <= probabilityGetter[i].Value3) {
+				return DimensionedInventoryItem.createFromItem(ingredients[probabilityGetter[i].Value2], dimension);
 			}
 		}
 		return null;
