@@ -1336,21 +1336,21 @@ public class ResourcesManager : MonoBehaviour {
 		InventoryItemRecipe recipe = null;
 		// A third-item count above 0 in column 8 makes the recipe special. If column 5 is blank or
 		// "Crystals", the recipe has no third ingredient. Any other unknown name drops the row.
-		int sp3c = specialTryParse(line[8], 0);
-		if(sp3c > 0) {
+		int item3Count = specialTryParse(line[8], 0);
+		if(item3Count > 0) {
 			InventoryItemSpecialRecipe srp = UnityEngine.ScriptableObject.CreateInstance<InventoryItemSpecialRecipe>();
 			
-			srp.item3Count = sp3c;
+			srp.item3Count = item3Count;
 
-			bool spaceIn = true;
+			bool item3Blank = true;
 			
 			for(int i=0;i<line[5].Length;i++) {
 				if(line[5][i] != ' ' && line[5][i] != '\t' && line[5][i] != '\n' && line[5][i] != '\r') {
-					spaceIn = false;
+					item3Blank = false;
 					break;
 				}
 			}
-			if(spaceIn) {
+			if(item3Blank) {
 				srp.item3 = null;
 			} else if(ingredients.ContainsKey(line[5])) {
 				srp.item3 = line[5];
@@ -1406,9 +1406,9 @@ public class ResourcesManager : MonoBehaviour {
 		}
 		InventoryItemIngredient item = UnityEngine.ScriptableObject.CreateInstance<InventoryItemIngredient>();
 		fillItemField(item, line, 5, 14);
-		int val = 0;
-		if(int.TryParse(line[8], out val)) {
-			item.takenScore = val;
+		int takenScore = 0;
+		if(int.TryParse(line[8], out takenScore)) {
+			item.takenScore = takenScore;
 		} else {
 			item.takenScore = 10;
 		}
@@ -1477,22 +1477,22 @@ public class ResourcesManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Returns d for blank, non-numeric or out-of-range text.
+	/// Returns defaultValue for blank, non-numeric or out-of-range text.
 	/// </summary>
-	public static int specialTryParse(string s, int d) {
-		int a = 0;
-		if(int.TryParse(s, out a)) {
-			return a;
+	public static int specialTryParse(string s, int defaultValue) {
+		int value = 0;
+		if(int.TryParse(s, out value)) {
+			return value;
 		}
-		return d;
+		return defaultValue;
 	}
 
-	public static long specialTryParseLong(string s, long d) {
-		long a = 0;
-		if(long.TryParse(s, out a)) {
-			return a;
+	public static long specialTryParseLong(string s, long defaultValue) {
+		long value = 0;
+		if(long.TryParse(s, out value)) {
+			return value;
 		}
-		return d;
+		return defaultValue;
 	}
 
 	private static void fillItemField(InventoryItem item, List<string> data, int ratingPos, int spriteNamePos) {
@@ -1511,20 +1511,20 @@ public class ResourcesManager : MonoBehaviour {
 			item.SpriteName = data[spriteNamePos];
 		}
 
-		int _t = 0;
+		int buyPrice = 0;
 
 		// Column 9 is the buy price for both tables, 50 when blank.
-		if(int.TryParse(data[9], out _t)) {
-			item.BuyPrice = _t;
+		if(int.TryParse(data[9], out buyPrice)) {
+			item.BuyPrice = buyPrice;
 		} else {
 			item.BuyPrice = 50;
 		}
 
 
-		int result = 0;
-		if (int.TryParse(data[ratingPos], out result))
+		int rating = 0;
+		if (int.TryParse(data[ratingPos], out rating))
 		{
-			item.Rating = result;
+			item.Rating = rating;
 		}
 		else
 		{
@@ -1603,19 +1603,19 @@ public class ResourcesManager : MonoBehaviour {
 		if(input.Length<1 || input[0]!='"') {
 			return input;
 		}
-		string tmp = string.Empty;
+		string unquoted = string.Empty;
 		bool open = false;
 		for(int i=1; i<input.Length-1; i++) {
-			string r = input[i].ToString();
-			if(r=="\"") {
+			string ch = input[i].ToString();
+			if(ch=="\"") {
 				if(open) {
-					tmp+=r;
+					unquoted+=ch;
 				}
 				open=!open;
 			} else {
-				tmp += r;
+				unquoted += ch;
 			}
 		}
-		return tmp;
+		return unquoted;
 	}
 }
