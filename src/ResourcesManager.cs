@@ -175,13 +175,13 @@ public class ResourcesManager : MonoBehaviour {
 
 		public AudioClip getAudioClip(string audioName, bool unload) {
 			if(bundle == null) return null;
-			AudioClip cl = bundle.LoadAsset<AudioClip>(audioName);
+			AudioClip clip = bundle.LoadAsset<AudioClip>(audioName);
 			// Unload(false) frees the bundle data but keeps the clip just loaded. The bundle field
 			// still refers to the unloaded bundle afterwards.
 			if(unload) {
 				bundle.Unload(false);
 			}
-			return cl;
+			return clip;
 		}
 
 		/// <summary>
@@ -1053,14 +1053,14 @@ public class ResourcesManager : MonoBehaviour {
 	public string getHelmetSpriteForGiver(int giverId) {
 		// Every 8 consecutive giver ids share a helmet. For example, 20 >> 3 = 2. Out-of-range
 		// values fall back to the first helmet, so at least one helmet must exist.
-		int value = giverId >> 3;
-		if(value<0) {
-			value = 0;
+		int helmetIndex = giverId >> 3;
+		if(helmetIndex<0) {
+			helmetIndex = 0;
 		}
-		if(value >= helmetSprites.Count) {
-			value = 0;
+		if(helmetIndex >= helmetSprites.Count) {
+			helmetIndex = 0;
 		}
-		return helmetSprites[value];
+		return helmetSprites[helmetIndex];
 	}
 
 	public int maxNeededForIngredient(string ingredientName) {
