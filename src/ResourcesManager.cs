@@ -1078,7 +1078,7 @@ public class ResourcesManager : MonoBehaviour {
 		// once the item above the level exceeds level + maxLevelUpper.
 		for(int i=InGameSerializedSingleton<MineManager>.Instance.getLastUnlockedDimension;i>0 && bestUnder == null && (bestUpper == null || bestUpper.levelLimit <= level + maxLevelUpper); i--) {
 			if(EquipmentItemData.recomputeLevelRequirement(1, i)<= level + maxLevelUpper) {
-				InventoryItemEquipment equip = null;
+				InventoryItemEquipment exactMatch = null;
 				InventoryItemEquipment bestE = null;
 				int bestLevelReq = 0;
 				InventoryItemEquipment bestU = null;
@@ -1086,29 +1086,29 @@ public class ResourcesManager : MonoBehaviour {
 
 				for(int j = 0;j<equipmentsByCategory[category].Count;j++) {
 					if(equipmentsByCategory[category][j].canInTreasure) {
-						int lvls = EquipmentItemData.recomputeLevelRequirement(equipmentsByCategory[category][j].LevelLimit, i);
-						if(lvls == level) {
+						int levelReq = EquipmentItemData.recomputeLevelRequirement(equipmentsByCategory[category][j].LevelLimit, i);
+						if(levelReq == level) {
 							// An exact-level item returns at once. A later equal match replaces it
 							// about 35% of the time (350 of 1001 draws).
-							if(equip == null || UnityEngine.Random.Range(0, 1001) < 350) {
-								equip = equipmentsByCategory[category][j];
+							if(exactMatch == null || UnityEngine.Random.Range(0, 1001) < 350) {
+								exactMatch = equipmentsByCategory[category][j];
 							}
 						}
-						if(lvls < level) {
-							if(bestE == null || bestLevelReq < lvls || (bestLevelReq == lvls && UnityEngine.Random.Range(0, 1001) < 350)) {
+						if(levelReq < level) {
+							if(bestE == null || bestLevelReq < levelReq || (bestLevelReq == levelReq && UnityEngine.Random.Range(0, 1001) < 350)) {
 								bestE = equipmentsByCategory[category][j];
-								bestLevelReq = lvls;
+								bestLevelReq = levelReq;
 							}
-						} else if(lvls > level) {
-							if(bestU == null || bestUppLevelReq > lvls || (bestUppLevelReq == lvls && UnityEngine.Random.Range(0, 1001) < 350)) {
+						} else if(levelReq > level) {
+							if(bestU == null || bestUppLevelReq > levelReq || (bestUppLevelReq == levelReq && UnityEngine.Random.Range(0, 1001) < 350)) {
 								bestU = equipmentsByCategory[category][j];
-								bestUppLevelReq = lvls;
+								bestUppLevelReq = levelReq;
 							}
 						}
 					}
 				}
-				if(equip != null) {
-					return DimensionedInventoryItem.createFromItem(equip, i);
+				if(exactMatch != null) {
+					return DimensionedInventoryItem.createFromItem(exactMatch, i);
 				}
 				if(bestE != null) {
 					bestUnder = DimensionedInventoryItem.createFromItem(bestE, i);
