@@ -113,9 +113,9 @@ public class spinnMachine : InGameSerializedSingleton<spinnMachine>,  IDialog {
 		base.Awake();
 		winClick.SetActive(false);
 		reward = new SpinnerItem.SpinnerItemData[spinners.Length];
-		UIEventListener blickClickListener = UIEventListener.Get(startSpinButton);
-		blickClickListener.onClick += startBasicSpin;
-		blickClickListener.onPress+=(GameObject go, bool b)=>{startSpinHelper.SetActive(!b);};
+		UIEventListener spinButtonListener = UIEventListener.Get(startSpinButton);
+		spinButtonListener.onClick += startBasicSpin;
+		spinButtonListener.onPress+=(GameObject go, bool pressed)=>{startSpinHelper.SetActive(!pressed);};
 		UIEventListener.Get(hideObject).onClick += Hide;
 		for(int i =0; i < spinners.Length; i++)
 		{
@@ -289,11 +289,11 @@ public class spinnMachine : InGameSerializedSingleton<spinnMachine>,  IDialog {
 					int basePrice = 900;
 					
 					int multi = 10;
-					int ld = InGameSerializedSingleton<MineManager>.Instance.getLastUnlockedDimension;
-					int price = (int)EquipmentItemData.recomputeCost(basePrice + multi * InGameSerializedSingleton<MineManager>.Instance.getBaseMineMultiplier(InGameSerializedSingleton<MineManager>.Instance.totalyLastUnlockedMine), ld);
+					int lastDimension = InGameSerializedSingleton<MineManager>.Instance.getLastUnlockedDimension;
+					int price = (int)EquipmentItemData.recomputeCost(basePrice + multi * InGameSerializedSingleton<MineManager>.Instance.getBaseMineMultiplier(InGameSerializedSingleton<MineManager>.Instance.totalyLastUnlockedMine), lastDimension);
 					
-					if(ld > 1){
-						int alt = (int)EquipmentItemData.recomputeCost(basePrice + multi * 250, ld -1);
+					if(lastDimension > 1){
+						int alt = (int)EquipmentItemData.recomputeCost(basePrice + multi * 250, lastDimension -1);
 						if(alt > price) price = alt;
 					}
 					// Random.Range with ints excludes the upper bound.
@@ -458,8 +458,8 @@ public class spinnMachine : InGameSerializedSingleton<spinnMachine>,  IDialog {
 			updateCosts();
 			return;
 		}
-		TimeSpan t = end-DateTime.Now;
-		freeText.text = string.Format(Language.Get("spin_available_in"), UILabelTime.getFormatedTimeString(t, false) );
+		TimeSpan remaining = end-DateTime.Now;
+		freeText.text = string.Format(Language.Get("spin_available_in"), UILabelTime.getFormatedTimeString(remaining, false) );
 	}
 
 	public bool isFreeSpinn
