@@ -341,7 +341,7 @@ public class spinnMachine : InGameSerializedSingleton<spinnMachine>,  IDialog {
 			Dictionary<string, string> analiticsParams = OnlineFeatures.convertDict(analitics);
 			// Read before the state is reset to stopped a few lines down, otherwise the event
 			// would always be named as a basic spin.
-			string eventId = this.stateData.state == SpinMachineData.SpinMachineState.megaSpin?"Superspin slot machine":"Spin slot machine";
+			string eventId = stateData.state == SpinMachineData.SpinMachineState.megaSpin?"Superspin slot machine":"Spin slot machine";
 			FuseSDK.RegisterEvent(eventId, analiticsParams);
 			InGameSerializedSingleton<OnlineFeatures>.Instance.sendAnalitics(eventId, analitics);
 			stateData.state = SpinMachineData.SpinMachineState.stopped;
@@ -439,7 +439,7 @@ public class spinnMachine : InGameSerializedSingleton<spinnMachine>,  IDialog {
 
 		if(stateData.freeSpinsAwailable > 1)
 		{
-			freeText.text = string.Format( Language.Get("more_spins_available"), this.stateData.freeSpinsAwailable);
+			freeText.text = string.Format( Language.Get("more_spins_available"), stateData.freeSpinsAwailable);
 		}else if(isFreeSpinn)
 		{
 			freeText.text = Language.Get("free_spin_available");
