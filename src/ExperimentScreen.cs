@@ -105,10 +105,10 @@ public class ExperimentScreen : GuiRoot {
         if (!parameterLoaded)
         {
 
-            var t = FunSingleton<ExplanantionMarks>.Instance.craftingBadgeNum;
+            var craftingBadge = FunSingleton<ExplanantionMarks>.Instance.craftingBadgeNum;
             // A positive badge count opens the general screen on tab 0, otherwise the recipes list
             // on tab 1.
-            if (t.Value2 > 0)
+            if (craftingBadge.Value2 > 0)
             {
                 SwitchingContainer.DefaultGui = SwitchingContainer.GeneralScreen;
                 SwitchingContainer.tabs.switchDefaultTab(0);
@@ -247,23 +247,23 @@ public class ExperimentScreen : GuiRoot {
     /// is empty, otherwise nothing happens.
     /// </summary>
     private void OnItemSelectedChange(ExperimentIngredientItem from, ExperimentIngredientItem to) {
-        int cancelIndex = 0;
-        int canceledIndex = 1;
+        int toIndex = 0;
+        int fromIndex = 1;
         if (from == ingredient1) {
-            cancelIndex = 1;
-            canceledIndex = 0;
+            toIndex = 1;
+            fromIndex = 0;
         }
-        if (_selectedInventoryItems[cancelIndex] != null) {
+        if (_selectedInventoryItems[toIndex] != null) {
             return;
         }
-        ExperimentInvetoryItem backItem1 = _selectedInventoryItems[canceledIndex] as ExperimentInvetoryItem;
+        ExperimentInvetoryItem movedItem = _selectedInventoryItems[fromIndex] as ExperimentInvetoryItem;
 
         // Position is read before CancelSelection so the item animates from where it was, not from
         // its reset spot.
         Vector3 lastGlobalPos = from.UIItemSprite.cachedTransform.position;
         from.CancelSelection();
 
-        inventoryItemSelectedInSlot(backItem1,backItem1.TypedContent, to,lastGlobalPos);
+        inventoryItemSelectedInSlot(movedItem,movedItem.TypedContent, to,lastGlobalPos);
         
     }
 
@@ -280,10 +280,10 @@ public class ExperimentScreen : GuiRoot {
     }
 
     /// <summary>
-    /// subb tells whether the item had finished its tween and was counted in itemsInPosition, so
+    /// arrived tells whether the item had finished its tween and was counted in itemsInPosition, so
     /// the counter is lowered only then.
     /// </summary>
-    public void OnItemSelectedCancel(ExperimentIngredientItem guiExperimentSlot, bool subb)
+    public void OnItemSelectedCancel(ExperimentIngredientItem guiExperimentSlot, bool arrived)
     {
         int index = 1;
         if (guiExperimentSlot == ingredient1)
@@ -313,7 +313,7 @@ public class ExperimentScreen : GuiRoot {
         {
             tryItBGTween.canContinue = false;
         }
-        if(subb)
+        if(arrived)
             itemsInPosition--;
     }
 
@@ -371,22 +371,22 @@ public class ExperimentScreen : GuiRoot {
             
             // With the tables hidden the tweens are near instant; otherwise the move time grows
             // with screen distance, e.g. a 0.9 unit move gives 0.3 s.
-            float timeA=0.01f, timeB=0.01f;
+            float moveTime=0.01f, scaleTime=0.01f;
             if (GuiContainer_ExperimentTablesInstance.IsShowed) {
                 //calculate time
                 Vector3 dist = freeSlot.UIItemSprite.transform.position - globalSpritePos;
                 dist.z = 0;
-                timeA = dist.magnitude / 3;
-                timeB = 0.3f;
+                moveTime = dist.magnitude / 3;
+                scaleTime = 0.3f;
             }
                 // The slot sprite jumps to the source position and hides the table sprite, so it
                 // looks as if the item flew over.
                 freeSlot.UIItemSprite.transform.position = globalSpritePos;
                 element.UIItemSprite.gameObject.SetActive(false);
-                freeSlot.posTween = TweenPosition.Begin(freeSlot.UIItemSprite.gameObject, timeA, targetItemPos);
+                freeSlot.posTween = TweenPosition.Begin(freeSlot.UIItemSprite.gameObject, moveTime, targetItemPos);
                 // The scale starts 0.05 s before the move ends; its onFinished counts the item as
                 // arrived.
-                freeSlot.scaleTween = TweenScale.Begin(freeSlot.UIItemSprite.gameObject, timeB, freeSlot.UIItemSprite.cachedTransform.localScale * 1.4f, timeA-0.05f);
+                freeSlot.scaleTween = TweenScale.Begin(freeSlot.UIItemSprite.gameObject, scaleTime, freeSlot.UIItemSprite.cachedTransform.localScale * 1.4f, moveTime-0.05f);
                 freeSlot.scaleTween.onFinished += ItemInPosition;
                 int index = 1;
                 if (freeSlot == ingredient1)
@@ -461,23 +461,23 @@ public class ExperimentScreen : GuiRoot {
             
                 TryItLabel.text = "CRAFT";
                 enableButton = true;
-                int ing1C = tmpRecipe.item1Count, ing2C = tmpRecipe.item2Count;
+                int ingredient1Needed = tmpRecipe.item1Count, ingredient2Needed = tmpRecipe.item2Count;
                 // Recipe counts follow the recipe's own ingredient order; swapped when the player
                 // placed them the other way round.
                 if (tmpRecipe.item1 != ingredient1.TypedContent) {
-                    int temp = ing1C;
-                    ing1C = ing2C;
-                    ing2C = temp;
+                    int temp = ingredient1Needed;
+                    ingredient1Needed = ingredient2Needed;
+                    ingredient2Needed = temp;
                 }
                 // Quoted text makes the format print "/" then the needed count, e.g. 3 gives "/3";
                 // the owned amount comes from the item.
-                ingredient1.formateString = ing1C.ToString("'0 \"/' 0'\"'");
-                ingredient2.formateString = ing2C.ToString("'0 \"/' 0'\"'");
+                ingredient1.formateString = ingredient1Needed.ToString("'0 \"/' 0'\"'");
+                ingredient2.formateString = ingredient2Needed.ToString("'0 \"/' 0'\"'");
                 ingredient1.UpdateAmountByInventory();
                 ingredient2.UpdateAmountByInventory();
                 // Red marks an ingredient with fewer owned than the recipe needs.
-                ingredient1.UILabelCounter.color = ingredient1.RepresentedItemAmount() >= ing1C ? Color.white : DialogGui.red;
-                ingredient2.UILabelCounter.color = ingredient2.RepresentedItemAmount() >= ing2C ? Color.white : DialogGui.red;
+                ingredient1.UILabelCounter.color = ingredient1.RepresentedItemAmount() >= ingredient1Needed ? Color.white : DialogGui.red;
+                ingredient2.UILabelCounter.color = ingredient2.RepresentedItemAmount() >= ingredient2Needed ? Color.white : DialogGui.red;
                 ingredient1.UILabelCounter.enabled = true;
                 ingredient1.canShowCount = true;
                 ingredient2.UILabelCounter.enabled = true;
@@ -607,10 +607,10 @@ public class ExperimentScreen : GuiRoot {
 
     void MoveDragPanel() {
         // The panel x is the negative of the table x so the current table is centered.
-        Vector3 vec = new Vector3(-GuiContainer_ExperimentTablesInstance.Tables[GuiContainer_ExperimentTablesInstance.CurrentTableIndex].transform.localPosition.x, DraggablePanel.transform.localPosition.y, DraggablePanel.transform.localPosition.z);
+        Vector3 panelTarget = new Vector3(-GuiContainer_ExperimentTablesInstance.Tables[GuiContainer_ExperimentTablesInstance.CurrentTableIndex].transform.localPosition.x, DraggablePanel.transform.localPosition.y, DraggablePanel.transform.localPosition.z);
         
         DraggablePanel.stopScroll();
-        SpringPanel.Begin(DraggablePanel.panel.gameObject, vec, 13f);
+        SpringPanel.Begin(DraggablePanel.panel.gameObject, panelTarget, 13f);
         GuiContainer_ExperimentTablesInstance.pager.selectPage(GuiContainer_ExperimentTablesInstance.CurrentTableIndex);
     }
     /// <summary>
