@@ -220,8 +220,8 @@ public class ExperimentScreen : GuiRoot {
         ingredient2.canShowCount = false;
         ingredient1.OnCancelSelectedItem += OnItemSelectedCancel;
         ingredient2.OnCancelSelectedItem += OnItemSelectedCancel;
-        ingredient1.OnItemPosChanged += this.OnItemSelectedChange;
-        ingredient2.OnItemPosChanged += this.OnItemSelectedChange;
+        ingredient1.OnItemPosChanged += OnItemSelectedChange;
+        ingredient2.OnItemPosChanged += OnItemSelectedChange;
 
         GuiContainer_ExperimentTablesInstance.OnItemSelected += OnInventoryItemSelected;
 
