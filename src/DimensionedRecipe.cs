@@ -141,8 +141,8 @@ public class DimensionedRecipe : System.IComparable
         // diamond count.
         if(baseRecipe is InventoryItemSpecialRecipe)
         {
-            InventoryItemSpecialRecipe ss = baseRecipe as InventoryItemSpecialRecipe;
-            if(getHaveCount(ss.item3) < ss.item3Count)
+            InventoryItemSpecialRecipe specialRecipe = baseRecipe as InventoryItemSpecialRecipe;
+            if(getHaveCount(specialRecipe.item3) < specialRecipe.item3Count)
             {
                 return false;
             }
@@ -224,10 +224,10 @@ public class DimensionedRecipe : System.IComparable
         {
             if (baseRecipe is InventoryItemSpecialRecipe)
             {
-                InventoryItemSpecialRecipe ss = baseRecipe as InventoryItemSpecialRecipe;
-                if (!string.IsNullOrEmpty(ss.item3))
+                InventoryItemSpecialRecipe specialRecipe = baseRecipe as InventoryItemSpecialRecipe;
+                if (!string.IsNullOrEmpty(specialRecipe.item3))
                 {
-                    return DimensionedInventoryItem.createFromItem(ResourcesManager.Instance.getIngredientByName(ss.item3), dimension);
+                    return DimensionedInventoryItem.createFromItem(ResourcesManager.Instance.getIngredientByName(specialRecipe.item3), dimension);
                 }
             }
             return null;
@@ -429,24 +429,24 @@ public class DimensionedRecipe : System.IComparable
     {
         if (obj is DimensionedRecipe)
         {
-            DimensionedRecipe o = obj as DimensionedRecipe;
-            if(isValid && o.isValid)
+            DimensionedRecipe other = obj as DimensionedRecipe;
+            if(isValid && other.isValid)
             {
-                int ret = o.dimension.CompareTo(dimension);
+                int ret = other.dimension.CompareTo(dimension);
                 if (ret == 0)
                 {
                     // Same base with the same dimension compares equal without looking up the
                     // equipment.
-                    if(baseRecipe == o.baseRecipe)
+                    if(baseRecipe == other.baseRecipe)
                     {
                         return 0;
                     }
 
                     int sum = MagicModifier + HealthModifier;
-                    ret = (o.MagicModifier + o.HealthModifier).CompareTo(sum);    
+                    ret = (other.MagicModifier + other.HealthModifier).CompareTo(sum);    
                     if(ret == 0)
                     {
-                        ret = Language.Get(ResourcesManager.Instance.getEquipmentByName(baseRecipe.result).IngameName).CompareTo(Language.Get(ResourcesManager.Instance.getEquipmentByName(o.baseRecipe.result).IngameName));
+                        ret = Language.Get(ResourcesManager.Instance.getEquipmentByName(baseRecipe.result).IngameName).CompareTo(Language.Get(ResourcesManager.Instance.getEquipmentByName(other.baseRecipe.result).IngameName));
                     }
                 }              
                 return ret;
@@ -454,7 +454,7 @@ public class DimensionedRecipe : System.IComparable
             Debug.LogWarning("compare non valid recipe!!!");
             if (isValid) {
 				return -1;
-			} else if (o.isValid) {
+			} else if (other.isValid) {
 				return 1;
 			} else {
 				return 0;
