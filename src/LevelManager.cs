@@ -124,12 +124,12 @@ public class LevelManager : InGameSerializedSingleton<LevelManager>
 		// entry.
 		if (levelData.experience < 0)
 		{
-			int num = levelData.level;
-			if (num >= Levels.Count)
+			int levelIndex = levelData.level;
+			if (levelIndex >= Levels.Count)
 			{
-				num = Levels.Count - 1;
+				levelIndex = Levels.Count - 1;
 			}
-			levelData.experience = Levels[num];
+			levelData.experience = Levels[levelIndex];
 		}
 		// A level beyond twice the table size is replaced by a random level from 5 to 9 with zero
 		// experience.
@@ -154,7 +154,7 @@ public class LevelManager : InGameSerializedSingleton<LevelManager>
 		{
 			return;
 		}
-		List<List<string>> list = ResourcesManager.parseCSV(textAsset.text);
+		List<List<string>> rows = ResourcesManager.parseCSV(textAsset.text);
 		if (Levels == null)
 		{
 			Levels = new List<ObscuredLong>();
@@ -189,24 +189,24 @@ public class LevelManager : InGameSerializedSingleton<LevelManager>
 		}
 		// Row 0 is the header. A row is kept only if its first column equals its row index and its
 		// threshold and reward are non-negative.
-		for (int i = 1; i < list.Count; i++)
+		for (int i = 1; i < rows.Count; i++)
 		{
-			if (list[i] == null || list[i].Count < 5)
+			if (rows[i] == null || rows[i].Count < 5)
 			{
 				continue;
 			}
-			int numberValue = ResourcesManager.specialTryParse(list[i][0], -1);
-			string text = list[i][1];
-			string text2 = list[i][2];
+			int rowNumber = ResourcesManager.specialTryParse(rows[i][0], -1);
+			string rank = rows[i][1];
+			string levelTitle = rows[i][2];
 			// Thousands separators are stripped, so "1,500" parses as 1500.
-			long num = ResourcesManager.specialTryParseLong(list[i][3].Replace(",", string.Empty), -1L);
-			int numberValue2 = ResourcesManager.specialTryParse(list[i][4], -1);
-			if (numberValue == i && num >= 0 && numberValue2 >= 0)
+			long threshold = ResourcesManager.specialTryParseLong(rows[i][3].Replace(",", string.Empty), -1L);
+			int reward = ResourcesManager.specialTryParse(rows[i][4], -1);
+			if (rowNumber == i && threshold >= 0 && reward >= 0)
 			{
-				Levels.Add(num);
-				ranks.Add(text);
-				title.Add(text2);
-				rewards.Add(numberValue2);
+				Levels.Add(threshold);
+				ranks.Add(rank);
+				title.Add(levelTitle);
+				rewards.Add(reward);
 			}
 		}
 	}
