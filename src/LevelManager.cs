@@ -16,8 +16,8 @@ public class LevelManager : InGameSerializedSingleton<LevelManager>
 		public LevelData()
 		{
 			level = 0;
-			experience = 0L;
-			prewExp = 0L;
+			experience = 0;
+			prewExp = 0;
 		}
 	}
 
@@ -107,7 +107,7 @@ public class LevelManager : InGameSerializedSingleton<LevelManager>
 			{
 				return Levels[CurrentLevel + 1];
 			}
-			return -1L;
+			return -1;
 		}
 	}
 
@@ -116,9 +116,9 @@ public class LevelManager : InGameSerializedSingleton<LevelManager>
 		base.Awake();
 		// Repairs a save stuck at index 49: experience above Levels[50] or negative is set to 100
 		// below that threshold.
-		if (levelData.level == 49 && Levels.Count > 50 && ((long)levelData.experience > Levels[50] || (long)levelData.experience < 0))
+		if (levelData.level == 49 && Levels.Count > 50 && (levelData.experience > Levels[50] || levelData.experience < 0))
 		{
-			levelData.experience = Levels[50] - 100L;
+			levelData.experience = Levels[50] - 100;
 		}
 		// Negative experience is reset to the current level's threshold, clamped to the last table
 		// entry.
@@ -136,7 +136,7 @@ public class LevelManager : InGameSerializedSingleton<LevelManager>
 		if (levelData.level > Levels.Count * 2)
 		{
 			levelData.level = UnityEngine.Random.Range(5, 10);
-			levelData.experience = 0L;
+			levelData.experience = 0;
 		}
 		levelData.prewExp = levelData.experience;
 	}
@@ -150,7 +150,7 @@ public class LevelManager : InGameSerializedSingleton<LevelManager>
 		}
 		inited = true;
 		TextAsset textAsset = Resources.Load<TextAsset>(ResourcesManager.names[2]);
-		if (!(textAsset != null))
+		if (textAsset == null)
 		{
 			return;
 		}
@@ -199,7 +199,7 @@ public class LevelManager : InGameSerializedSingleton<LevelManager>
 			string rank = rows[i][1];
 			string levelTitle = rows[i][2];
 			// Thousands separators are stripped, so "1,500" parses as 1500.
-			long threshold = ResourcesManager.specialTryParseLong(rows[i][3].Replace(",", string.Empty), -1L);
+			long threshold = ResourcesManager.specialTryParseLong(rows[i][3].Replace(",", string.Empty), -1);
 			int reward = ResourcesManager.specialTryParse(rows[i][4], -1);
 			if (rowNumber == i && threshold >= 0 && reward >= 0)
 			{
