@@ -37,16 +37,16 @@ public class SnapRoot : Enemy {
 
         chapadlo.gameObject.SetActive(false);
         subcollider.gameObject.SetActive(true);
-        int dps_getter = (int)InGameSerializedSingleton<MineManager>.Instance.selectedMineData.mineBGType;
-        if (dps_getter < 0) dps_getter = 0;
-        if (InGameSerializedSingleton<MineManager>.Instance.isHeroic) dps_getter += 2;
+        int holdDamageIndex = (int)InGameSerializedSingleton<MineManager>.Instance.selectedMineData.mineBGType;
+        if (holdDamageIndex < 0) holdDamageIndex = 0;
+        if (InGameSerializedSingleton<MineManager>.Instance.isHeroic) holdDamageIndex += 2;
 
-        if (dps_getter >= holdDamage.Length) dps_getter = holdDamage.Length - 1;
+        if (holdDamageIndex >= holdDamage.Length) holdDamageIndex = holdDamage.Length - 1;
 
         // Each dimension past the first adds the last holdDamage entry; e.g. holdDamage {2,3,4,6},
         // type 1, dimension 3 gives 3 + 6*2 = 15.
-        int dimension = InGameSerializedSingleton<MineManager>.Instance.getActiveDimension - 1;
-        dps = holdDamage[dps_getter] + holdDamage[holdDamage.Length - 1] * dimension;
+        int dimensionsPastFirst = InGameSerializedSingleton<MineManager>.Instance.getActiveDimension - 1;
+        dps = holdDamage[holdDamageIndex] + holdDamage[holdDamage.Length - 1] * dimensionsPastFirst;
     }
 
     public override void HideStarted()
@@ -220,23 +220,23 @@ public class SnapRoot : Enemy {
         {
             // Negative time is the 0.1 s wind-up before the start stamp: the tentacle extends from
             // 0 to full length.
-            float real = 1 - time / (-0.1f);
-            if (real > 1) real = 1;
-            if (real < 0) real = 0;
-            chapadlo.setPoints(tp * real, chapadloBasePos);
+            float fraction = 1 - time / (-0.1f);
+            if (fraction > 1) fraction = 1;
+            if (fraction < 0) fraction = 0;
+            chapadlo.setPoints(tp * fraction, chapadloBasePos);
         }
         else
         {
             // After the start it retracts over 0.5 s from 1.1 to 0.1 of the target; reaching 0.1
             // ends the animation.
-            float real = 1.1f - time / 0.5f;
-            if (real < 0.1f)
+            float fraction = 1.1f - time / 0.5f;
+            if (fraction < 0.1f)
             {
                 keepAnimation = false;
-                real = 0.1f;
+                fraction = 0.1f;
             }
 
-            chapadlo.setPoints(tp * real, chapadloBasePos);
+            chapadlo.setPoints(tp * fraction, chapadloBasePos);
         }
         return keepAnimation;
 
@@ -313,12 +313,12 @@ public class SnapRoot : Enemy {
             if (catchTime > 1)
             {
                 catchTime -= 1;
-                int val = Mathf.RoundToInt(dps * EquipmentInventory.Instance.getDamageMult(useBombShield, tag));
-                if (val > 0)
+                int damage = Mathf.RoundToInt(dps * EquipmentInventory.Instance.getDamageMult(useBombShield, tag));
+                if (damage > 0)
                 {
-                    FunSingleton<Miner>.Instance.onEnemyCollision(-val, labelOffset);
+                    FunSingleton<Miner>.Instance.onEnemyCollision(-damage, labelOffset);
                 }
-                EnergyManagerWithBatteries.Instance.DecreaseGameEnergy(val, StatisticsName, false, true);
+                EnergyManagerWithBatteries.Instance.DecreaseGameEnergy(damage, StatisticsName, false, true);
             }
             // If the miner dies while held, the tentacle retracts from its current form position
             // rather than vanishing.
