@@ -333,10 +333,10 @@ public class MinerAnimator : MonoBehaviour {
 		// Normalised loop position in 0..1 fed to all curves.
 		float fract = actualTime / animTime;
 
-		float lanytarY = lanternCurve.GetYValue(fract);
-		Vector3 lanternTar = new Vector3(0f, lanytarY);
+		float lanternTarY = lanternCurve.GetYValue(fract);
+		Vector3 lanternTar = new Vector3(0f, lanternTarY);
 		lantern.localPosition = lanternBasePos + lanternTar;
-		lantern.localRotation = Quaternion.Euler(0f, 0f, lanytarY * 60f);
+		lantern.localRotation = Quaternion.Euler(0f, 0f, lanternTarY * 60f);
 		lanternHand.localPosition = lanternHandBasePos + lanternTar;
 
 		
