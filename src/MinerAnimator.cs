@@ -234,21 +234,21 @@ public class MinerAnimator : MonoBehaviour {
 
 			//equipment
 			{
-				// Walks categories 0..5 from HELMET, so minerEquipment needs at least six entries.
-				for (EquipmentInventory.CATEGORIES itemCat = EquipmentInventory.CATEGORIES.HELMET; (int)itemCat <= 5; itemCat ++) {
+				// Walks categories HELMET to RING (0..5), so minerEquipment needs at least six entries.
+				for (EquipmentInventory.CATEGORIES itemCat = EquipmentInventory.CATEGORIES.HELMET; itemCat <= EquipmentInventory.CATEGORIES.RING; itemCat ++) {
 					if (minerEquipment[(int)itemCat] != null) {
 						string spriteName = EquipmentInventory.Instance.getSpriteNameForCategory(itemCat);
 						bool hasItem = !string.IsNullOrEmpty(spriteName);
 						if (hasItem) {
 							string fullName = string.Format("miner/{0}/{1}", itemCat, spriteName);
-							// Anchor 2 for the pickaxe, 7 for categories 3 and up, 4 for the rest,
-							// cast straight to CameraAligner.anchorType.
+							// Anchor topRight for the pickaxe, bottom for LANTERN and the categories after it,
+							// center for the rest.
 							DynamicTextuteMaker.instance.registerForMiner(string.Format("miner-equipment-{0}", itemCat), fullName, false,
-								(CameraAligner.anchorType)(itemCat == EquipmentInventory.CATEGORIES.PICKAXE ? 
-								2 : 
-								((int)itemCat >= 3) ? 
-								7 :
-								4)
+								itemCat == EquipmentInventory.CATEGORIES.PICKAXE ? 
+								CameraAligner.anchorType.topRight : 
+								(itemCat >= EquipmentInventory.CATEGORIES.LANTERN) ? 
+								CameraAligner.anchorType.bottom :
+								CameraAligner.anchorType.center
 							);
 						}
 						// Slots with no sprite name are hidden even when registration was skipped.
