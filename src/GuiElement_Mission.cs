@@ -211,15 +211,15 @@ public class GuiElement_Mission : GuiElementWithContent
         int repTimes = 1;
         float repShift = 0.05f;
 
-        ScreenGuiContainer.MoverSpriteTarget mstarge = ScreenGuiContainer.MoverSpriteTarget.Coin;
+        ScreenGuiContainer.MoverSpriteTarget moverTarget = ScreenGuiContainer.MoverSpriteTarget.Coin;
 
-        MissionManager.Mission msct = ElementContent as MissionManager.Mission;
+        MissionManager.Mission mission = ElementContent as MissionManager.Mission;
 
         // The number of coin sprites grows in steps with the amount, and the delay between them
         // shrinks. For example, 300 coins gives 5 + 3 + 1 = 9 sprites, 0.03 s apart.
-        if (msct.reward.rewardType == SpinnerItem.SpinnerItemData.RewardType.coin)
+        if (mission.reward.rewardType == SpinnerItem.SpinnerItemData.RewardType.coin)
         {
-            int coins = msct.reward.count;
+            int coins = mission.reward.count;
 
             repTimes = 5;
 
@@ -247,11 +247,11 @@ public class GuiElement_Mission : GuiElementWithContent
                 repShift = 0.01f;
             }
         }
-        else if (msct.reward.rewardType == SpinnerItem.SpinnerItemData.RewardType.crystal)
+        else if (mission.reward.rewardType == SpinnerItem.SpinnerItemData.RewardType.crystal)
         {
             // One flying sprite per crystal, so the sprite count is the full reward count.
-            repTimes = msct.reward.count;
-            mstarge = ScreenGuiContainer.MoverSpriteTarget.Crystals;
+            repTimes = mission.reward.count;
+            moverTarget = ScreenGuiContainer.MoverSpriteTarget.Crystals;
         }
         else
             return;
@@ -259,7 +259,7 @@ public class GuiElement_Mission : GuiElementWithContent
 
         for (int i = 0; i < repTimes; i++)
         {
-            ScreenGuiContainer.Instance.setSpriteAndMove(msct.reward.SpriteName, mstarge, missionReward.itemSprite.transform.position, msct.reward.getScale(), Color.white, true, 0.3f, movStartOffset);
+            ScreenGuiContainer.Instance.setSpriteAndMove(mission.reward.SpriteName, moverTarget, missionReward.itemSprite.transform.position, mission.reward.getScale(), Color.white, true, 0.3f, movStartOffset);
             movStartOffset += repShift;
         }
     }
@@ -324,9 +324,9 @@ public class GuiElement_Mission : GuiElementWithContent
 
         UISpriteBackground.enabled = false;
 
-        MissionManager.Mission msct = ElementContent as MissionManager.Mission;
+        MissionManager.Mission mission = ElementContent as MissionManager.Mission;
         // Progress is worked out per mission id from the mission's formatter data, in place of the
         // stored fraction.
-        missionCompleteFiller.fillAmount = MissionProgresClass.getMissionCompleteFractInGame[msct.missionID](msct.formaterData);
+        missionCompleteFiller.fillAmount = MissionProgresClass.getMissionCompleteFractInGame[mission.missionID](mission.formaterData);
     }
 }
