@@ -79,19 +79,19 @@ public class GuiElement_Mission : GuiElementWithContent
 
         switch (giverIdN)
         {
-            case 1:
+            case (int)Settings.CharakterType.Girl:
                 defHelm.y += MinerEquipmentSetter.girlHelmOffsetY;
                 break;
-            case 2:
+            case (int)Settings.CharakterType.Alien:
                 defHelm.y -= MinerEquipmentSetter.girlHelmOffsetY;
                 break;
-            case 3:
+            case (int)Settings.CharakterType.Skeleton:
                 defHelm.y += MinerEquipmentSetter.skeletonHelmOffsetY;
                 break;
-            case 5:
+            case (int)Settings.CharakterType.Cat:
                 defHelm.y += MinerEquipmentSetter.catHelmOffsetY;
                 break;
-            case 6:
+            case (int)Settings.CharakterType.Snowman:
                 defHelm.y += MinerEquipmentSetter.snowmanHelmOffsetY;
                 break;
         }
