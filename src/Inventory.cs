@@ -209,7 +209,7 @@ public class Inventory<ItemT> : InGameSerializedObject
     /// </summary>
     public void SaveSession()
     {
-        Dictionary<string, long> negativeItems = new Dictionary<string, long>();
+        Dictionary<string, long> notAddedItems = new Dictionary<string, long>();
         foreach (ItemT item in SessionBag.Content.Keys)
         {
             long tryToAdd = SessionBag.Content[item];
@@ -223,7 +223,7 @@ public class Inventory<ItemT> : InGameSerializedObject
                 else
                 {
                     // Only reached for InventoryOfItems, whose item keys are cast to string here.
-                    negativeItems.Add(item as string, tryToAdd);
+                    notAddedItems.Add(item as string, tryToAdd);
                 }
                 
             }
@@ -232,10 +232,10 @@ public class Inventory<ItemT> : InGameSerializedObject
         // Equipment is saved as well because it is written on this same path.
         EquipmentInventory.Instance.SaveImmediately();
 
-        if(negativeItems.Count > 0)
+        if(notAddedItems.Count > 0)
         {
             StringBuilder sb = new StringBuilder("some not added items error:\n");
-            foreach(KeyValuePair<string,long> kv in negativeItems)
+            foreach(KeyValuePair<string,long> kv in notAddedItems)
             {
                 sb.AppendFormat("{0}: {1}x", kv.Key, kv.Value);
             }
