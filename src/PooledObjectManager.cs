@@ -82,9 +82,9 @@ public class PooledObjectManager
     /// </summary>
     PoolableObject PopUnusedInstance()
     {
-        LinkedListNode<PoolableObject> poInst = unusedInstanced.First.Value;
+        LinkedListNode<PoolableObject> instanceNode = unusedInstanced.First.Value;
         unusedInstanced.RemoveFirst();
-        return poInst.Value;
+        return instanceNode.Value;
     }
 
     /// <summary>
