@@ -64,7 +64,7 @@ public class BeatInGame : MonoBehaviour {
 
 		// The width is the wider of the two labels plus the photo and a 30-unit gap. Everything is
 		// shifted by half of it so the group is centred. Example: labels 200 and photo 100 give
-		// f=330, photo x=-115, name x=-35.
+		// contentWidth=330, photo x=-115, name x=-35.
 		float pw=(playerName.cachedTransform.localScale.x*playerName.relativeSize.x);
 		float fw=fotoLoader.transform.localScale.x;
 		float tw=(title.cachedTransform.localScale.x*title.relativeSize.x);
@@ -73,14 +73,14 @@ public class BeatInGame : MonoBehaviour {
 			pw=tw;
 		}
 
-		float f=pw+fw+30;
+		float contentWidth=pw+fw+30;
 
 		Vector3 v=fotoLoader.transform.localPosition;
-		v.x=(fw-f)/2;
+		v.x=(fw-contentWidth)/2;
 		fotoLoader.transform.localPosition=v;
 
 		v=playerName.cachedTransform.localPosition;
-		v.x=fw+30-f/2;
+		v.x=fw+30-contentWidth/2;
 		playerName.cachedTransform.localPosition=v;
 
 		v.y=title.cachedTransform.localPosition.y;
@@ -88,7 +88,7 @@ public class BeatInGame : MonoBehaviour {
 
 		v=bg.cachedTransform.localScale;
 		// The background is 90 units wider than the content.
-		v.x=f+90;
+		v.x=contentWidth+90;
 		bg.cachedTransform.localScale=v;
 
 		gameObject.SetActive(true);
