@@ -12,7 +12,7 @@ public class CloudInstantier : GuiInstantier {
 
 	protected override IGuiContainable CreateContainableInstance ()
 	{
-		return contentToShow.PoolInstantiate() as IGuiContainable;;
+		return contentToShow.PoolInstantiate() as IGuiContainable;
 	}
 
 	public override Vector3 getOffset (object item)
