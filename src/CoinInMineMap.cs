@@ -70,7 +70,7 @@ public class CoinInMineMap : PoolableObject {
 		while(timer >= frameTime)
 		{
 			timer-=frameTime;
-			frame=(frame+1)%8;
+			frame=(frame+1)%maxFrame;
 		}
 		if(frame != useFrame)
 		{
