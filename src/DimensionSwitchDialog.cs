@@ -28,9 +28,9 @@ public class DimensionSwitchDialog : GuiRoot, IDialog {
 			desc.text = Language.Get("dimensions_change");
 		}else
 		{
-			// The first mine after the active dimension, e.g. 250 for dimension 1.
-			int Mstart = InGameSerializedSingleton<MineManager>.Instance.getActiveDimension * 245+5;
-			desc.text = string.Format( Language.Get("dimensions_completed"), Mstart);
+			// The last mine of the active dimension, e.g. 250 for dimension 1.
+			int reachedMine = InGameSerializedSingleton<MineManager>.Instance.getActiveDimension * 245+5;
+			desc.text = string.Format( Language.Get("dimensions_completed"), reachedMine);
 		}
 
 		Vector3 localPos = title.cachedTransform.localPosition;
