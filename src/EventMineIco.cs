@@ -47,11 +47,11 @@ public class EventMineIco : PoolableObject {
 		// the map switches to it instead of starting the mine. If it is already active, the click
 		// falls through and starts the mine.
 		if (myMine.mineIndex <= -99990) {
-			int d = InGameSerializedSingleton<SpecialOfferManager>.Instance.activeDimension;
-			if(InGameSerializedSingleton<MineManager>.Instance.getActiveDimension != d){//switch to needed mine
-				MineMap m = ScreenGuiContainer.Instance.MainScreenInstance.MainScreenSwitchableContainer.GuiSubscreen_MineMap as MineMap;
-				m.LoadParameters(myMine);
-				m.dimensionSwitch(d);
+			int eventDimension = InGameSerializedSingleton<SpecialOfferManager>.Instance.activeDimension;
+			if(InGameSerializedSingleton<MineManager>.Instance.getActiveDimension != eventDimension){//switch to needed mine
+				MineMap mineMap = ScreenGuiContainer.Instance.MainScreenInstance.MainScreenSwitchableContainer.GuiSubscreen_MineMap as MineMap;
+				mineMap.LoadParameters(myMine);
+				mineMap.dimensionSwitch(eventDimension);
 				return;
 			}
 		}
@@ -133,11 +133,11 @@ public class EventMineIco : PoolableObject {
 	}
 	public void checkParticles(){
 		// The free-spin icon, which has no mine, always shows particles.
-		bool b=  myMine != null ? InGameSerializedSingleton<SpecialOfferManager>.Instance.canParticled(myMine.mineIndex) : true;	
-		if (b && !particles.isPlaying) {
+		bool showParticles=  myMine != null ? InGameSerializedSingleton<SpecialOfferManager>.Instance.canParticled(myMine.mineIndex) : true;	
+		if (showParticles && !particles.isPlaying) {
 			particles.Play();
 		}
-		if(!b && particles.isPlaying) {
+		if(!showParticles && particles.isPlaying) {
 			particles.Stop();
 			// Clear drops particles already emitted, so none linger after stopping.
 			particles.Clear();
