@@ -77,9 +77,9 @@ public class FBshareButton : MonoBehaviour {
     /// The result of the sharing action. Only a result that checkOpengraphAction accepts marks the
     /// button shared. Anything else shows a failure dialog.
     /// </summary>
-    private void callback( string arg1, object arg2)
+    private void callback( string error, object result)
     {
-        if (OnlineFeatures.checkOpengraphAction(arg1, arg2))
+        if (OnlineFeatures.checkOpengraphAction(error, result))
         {
             isShared = true;
             updateButton();
