@@ -10,9 +10,9 @@ public class PoisonImunityItem : TakeableObject {
         base.OnMinerCollision();
         // Multiplier: 1 normally, 2 with the doubled poison immunity effect, so the default 15 s
         // becomes 30 s.
-        float imunityTime = 1;
-        if (EquipmentInventory.Instance.getCachedItemsEffects().doubledPoisonImunity) imunityTime = 2;
-        EnergyManagerWithBatteries.Instance.turnOnPoisonImunity(imunityDuration * imunityTime);
+        float durationMultiplier = 1;
+        if (EquipmentInventory.Instance.getCachedItemsEffects().doubledPoisonImunity) durationMultiplier = 2;
+        EnergyManagerWithBatteries.Instance.turnOnPoisonImunity(imunityDuration * durationMultiplier);
 
         SpecialInvetory.Instance.AddSession("poison_imunity", 1);
 
