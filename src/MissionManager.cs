@@ -66,7 +66,7 @@ public class MissionManager : InGameSerializedSingleton<MissionManager>
 		Mission m = new Mission();
 		m.missionID = UnityEngine.Random.Range(0, MissionProgresClass.getMissionCompleteFractInGame.Length);
 		// The low three bits pick the giver, the rest its helmet (GuiElement_Mission, getHelmetSpriteForGiver).
-		m.missionGiverID = UnityEngine.Random.Range(1, 8) + 8 * UnityEngine.Random.Range(0, ResourcesManager.Instance.equipmentsByCategory[0].Count);
+		m.missionGiverID = UnityEngine.Random.Range(1, 8) + 8 * UnityEngine.Random.Range(0, ResourcesManager.Instance.equipmentsByCategory[(int)EquipmentInventory.CATEGORIES.HELMET].Count);
 		int[] targets = { 200 * (level + 1), 2 + level / 10, 5 + level / 2 };
 		m.formaterData = new int[] { targets[m.missionID] };
 		if (UnityEngine.Random.Range(0, 4) == 0)
