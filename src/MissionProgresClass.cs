@@ -9,12 +9,12 @@ public static class MissionProgresClass
 		d => fract(SpecialInvetory.Instance.GetAmountInSessionBag(SpecialInvetory.Instance.CoinItem), d[0]),
 		d => fract(SpecialInvetory.Instance.GetAmountInSessionBag(SpecialInvetory.Instance.DiamondItem), d[0]),
 		d => {
-			long n = 0;
+			long ingredientsTaken = 0;
 			foreach (string item in InventoryOfItems.Instance.GetSessionTakenItems())
 			{
-				n += InventoryOfItems.Instance.GetAmountInSessionBag(item);
+				ingredientsTaken += InventoryOfItems.Instance.GetAmountInSessionBag(item);
 			}
-			return fract(n, d[0]);
+			return fract(ingredientsTaken, d[0]);
 		}
 	};
 
