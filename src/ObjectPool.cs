@@ -41,9 +41,9 @@ public class ObjectPool : FunSingleton<ObjectPool>
 
 	void LateUpdate()
 	{
-		List<PoolableObject> now = marked;
+		List<PoolableObject> markedThisFrame = marked;
 		marked = new List<PoolableObject>();
-		foreach (PoolableObject instance in now)
+		foreach (PoolableObject instance in markedThisFrame)
 		{
 			if (instance != null && instance.StateInPool == PoolableObject.STATE_IN_POOL.MARKED_AS_FREE)
 			{
