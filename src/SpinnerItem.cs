@@ -120,10 +120,10 @@ public class SpinnerItem : MonoBehaviour
 			if (ingr != null)
 			{
 				InventoryItemIngredient item = (InventoryItemIngredient)ingr.inventoryItem;
-				SpinnerItemData d = new SpinnerItemData(SpinnerItemData.RewardType.item, item.SpriteName, ingr.inventoryName);
-				d.data.isIngredient = true;
-				d.data.itemRarity = item.itemRarity;
-				items.Add(d);
+				SpinnerItemData reward = new SpinnerItemData(SpinnerItemData.RewardType.item, item.SpriteName, ingr.inventoryName);
+				reward.data.isIngredient = true;
+				reward.data.itemRarity = item.itemRarity;
+				items.Add(reward);
 			}
 		}
 	}
