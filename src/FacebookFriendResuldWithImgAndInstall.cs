@@ -15,14 +15,14 @@ public class FacebookFriendResuldWithImgAndInstall : Prime31.FacebookBaseDTO
 	/// </summary>
 	public bool installed;//that falg means that game exists on server, not only app
 	public bool clanMate;
-	public mm picture;
+	public Picture picture;
 
 	private long numId = 0;
 	private long hashID = 0;
 
 	public FacebookFriendResuldWithImgAndInstall(){}
 
-	public FacebookFriendResuldWithImgAndInstall(string mName,string mId,bool toLDB, mm profilePhoto=null){
+	public FacebookFriendResuldWithImgAndInstall(string mName,string mId,bool toLDB, Picture profilePhoto=null){
 		clanMate = toLDB;
 		name = mName;
 		id = mId;
@@ -31,15 +31,15 @@ public class FacebookFriendResuldWithImgAndInstall : Prime31.FacebookBaseDTO
 		if (profilePhoto != null) {
 			picture = profilePhoto;
 		} else {
-			picture = new mm ();
-			picture.data = new mm.ImgData ();
+			picture = new Picture ();
+			picture.data = new Picture.ImgData ();
 			picture.data.is_silhouette = true;
 			picture.data.url = string.Empty;
 		}
 	}
 
-	#region class mm!!!
-	public class mm : FacebookBaseDTO
+	#region class Picture
+	public class Picture : FacebookBaseDTO
 	{
 		public ImgData data;
 
@@ -49,7 +49,7 @@ public class FacebookFriendResuldWithImgAndInstall : Prime31.FacebookBaseDTO
 			public string url;
 		}
 	}
-	#endregion //class mm
+	#endregion //class Picture
 
 	#region property imgURL
 	/// <summary>

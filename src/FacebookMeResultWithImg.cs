@@ -9,11 +9,11 @@ public class FacebookMeResultWithImg : Prime31.FacebookBaseDTO
 	public string gender;
 	public string locale;
 
-	public mm picture;
+	public Picture picture;
 
 	private long numId = 0;
 
-	public class mm
+	public class Picture
 	{
 		public ImgData data;
 		public class ImgData
