@@ -68,7 +68,7 @@ public class PooledObjectManager
 
     bool IsFreeInstanceAvailable()
     {
-        return unusedInstanced.Count > 0 ? true : false;
+        return unusedInstanced.Count > 0;
     }
 
     void Allocate(int count)
