@@ -41,12 +41,12 @@ public class GuiElement_Mission : GuiElementWithContent
             return;
         }
 
-        MissionManager.Mission msn = loadContent as MissionManager.Mission;
+        MissionManager.Mission mission = loadContent as MissionManager.Mission;
 
-        missionReward.LoadFromContent(msn.reward);
+        missionReward.LoadFromContent(mission.reward);
 
-        missionDescription.text = msn.desc;
-        missionCompleteFiller.fillAmount = msn.lastCompletedFract;
+        missionDescription.text = mission.desc;
+        missionCompleteFiller.fillAmount = mission.lastCompletedFract;
 
         // A reused element may still have a reward tween running, so it is stopped before new
         // content is shown.
@@ -56,7 +56,7 @@ public class GuiElement_Mission : GuiElementWithContent
         // Default helmet position, moved by the head offset and by the per-giver Y tweaks below.
         Vector3 defHelm = new Vector3(4, 163, -1);
 
-        int giverID = msn.missionGiverID;
+        int giverID = mission.missionGiverID;
 
         // Negative ids are turned positive before masking, so the helmet branch below always takes
         // the giverID path.
